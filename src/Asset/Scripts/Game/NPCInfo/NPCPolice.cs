@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NPCPolice {
+    private bool m_InPlayerFront;
+
+    public NPCPolice() { 
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+public class Achieve : CsvRow
+{
+    public int Type { get; private set; }
+    public string Condition { get; private set; }
+    public string Reward { get; private set; }
+    public string Des { get; private set; }
+    public string DesCondition { get; private set; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class CSVCarType : CsvRow
+{
+    public string Name { get; private set; }
+}

@@ -1,0 +1,31 @@
+public class NpcBD 
+{
+    public int NpcEmplateId;
+    public int BirthProb;
+    public int MaxCount;
+
+    private int m_CurCount;
+
+    public NpcBD(int pEmplateId, int pBirthProb, int pMaxCount)
+    {
+        this.NpcEmplateId = pEmplateId;
+        this.BirthProb = pBirthProb;
+        this.MaxCount = pMaxCount;
+    }
+
+    public void AddBirth()
+    {
+        m_CurCount ++;
+
+    }
+
+    public bool FinishBirth()
+    {
+        if(MaxCount <= -1)
+        {
+            return false;
+        }
+
+        return m_CurCount >= MaxCount;
+    }
+}

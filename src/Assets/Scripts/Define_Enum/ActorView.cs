@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ActorViewType
+{
+    None = 0,
+    Ranking = 1,
+    Head = 2,
+}

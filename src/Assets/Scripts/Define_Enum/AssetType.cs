@@ -1,0 +1,8 @@
+public enum AssetType
+{
+    UNITY3D,
+    TEXTURE,
+    AUDIO,
+    TEXT,
+    MAT,
+};

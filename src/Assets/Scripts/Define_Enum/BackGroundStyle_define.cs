@@ -1,0 +1,5 @@
+public enum BackGroundStyle
+{
+    Style_Long  = 1,
+    Style_Short = 2,
+}

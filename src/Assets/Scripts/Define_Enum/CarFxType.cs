@@ -1,0 +1,5 @@
+public enum CarFxType
+{
+    Straight = 1,
+    Drift = 2,
+}

@@ -1,0 +1,6 @@
+public enum CoinType
+{
+    SmallCoin = 1,
+    BigCoin = 2,
+    PileCoin = 3,
+}

@@ -1,0 +1,5 @@
+public enum ComPropType
+{
+    Missile = 0,
+    Buff = 1,
+}

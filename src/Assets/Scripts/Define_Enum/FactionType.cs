@@ -1,0 +1,6 @@
+public enum FactionType
+{
+    Autobots = 1,
+    Destron = 2,
+    All = 3,
+}

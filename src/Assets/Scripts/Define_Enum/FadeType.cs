@@ -1,0 +1,5 @@
+public enum FadeType
+{
+    FadeIn = 0,
+    FadeOut = 1,
+}

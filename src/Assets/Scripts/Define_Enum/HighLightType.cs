@@ -1,0 +1,5 @@
+public enum HighLightType
+{
+    Arrow = 0,
+    Outline = 1,
+}

@@ -1,0 +1,6 @@
+public enum MoveType
+{
+    None = 0,
+    Left = 1,
+    Right = 2,
+}

@@ -1,0 +1,4 @@
+public enum ObjectType
+{
+    NPC = 0,
+}

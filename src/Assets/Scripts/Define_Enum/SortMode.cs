@@ -1,0 +1,6 @@
+public enum SortMode
+{
+    ByGameObject = 0,
+    ById = 1,
+    ByCreationTime = 2,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ArrowManager
+{
+	public static int      StoreItemNum = 0;
+    
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum CarType
+{
+    AllCar=-1,
+}

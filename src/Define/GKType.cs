@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public enum GKType
+{
+    story       =   0,
+    gather      =   1,
+    chase       =   2,
+    overtake    =   3,
+    time        =   4,
+    drifting    =   5,
+    elude       =   6,
+    destroy     =   7,
+    combo       =   8,
+    strike          =   9, //击打关卡类型
+    Qualifying=10,
+}

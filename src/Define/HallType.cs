@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum HallType {
+    Warehouse    = 0,
+    Exhibition    = 1,
+}

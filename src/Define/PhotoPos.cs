@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum PhotoPos
+{
+    Left=0,
+    Right=1,
+}

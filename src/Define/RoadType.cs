@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum RoadType
+{
+    None = 0,                 //空类型
+    Straight = 8,             // 直路
+    LeftCurve = 9,            // 左弯
+    RightCurve = 10,          // 右弯
+}

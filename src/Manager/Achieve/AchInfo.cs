@@ -1,0 +1,6 @@
+public class AchInfo
+{
+    public bool IsGeted;
+    public bool IsFinished;
+    public bool IsShowed;
+}

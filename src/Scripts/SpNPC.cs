@@ -1,0 +1,92 @@
+using Holoville.HOTween;
+using UnityEngine;
+
+/// <summary>
+/// 召唤向导的Npc
+/// </summary>
+public class SpNPC
+{
+    Shader m_RepShader;
+    Material m_CurMat;
+    Transform m_MatTrans;
+    Tweener m_Teweener;
+    GameObject m_TimerObj;
+    float m_Time = 0.2f;
+    string m_Shader = "Transparent/Diffuse";
+    public SpNPC(NPCObject pNpcObj)
+    {
+        pNpcObj.MissileOverTake = true;
+        ReplaceShader(pNpcObj.NpcModel);
+        pNpcObj.ReduceCurSpeed(0);
+
+        m_TimerObj = TimerManager.CreateTimer();
+        TimerEndHandle completeCallBack = new TimerEndHandle(Complete);
+        m_TimerObj.GetComponent<Timer>().StartTimer(3, completeCallBack, pNpcObj);
+
+        string file = CsvTable<Effect>.GetRow(1003).AssetPath;
+        AssetManager.LoadAsync(this, file, FinishBirthFx, 2);
+    }
+
+    void ReplaceShader(GameObject pCarTrans)
+    {
+        m_MatTrans = ToolDispose.GetChild(pCarTrans.transform, "Mesh");
+        if (m_MatTrans)
+        {
+            m_RepShader = Shader.Find(m_Shader);
+            m_MatTrans.renderer.material.shader = m_RepShader;
+            ChangeColor(m_MatTrans, new Color(0.3f, 0, 0, 1), new Color(1, 1, 1, 1), m_Time);
+        }
+    }
+
+    void ChangeColor(Transform pTrans, Color pStart, Color pEnd, float pAnimTime)
+    {
+        {
+            pTrans.renderer.material.color = pStart;
+            m_Teweener = HOTween.To(pTrans.renderer.material, pAnimTime, new TweenParms()
+                .Prop("color", pEnd)
+                .AutoKill(true)
+                .Ease(EaseType.EaseInCubic)
+                .Loops(15, LoopType.Yoyo));
+        }
+    }
+
+    void Complete(params object[] pArgs)
+    {
+        NPCObject objData= (NPCObject)pArgs[0];
+        if (objData!=null)
+        {
+            objData.MissileOverTake = false;
+        }
+
+        if (m_Teweener != null) m_Teweener.Kill();
+        //complete时将材质复原
+        if (m_MatTrans)
+        {
+            m_MatTrans.renderer.material = objData.NpcMat;
+        }
+
+        if (m_TimerObj)
+        {
+            Object.Destroy(m_TimerObj);
+            m_TimerObj = null;
+        }
+    }
+
+
+
+    void FinishBirthFx(AssetResout pAssetResout, params object[] pArgs)
+    {
+        GameObject Tail = pAssetResout.CreateGameObject();
+        if (Tail != null)
+        {
+            Transform parent = ToolDispose.GetChild(m_MatTrans.transform.parent, "Box");
+            if (!parent) return;
+            Tail.transform.parent = parent;
+            Tail.transform.localPosition = Vector3.zero;
+            Tail.transform.localRotation = Quaternion.Euler(0, 0, 0);
+            Tail.transform.localScale = Vector3.one;
+            Tail.AddComponent<EfffectDestroy>();
+            Tail.GetComponent<EfffectDestroy>().DesTime = 1f;
+        }
+    }   
+}

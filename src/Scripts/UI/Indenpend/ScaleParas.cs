@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ScaleParas
+{
+	public Vector3 localScale;
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using CcControl;
+
+public class QuickBuy : MonoBehaviour
+{
+    public int cosumID=8;
+    void Awake()
+    {
+        UIEventListener.Get(this.gameObject).onClick+=Buy;
+    }
+
+    public void Fast_Buy()
+    {
+        Buy(this.gameObject);
+    }
+
+    void Buy(GameObject obj)
+    {
+        GameObject obj1 = (GameObject)(UIManager.GetUI<UIGiftPay>().gameObject);
+        WindowPop.instance.PopIn(obj1);
+
+    }
+}
