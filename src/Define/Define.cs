@@ -10,7 +10,6 @@ public delegate void EventHandle(object[] pArgs);
 public delegate void SpeedChangeHandle(int pCurSpeed,float pSpeedBL=0);
 public delegate void TimerEndHandle(params object[] pArgs);
 public delegate void LoadCallBack(AssetResout pAssetResout, params object[] pArgs);
-public delegate void LoadBatchCallBack(float pProgress, object[] pArgs);
 public delegate void TimeUpdate();
 public delegate void CgEventHandle();
 public delegate void FinishLoadCsv();
@@ -18,8 +17,6 @@ public delegate void TeweenComplete();
 public delegate void TimeBackHandle(object[] pParams);
 public delegate void ReduceTimeHandle(float pReduceTime);
 public delegate void PayHandle(bool pSucceed, object[] pArgs);
-public delegate void OnFinishFirstLoad();
-
 public enum LoadAssetType
 {
 	Csv=0,//读取csv文件

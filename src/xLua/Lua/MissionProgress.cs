@@ -1,14 +1,6 @@
 using CcControl;
 using UnityEngine;
 
-public enum MPAnimStep
-{
-    ScaleIn=1,
-    Stay,
-    Disappear,
-    None=0
-}
-
 public class MissionProgress : MonoBehaviour
 {
     public float upPx = 300;

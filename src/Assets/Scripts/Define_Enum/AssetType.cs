@@ -5,4 +5,6 @@ public enum AssetType
     AUDIO,
     TEXT,
     MAT,
+    FullPath,
+    PREFAB = UNITY3D,
 };

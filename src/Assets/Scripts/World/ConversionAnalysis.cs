@@ -1,13 +1,5 @@
 using UnityEngine;
 
-public struct Sentence
-{
-	public string img;
-	public string altas;
-	public string side;
-	public string msg;
-}
-
 public class ConversionAnalysis
 {
 	private string[] sentenses;
