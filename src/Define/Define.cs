@@ -28,6 +28,8 @@ public enum OperateMode
 {
 	LeftHand = 0,
 	RightHand= 1,
+	Hand_Left = LeftHand,
+	Hand_Right = RightHand,
 }
 public enum ChannelType
 {

@@ -24,6 +24,7 @@ public enum Dialogue {
 	Aside = 0,
 	Monologue = 1,
 	Options = 2,
+	Ohter_AngelTalk = 3,
 }
 
 public enum EndDialogueType {

@@ -13,4 +13,6 @@ public enum GKType
     combo       =   8,
     strike          =   9, //击打关卡类型
     Qualifying=10,
+    Level       =   11, //闯关(隐藏玩家)
+    none        =   story, //没有比赛的关卡
 }

@@ -96,6 +96,12 @@ namespace UnityEngine
         /// <summary>Empties the scene and the loop, for a new start in the same process (tests).</summary>
         public static void Reset()
         {
+            // what the last start left behind is gone, as after a scene unload: it compares equal to null
+            foreach (GameObject go in s_Scene)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.ComponentList) c.m_Destroyed = true;
+            }
             s_Scene.Clear();
             s_Invokes.Clear();
             s_Coroutines.Clear();

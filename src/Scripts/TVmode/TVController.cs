@@ -33,6 +33,7 @@ public class TVController : MonoBehaviour
 		Page_Dialogue ,
 		Page_Tuturial,
 		Page_Ask,
+		Page_Girlbutton = 2,//女郎界面招募/选择按钮所在行
 	}
 
 	private click clickMethod ; 

@@ -13,6 +13,15 @@ public class AudioManager : ManagerBase
     public List<AudioInfo> AudioList = new List<AudioInfo>();
     public int CurSenceId;
 
+    /// <summary>
+    /// 音效Id(Audio表)
+    /// </summary>
+    public class Audio_NAME
+    {
+        //切换选择
+        public const int Audio_Select = 204;
+    }
+
     public override void Init()
     {
         base.Init();

@@ -625,3 +625,147 @@ public class CgPoint
         m_Instance.m_PointDict.Add(_Name, pPoint);
     }
 }
+
+//CG管理器(关卡中的CG对象)
+public class CGManager : ManagerBase
+{
+    public static readonly CGManager Instance = new CGManager();
+
+    private Dictionary<string, CgObject> m_CgObjectDict;
+    //不挂在CG对象下的物体(特效等),清理CG时一起删除
+    private List<GameObject> m_NotParentList;
+
+    public override void Init()
+    {
+        base.Init();
+
+        m_CgObjectDict = new Dictionary<string, CgObject>();
+        m_NotParentList = new List<GameObject>();
+
+        FadeManager.m_Fade = FadeManager.CreateFadeObj();
+        FadeManager.HitFadeObj();
+    }
+
+    //加载关卡的CG对象,完成后等待演员NPC加载,再通知场景
+    public static void LoadCGObjs(List<CGObjectData> pCgObjectList)
+    {
+        List<string> _PathList = new List<string>();
+        foreach (CGObjectData _CgObjData in pCgObjectList)
+        {
+            string _Path = CsvTable<Model>.GetRow(_CgObjData.modelId).AssetPath;
+            if (!_PathList.Contains(_Path))
+            {
+                _PathList.Add(_Path);
+            }
+        }
+        AssetManager.LoadBatchAsync(_PathList, 2, FinishLoadCGObjs, pCgObjectList);
+    }
+
+    private static void FinishLoadCGObjs(float pProgress, params object[] pArgs)
+    {
+        if (pProgress < 1)
+        {
+            return;
+        }
+
+        List<CGObjectData> _CgObjectList = (List<CGObjectData>)pArgs[0];
+        foreach (CGObjectData _CgObjData in _CgObjectList)
+        {
+            CreateCGObject(_CgObjData);
+        }
+
+        NPCBirthMgr.CheckLoadNpc();
+    }
+
+    private static void CreateCGObject(CGObjectData pCgObjData)
+    {
+        if (Instance.m_CgObjectDict.ContainsKey(pCgObjData.cgObjId))
+        {
+            ToolLog.LogError(LogUser.All, "cg object has exist:", pCgObjData.cgObjId);
+            return;
+        }
+        string _Path = CsvTable<Model>.GetRow(pCgObjData.modelId).AssetPath;
+        GameObject _Model = AssetManager.GetFinishLoadAsset(_Path).CreateGameObject();
+
+        CgObject _CgObject = new CgObject(pCgObjData);
+        _CgObject.SetModel(_Model, CgPoint.GetPoint(pCgObjData.birthPoint));
+        _CgObject.SetRotation(pCgObjData.rotation);
+        Instance.m_CgObjectDict.Add(pCgObjData.cgObjId, _CgObject);
+    }
+
+    //清理关卡的CG
+    public static void ClearCG()
+    {
+        CgCamera.Instance.Release();
+        CgCameraShake.StopShake();
+
+        foreach (CgObject _CgObject in Instance.m_CgObjectDict.Values)
+        {
+            _CgObject.Release();
+        }
+        Instance.m_CgObjectDict.Clear();
+
+        foreach (GameObject _GameObj in Instance.m_NotParentList)
+        {
+            if (_GameObj != null)
+            {
+                GameObject.Destroy(_GameObj);
+            }
+        }
+        Instance.m_NotParentList.Clear();
+
+        CgObjectManager.Release();
+        CgPoint.ClearPoint();
+    }
+
+    public static CgObject GetCGObject(string pCgObjId)
+    {
+        CgObject _CgObject = null;
+        Instance.m_CgObjectDict.TryGetValue(pCgObjId, out _CgObject);
+        return _CgObject;
+    }
+
+    //获得CG对象中心点
+    public static Transform GetCGTransform(string pCgObjId)
+    {
+        CgObject _CgObject = GetCGObject(pCgObjId);
+        if (_CgObject == null)
+        {
+            return null;
+        }
+        return _CgObject.GetCGTransform();
+    }
+
+    //获得CG对象或者场景中CG点
+    public static Transform GetTransform(string pName)
+    {
+        if (string.IsNullOrEmpty(pName))
+        {
+            return null;
+        }
+        Transform _Trans = GetCGTransform(pName);
+        if (_Trans == null)
+        {
+            _Trans = CgPoint.GetPoint(pName);
+        }
+        return _Trans;
+    }
+
+    //删除CG对象
+    public static void DeleCGObject(string pCgObjId)
+    {
+        CgObject _CgObject = GetCGObject(pCgObjId);
+        if (_CgObject == null)
+        {
+            return;
+        }
+        CgCamera.Instance.LeaveCGObject(_CgObject.GetCGTransform());
+        _CgObject.Release();
+        Instance.m_CgObjectDict.Remove(pCgObjId);
+    }
+
+    public static void AddToNotParent(GameObject pGameObj)
+    {
+        Instance.m_NotParentList.Add(pGameObj);
+    }
+}

@@ -2,4 +2,5 @@ public enum ComPropType
 {
     Missile = 0,
     Buff = 1,
+    StartProp = 2,
 }

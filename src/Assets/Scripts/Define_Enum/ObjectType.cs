@@ -1,4 +1,5 @@
 public enum ObjectType
 {
     NPC = 0,
+    ObT_Car = NPC,
 }

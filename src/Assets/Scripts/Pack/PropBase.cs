@@ -359,7 +359,7 @@ public class PropEvent
         switch (HandleType)
         {
             case (int)PropHandleEvent.Candy:
-                if (!Magnet.isAttract)
+                if (!MagnetBuff.isAttract)
                 {
                     if (Sound == 0) return;
                     AudioManager.Instance.PlayAudio(Sound);

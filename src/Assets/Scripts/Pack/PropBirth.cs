@@ -49,7 +49,7 @@ public class PropBirth : MonoBehaviour
         m_PropFixBirth.SetPropInfo(pArgs);
     }
 
-    public void SetOneFixInfo(PropFixData pPropFixData, int pRoad, bool pAdd, ActCreateProp pActCreateProp)
+    public void SetOneFixInfo(PropFixData pPropFixData, int pRoad = -1, bool pAdd = false, ActCreateProp pActCreateProp = null)
     {
         if (!pAdd)
         {

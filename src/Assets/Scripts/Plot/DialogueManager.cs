@@ -50,7 +50,7 @@ public class DialogueManager : ManagerBase
     {
         if (m_TalkIndex < pTalkItemList.Count)
         {
-            if (pTalkItemList[m_TalkIndex].talkType != TalkType.Ohter_AngelTalk)
+            if (pTalkItemList[m_TalkIndex].talkType != Dialogue.Ohter_AngelTalk)
                 Transit(pTalkItemList[m_TalkIndex]);//初始化对话框
             else
                 SetPhotoActiveFalse();

@@ -412,7 +412,7 @@ public class UIChange : MonoBehaviour
     /// <summary>
     /// 直接设置某一个UI是否可见
     /// </summary>
-    public static void DirectShow(string uiName, bool isVisible)
+    public static void DirectShow(string uiName, bool isVisible = true)
     {
         instance.DirectShow(dic[uiName], isVisible);
     }

@@ -35,6 +35,7 @@ public class ChestShake
             if (t >= duration)
             {
                 Stop();
+                return;
             }
             
             euler.z = delta;

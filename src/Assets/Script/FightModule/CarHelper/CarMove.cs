@@ -59,7 +59,7 @@ public class CarMove : MonoBehaviour
     public float m_ReadSpeed;
     private float accAdd = 0.2f;
 
-    public void Init(float pTargetSpeed, float pAccelerated, float pTurnSpeed, SpeedChangeHandle pSpeedChangeHandle)
+    public void Init(float pTargetSpeed, float pAccelerated, float pTurnSpeed, SpeedChangeHandle pSpeedChangeHandle = null)
     {
         if (pTargetSpeed == 0f)
         {

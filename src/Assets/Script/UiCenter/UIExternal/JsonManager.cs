@@ -22,7 +22,7 @@ public class JsonManager
     /// <summary>
     /// 类转换成字符串
     /// </summary>
-    public static string ObjectToString(object pObject)
+    public static string ObjectToString<T>(T pObject)
     {
         return JsonWriter.Serialize(pObject);
     }

@@ -26,3 +26,32 @@ public class SpBuff
 		HUDRoot.BuffIcon.SetActive(false);
 	}
 }
+
+/// <summary>
+/// 狂飙：车变身机器人
+/// </summary>
+public class Sprint : SpBuff
+{
+	public static bool isTransform = false;
+	
+	//变身时长跟随SprintBuff的计时
+	public Sprint(float pBuffTime)
+	{
+	}
+	
+	public override void SpBuffStart ()
+	{
+		isTransform = PlayerManager.GetPlayer().TryTransorm();
+		base.SpBuffStart ();
+	}
+	
+	public override void SpBuffEnd ()
+	{
+		if(isTransform)
+		{
+			PlayerManager.GetPlayer().StopTransorm();
+		}
+		isTransform = false;
+		base.SpBuffEnd ();
+	}
+}

@@ -557,7 +557,7 @@ public class StoryObject
 		if(m_CurIndex >= m_ActList.Count)
 		{
 			m_IsOverStory = false;
-			TimeManager.AddTimeBack(FinishStory, 0, pStopTime, 1, null, false);
+			TimeManager.AddTimeBack(pArgs => FinishStory(pArgs), 0, pStopTime, 1, null, false);
 			return;
 		}
 		

@@ -116,7 +116,7 @@ public class UIGirl : UIBase
         {
             isShowSelected = btnSelect.gameObject.activeInHierarchy;
             isShowBuy = btnRecruit.gameObject.activeInHierarchy;
-            TVController.ClearOneTVbutton(TVController.PageState.Page_Girlbutton);
+            TVController.ClearOneTVbutton((int)TVController.PageState.Page_Girlbutton);
 
             if (isShowBuy && !isShowSelected)
                 TVController.AddOneButton(btnRecruit.transform, Recruit);

@@ -116,7 +116,7 @@ public class ChaseCtion : Condition
 
     public override void Start()
     {
-        GKTime.StartUpdate(CheckRanKing);
+        GKTime.StartUpdate(() => CheckRanKing(), 0.5f);
     }
 
 }
@@ -634,7 +634,7 @@ public class QualifyingCtion : Condition
 
     public override void Start()
     {
-        GKTime.StartUpdate(CheckRanKing);
+        GKTime.StartUpdate(() => CheckRanKing(), 0.5f);
     }
 
 }

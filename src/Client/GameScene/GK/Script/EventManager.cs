@@ -11,17 +11,22 @@ public class EventManager : ManagerBase
     public EventManager()
     {
         m_EventDict = new Dictionary<EventKey, EventData>();
+    }
+
+    public override void Init()
+    {
+        base.Init();
 
         // 注册事件
         EventDispose.RegisterEvent();
     }
 
-    public static void TriggerEvent(EventKey pEventKey, bool pSaveLastArgs, params object[] pArgs)
+    public static void TriggerEvent(EventKey pEventKey, bool pSaveLastArgs = false, params object[] pArgs)
     {
         Instance._TriggerEvent(pEventKey, pSaveLastArgs, pArgs);
     }
 
-    public static void RegisterEvent(EventKey pEventKey, EventHandle pEventHandle, bool pTriggerRightNow, params object[] pDefault)
+    public static void RegisterEvent(EventKey pEventKey, EventHandle pEventHandle, bool pTriggerRightNow = false, params object[] pDefault)
     {
         Instance._RegisterEvent(pEventKey, pEventHandle, pTriggerRightNow, pDefault);
     }

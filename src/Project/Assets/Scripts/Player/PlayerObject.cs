@@ -111,7 +111,7 @@ public class PlayerObject {
 			AssetManager.LoadAsync(this,pTransformModel.AssetPath,FinishLoadTransorm,(int)LOAD_PRI.PLAYER);
 		}
 
-		if(GKManager.CurGKObject().gkType != default(GkType)){
+		if(GKManager.CurGKObject().gkType != default(GKType)){
 			GameObject pAudioObj = AudioManager.Instance.Accelerator;
 			if(!pAudioObj){
 				return;

@@ -32,7 +32,7 @@ public class PageDotNavi : MonoBehaviour
         }
     }
 
-    public virtual void Load(int count,int page)
+    public virtual void Load(int count,int page = 0)
     {
         bool isOddCount = count % 2 == 0 ? false : true;
         float offset = -count / 2 * dotWidth;

@@ -42,7 +42,7 @@ public class AssetManager
 			GetInstance().mAssetManagerMC.UnLoad(tSamePath);
 		}
 	}
-	public static AssetResout LoadRightNow(string pAssetPath,int pAssetGroup)
+	public static AssetResout LoadRightNow(string pAssetPath,int pAssetGroup = AssetGroup.AutoFree)
 	{
 		string tNowAssetPath = AssetDispose.GetNoSuffixPath (pAssetPath);
 		AssetResout tAssetResout = new AssetResout (tNowAssetPath,pAssetGroup);

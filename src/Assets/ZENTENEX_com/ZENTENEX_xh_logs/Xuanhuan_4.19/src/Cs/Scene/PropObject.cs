@@ -34,7 +34,7 @@ public class PropObject : MonoBehaviour
     {
         if (PropHandleType == 1)
         {
-            if (!Magnet.isAttract)
+            if (!MagnetBuff.isAttract)
             {
                 Attract();
             }
@@ -72,7 +72,7 @@ public class PropObject : MonoBehaviour
 
     private void AttractCoin()
     {
-        if (Magnet.isAttract)
+        if (MagnetBuff.isAttract)
         {
             PropCanGat type = (PropCanGat)CsvTable<Prop>.GetRow(PropId).Type;
             AchDispose.GatProp(type, 1);

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class CarBill : CsvRow
+{
+    public int BillID { get; private set; }
+}

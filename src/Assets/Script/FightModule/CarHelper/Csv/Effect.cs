@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Effect : CsvRow
+{
+    public string AssetPath { get; private set; }
+}

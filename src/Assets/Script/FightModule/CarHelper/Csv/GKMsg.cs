@@ -1,0 +1,5 @@
+using UnityEngine;
+public class GKMsg : CsvRow
+{
+    public string FalseMsg { get; private set; }
+}

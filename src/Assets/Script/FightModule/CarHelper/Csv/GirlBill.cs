@@ -1,0 +1,5 @@
+using UnityEngine;
+public class GirlBill : CsvRow
+{
+    public int BillID { get; private set; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class GirlPropertyFormat : CsvRow
+{
+    public string Detail { get; private set; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Head : CsvRow
+{
+    public string Path { get; private set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+public class MainConfig : CsvRow
+{
+    public string Des { get; private set; }
+    public string StrValue { get; private set; }
+}

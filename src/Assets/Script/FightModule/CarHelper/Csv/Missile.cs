@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Missile : CsvRow
+{
+    public int modelID { get; private set; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Road : CsvRow
+{
+    public string RoadName { get; private set; }
+}

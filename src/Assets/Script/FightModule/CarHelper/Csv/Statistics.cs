@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Statistics : CsvRow
+{
+    public string EventKey { get; private set; }
+}

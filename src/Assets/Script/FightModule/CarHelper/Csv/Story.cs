@@ -1,0 +1,5 @@
+using UnityEngine;
+public class Story : CsvRow
+{
+    public string StoryPath { get; private set; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// 对话参与者：挂在主角车的Pivot点上
+/// </summary>
+public class ChatParticipant : MonoBehaviour {
+}
