@@ -28,8 +28,28 @@ public static class SceneBuilder
         "SlipEffect", "RobotZoom", "FlyEffect", "UIPreload", "UINotify",
     };
 
+    /// <summary>The screens' prefabs, saved hidden: UIBase.Show shows only a hidden screen.</summary>
+    static readonly string[] HiddenPrefabs =
+    {
+        "UI/UILoading", "UI/Car/UICarIntro", "UI/Car/UICarDetail", "UI/Car/UICarPurchase",
+        "UI/Car/MaxUpgradePopup", "UI/Car/UICarUpgrade", "UI/UIGame", "UI/UIReady",
+        "UI/Achievements/AchUIMgr", "UI/UITop", "UI/Chapter/UIChapters", "UI/Game/PauseMenu",
+        "UI/Result/UISettleSuccess", "UI/Result/UISettleFail", "UI/Result/UIRevive", "UI/Result/UIFailGuide",
+        "UI/Result/UITrialPopup", "UI/Result/UISalePopup", "UI/Result/UIGiftPay", "UI/Girls/UIGirl",
+        "UI/Store/UISinglePopup", "UI/Store/UIBagPopup", "UI/Main/UIKeFuPopup", "UI/Store/UIExchange",
+        "UI/Store/UIStore", "UI/UISettings", "UI/Login/UILogin", "UI/UIMain", "UI/Main/UIBulletin",
+        "UI/UIStart", "UI/UIQuitDialog", "UI/UIQuickPayment", "UI/UIGirlMgr", "UI/Mission/MissionUIMgr",
+        "QuDao/AiPai/UIAiPai", "UI/Plot/Aside", "UI/Plot/Ask", "UI/Plot/DialogueUI", "UI/Plot/DialogueUI_Short",
+    };
+
     /// <summary>Singletons of the race, that sit in the race screen's prefab.</summary>
     static readonly string[] RaceSingletons = { "GirlVoiceControl", "BuffHintControl", "MPControl" };
+
+    /// <summary>The component of a blank prefab, to give it the values the prefab would hold.</summary>
+    static T Prefab<T>(string path) where T : Component
+    {
+        return ((GameObject)Resources.Load(path)).GetComponent<T>();
+    }
 
     public static void Build()
     {
@@ -65,6 +85,36 @@ public static class SceneBuilder
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
             go.name = name;
             go.transform.parent = uiCamera.transform;
+        }
+
+        foreach (string path in HiddenPrefabs)
+        {
+            ((GameObject)Resources.Load(path)).SetActive(false);
+        }
+
+        // the story screens, whose prefabs are not named after their component
+        Prefab<AsideUI>("UI/Plot/Aside");
+        Prefab<AskUI>("UI/Plot/Ask");
+        Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
+
+        // the showroom's halls, with the models of their backgrounds
+        UI3D showroom = ((GameObject)Object.Instantiate(Resources.Load("UI3D"))).GetComponent<UI3D>();
+        showroom.halls = new[]
+        {
+            new HallInfo { type = HallType.Warehouse, modelId = 71 },
+            new HallInfo { type = HallType.Exhibition, modelId = 72 },
+            new HallInfo { type = HallType.Normal, modelId = 71 },
+        };
+
+        // the chapter screen's story choice, with its one faction
+        Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+
+        // the race screen's item buttons, one for each item the player carries
+        UIGame race = Prefab<UIGame>("UI/UIGame");
+        race.handChange.items = new UIItem[3];
+        for (int i = 0; i < race.handChange.items.Length; i++)
+        {
+            race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
         }
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");

@@ -1,21 +1,28 @@
+using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
 /// Starts the game for a test as host/ does, but behind the licence check: the scene from host's
 /// SceneBuilder, Main added disabled (its Start, with the key check, never runs), and the steps that
-/// Main.Start runs after the check. Then frames run until the title screen is up.
+/// Main.Start runs after the check. Then frames run until the title screen is up. A start is a new
+/// process: run the test step that boots through NewProcess.Run.
 /// </summary>
 public static class Boot
 {
-    public static Main Start()
+    /// <summary>A start on a fresh save (a new persistent data folder), or on the save the last start left.</summary>
+    public static Main Start(bool freshSave = true)
     {
-        Engine.Reset();
+        if (freshSave)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
+        }
         SceneBuilder.Build();
         GameObject go = new GameObject("Main");
-        go.SetActive(false);
         Main main = go.AddComponent<Main>();
         main.enabled = false;
-        go.SetActive(true);
         Main.Instance = main;
 
         Config.canShowErr = false;
@@ -30,5 +37,23 @@ public static class Boot
 
         Engine.Run(60);
         return main;
+    }
+
+    /// <summary>A tap on a widget: NGUI's OnClick message to its object, then a frame.</summary>
+    public static void Tap(Component widget)
+    {
+        widget.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Engine.Step();
+    }
+
+    /// <summary>Runs frames until the condition holds (at most the given seconds of game time).</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds = 30f)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++)
+        {
+            if (condition()) return true;
+            Engine.Step();
+        }
+        return condition();
     }
 }

@@ -132,10 +132,18 @@ namespace UnityEngine
             while (path.StartsWith("//")) path = path.Substring(1);
             if (!File.Exists(path))
             {
-                m_Error = "Couldn't open file " + path;
+                // missing art (a bundle, texture, sound, material) is a blank placeholder; missing data is an error
+                if (!IsData(path)) m_Bytes = new byte[0];
+                else m_Error = "Couldn't open file " + path;
                 return;
             }
             m_Bytes = File.ReadAllBytes(path);
+        }
+
+        static bool IsData(string path)
+        {
+            string ext = Path.GetExtension(path).ToLowerInvariant();
+            return ext == ".csv" || ext == ".xml" || ext == ".data" || ext == ".txt" || ext == ".json" || ext == "";
         }
 
         void Request(string url, WWWForm form)
@@ -176,10 +184,16 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A bundle whose main asset is a blank prefab named after the file.</summary>
+        /// <summary>A bundle whose main asset is a blank one named after the file.</summary>
         public AssetBundle assetBundle
         {
-            get { return m_Error != null ? null : new AssetBundle(Path.GetFileNameWithoutExtension(m_Url)); }
+            get
+            {
+                if (m_Error != null) return null;
+                string ext = Path.GetExtension(m_Url).ToLowerInvariant();
+                Type main = ext == ".mat" ? typeof(Material) : (ext == ".ogg" || ext == ".mp3" || ext == ".ms" ? typeof(AudioClip) : typeof(Object));
+                return new AssetBundle(Path.GetFileNameWithoutExtension(m_Url), main);
+            }
         }
 
         public void Dispose() { }
@@ -187,9 +201,16 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        internal AssetBundle(string mainName) { name = mainName; }
+        readonly Type m_MainType;
 
-        public Object mainAsset { get { return Resources.Load(name); } }
+        internal AssetBundle(string mainName, Type mainType)
+        {
+            name = mainName;
+            m_MainType = mainType;
+        }
+
+        /// <summary>A blank asset of the bundle's kind: a material, a sound, or a prefab.</summary>
+        public Object mainAsset { get { return Resources.Load(name, m_MainType); } }
 
         public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest(Resources.Load(name, type)); }
 

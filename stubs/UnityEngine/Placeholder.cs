@@ -47,7 +47,7 @@ namespace UnityEngine
             if (s_GameTypes == null)
             {
                 s_GameTypes = new Dictionary<string, Type>();
-                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Object).Assembly).Assemblies)
                 {
                     if (a == typeof(Object).Assembly || a.IsDynamic) continue;
                     string an = a.GetName().Name;
@@ -78,22 +78,16 @@ namespace UnityEngine
             foreach (Transform child in root.transform.m_Children.ToArray()) FillTree(child.gameObject);
         }
 
-        /// <summary>Fills the empty serialized fields of a game component in a placeholder tree.</summary>
+        /// <summary>Fills the empty serialized fields of a game component: in a placeholder tree all of them,
+        /// elsewhere those of a [Serializable] class, which Unity's serializer never leaves null.</summary>
         internal static void Fill(Component c)
         {
-            if (!c.gameObject.m_Placeholder || c.GetType().Assembly == typeof(Object).Assembly || s_Depth > 2) return;
+            if (c.GetType().Assembly == typeof(Object).Assembly || s_Depth > 2) return;
+            bool blank = c.gameObject.m_Placeholder;
             s_Depth++;
             try
             {
-                for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (!Clone.IsSerialized(f) || f.GetValue(c) != null) continue;
-                        object value = Blank(c.transform, f.Name, f.FieldType);
-                        if (value != null) f.SetValue(c, value);
-                    }
-                }
+                FillFields(c, c.transform, blank);
             }
             finally
             {
@@ -101,12 +95,38 @@ namespace UnityEngine
             }
         }
 
+        static void FillFields(object target, Transform owner, bool blank)
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Clone.IsSerialized(f) || f.GetValue(target) != null) continue;
+                    object value = blank ? Blank(owner, f.Name, f.FieldType) : Serializable(f.FieldType);
+                    if (value == null) continue;
+                    f.SetValue(target, value);
+                    // a serializable class holds serialized fields of its own
+                    if (!(value is Object) && !(value is string) && !(value is System.Collections.IEnumerable)) FillFields(value, owner, blank);
+                }
+            }
+        }
+
+        static object Serializable(Type type)
+        {
+            if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+                && type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+            return null;
+        }
+
         static object Blank(Transform owner, string name, Type type)
         {
             if (type == typeof(string)) return "";
-            if (type == typeof(GameObject)) return MakeChild(owner, name).gameObject;
-            if (type == typeof(Transform)) return MakeChild(owner, name);
-            if (CanMake(type)) return MakeChild(owner, name).gameObject.AddComponent(type);
+            object serializable = Serializable(type);
+            if (serializable != null) return serializable;
+            // an object a field points at sits in a group of its own, as widgets in a prefab do
+            if (type == typeof(GameObject)) return MakeChild(MakeChild(owner, name), name).gameObject;
+            if (type == typeof(Transform)) return MakeChild(MakeChild(owner, name), name);
+            if (CanMake(type)) return MakeChild(MakeChild(owner, name), name).gameObject.AddComponent(type);
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
