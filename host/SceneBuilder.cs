@@ -80,6 +80,9 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
+        // the race countdown's sprites: 3, 2, 1, GO
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "GO" };
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
@@ -94,7 +97,9 @@ public static class SceneBuilder
 
         // the story screens, whose prefabs are not named after their component
         Prefab<AsideUI>("UI/Plot/Aside");
-        Prefab<AskUI>("UI/Plot/Ask");
+        // the ask screen's two choice buttons
+        AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
+        ask.AskBtn = new[] { ask.transform.Find("BackGround/Ask_1").GetComponent<UIButton>(), ask.transform.Find("BackGround/Ask_2").GetComponent<UIButton>() };
         Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
 
         // the showroom's halls, with the models of their backgrounds

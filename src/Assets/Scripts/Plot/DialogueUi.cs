@@ -34,7 +34,7 @@ public class DialogueUI : UIBase
         {
             TVController.AddOneButton(SkipButton.transform, new TVController.click(On_SimpleTap), -1);
         }
-        else
+        else if (CgDispose.SkipBtn)
         {
             TVController.AddOneButton(CgDispose.SkipBtn.transform, new TVController.click(CgDispose.SkipGgOnClick), -1);
         }

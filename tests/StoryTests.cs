@@ -1,0 +1,144 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Stories and their CG scenes (JOBS.md A2, G4, C1): the opening race's story 1 in level 1001, the level's
+/// CG objects, the skip button, and the race start after the CG objects load.
+/// </summary>
+public class StoryTests
+{
+    static void PressStartTwice()
+    {
+        UIStart title = UIManager.GetUI<UIStart>();
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Boot.Tap(title.btn_Start);
+    }
+
+    /// <summary>A fresh start, the title's button pressed twice: the opening race, up to its story.</summary>
+    static StoryObject EnterTheOpeningStory()
+    {
+        Boot.Start();
+        PressStartTwice();
+        Assert.True(Boot.RunUntil(() => StoryManager.GetStoryObject(1).InEnter));
+        return StoryManager.GetStoryObject(1);
+    }
+
+    /// <summary>Runs frames until the condition holds, tapping through each dialogue as a player reads it.</summary>
+    static bool ReadUntil(System.Func<bool> condition, float seconds = 30f)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++)
+        {
+            if (condition()) return true;
+            if (i % 30 == 29 && DialogueManager.Instance.CurDialogueList.Count > 0)
+            {
+                EasyTouch.RaiseSimpleTap(new Gesture { pickObject = DialogueManager.Instance.CurDialogueList[0].DialogueObj });
+            }
+            Engine.Step();
+        }
+        return condition();
+    }
+
+    static bool Near(Vector3 a, Vector3 b)
+    {
+        return Vector3.Distance(a, b) < 0.01f;
+    }
+
+    static bool AskShown()
+    {
+        return DialogueManager.Instance.CurAsk != null && DialogueManager.Instance.CurAsk.DialogueObj != null;
+    }
+
+    [Fact]
+    public void OpeningStoryRunsItsCgTalkAndAskToTheEnd()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(OpeningStoryToItsEnd));
+        NewProcess.Run(typeof(StoryTests), nameof(ChosenStoryClosesInStorySave));
+    }
+
+    static void OpeningStoryToItsEnd()
+    {
+        StoryObject story = EnterTheOpeningStory();
+        Transform camera = Camera.main.transform;
+
+        // fade in from black, then the camera at its CG point, the rival moved to the end of its run
+        UITexture fade = FadeManager.m_Fade.GetComponent<UITexture>();
+        Assert.True(Boot.RunUntil(() => FadeManager.m_Fade.activeSelf));
+        Assert.True(fade.color.a > 0.5f);
+        Assert.True(Boot.RunUntil(() => Near(camera.position, CgPoint.GetPoint("CG_Camera").position)));
+        Assert.Equal(0f, fade.color.a);
+        Assert.True(Boot.RunUntil(() => Near(CGManager.GetCGTransform("enemy").position, CgPoint.GetPoint("CG_EnemyRun").position)));
+
+        // the camera shakes and comes back to rest
+        CgCameraShake shake = null;
+        Assert.True(Boot.RunUntil(() => (shake = camera.GetComponent<CgCameraShake>()) != null && shake.enabled));
+        Assert.True(Boot.RunUntil(() => !shake.enabled));
+        Assert.True(Near(camera.position, CgPoint.GetPoint("CG_Camera").position));
+
+        // the talk read to its end, then the ask: the first answer hands on to the garage tutorial
+        Assert.True(ReadUntil(AskShown));
+        Assert.Equal("好啊，带我看看", UIManager.GetUI<AskUI>().AskBtn[0].GetComponentInChildren<UILabel>().text);
+        Engine.Step(); // shown: its buttons are wired in its Start
+        Boot.Tap(UIManager.GetUI<AskUI>().AskBtn[0]);
+        Assert.True(Boot.RunUntil(() => !story.InEnter));
+
+        // the rival deleted, the screen faded back, the skip button gone; story 1 is not saved (the level
+        // ends on it, so a replay plays it again), the story its answer chose is saved as active
+        Assert.Null(CGManager.GetCGObject("enemy"));
+        Assert.False(FadeManager.m_Fade.activeSelf);
+        Assert.False(CgDispose.SkipBtn.activeSelf);
+        Assert.False(Save.GetStoryData().GetStoryActive(1));
+        Assert.True(Save.GetStoryData().GetStoryActive(2));
+
+        // the opening level ends on its story and the next level's race starts
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1002 && UIManager.GetUI<UIGame>().GetComponent<UIWidget>().alpha == 1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void ChosenStoryClosesInStorySave()
+    {
+        // the hub shows: the saved story, bound to it, enters
+        Boot.Start(false);
+        PressStartTwice();
+        StoryObject story = StoryManager.GetStoryObject(2);
+        Assert.True(Boot.RunUntil(() => story.InEnter));
+
+        // its talk read, it points at the Play button; the tap on it ends the story
+        UIButton play = UIManager.GetUI<UIMain>().transform.Find("Bottom/Play").GetComponent<UIButton>();
+        Assert.True(ReadUntil(() => Tutorial.instance.aHint.widget == play.GetComponent<UIWidget>()));
+        Boot.Tap(play);
+        Assert.True(Boot.RunUntil(() => !story.InEnter));
+        Assert.True(Save.GetStoryData().GetStoryClose(2));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void CgObjectsLoadBeforeTheRaceAndSkippingTheCgEndsTheStory()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(SkipTheOpeningCg));
+    }
+
+    static void SkipTheOpeningCg()
+    {
+        StoryObject story = EnterTheOpeningStory();
+
+        // level 1001's CG objects stand at their birth points, and the player is loaded behind them
+        Assert.True(Near(CGManager.GetCGTransform("hero").position, CgPoint.GetPoint("CG_Hero").position));
+        Assert.True(Near(CGManager.GetCGTransform("enemy").position, CgPoint.GetPoint("CG_Enemy").position));
+        Assert.NotNull(PlayerManager.GetPlayer().CarModel);
+
+        // skipped during the first talk: the story ends with its dialogue, fade and shake
+        Assert.True(Boot.RunUntil(() => DialogueManager.Instance.CurDialogueList.Count > 0));
+        Boot.Tap(CgDispose.SkipBtn.GetComponent<UIButton>());
+        Assert.False(story.InEnter);
+        Assert.Empty(DialogueManager.Instance.CurDialogueList);
+        Assert.False(FadeManager.m_Fade.activeSelf);
+        Assert.False(CgDispose.SkipBtn.activeSelf);
+
+        // the level ends; level 1002 has no CG objects, and its race starts all the same
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1002 && UIManager.GetUI<UIGame>().GetComponent<UIWidget>().alpha == 1));
+        Assert.Null(CGManager.GetCGObject("hero"));
+        Assert.False(GKManager.GKInPause());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
