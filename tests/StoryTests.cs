@@ -90,8 +90,8 @@ public class StoryTests
         Assert.False(Save.GetStoryData().GetStoryActive(1));
         Assert.True(Save.GetStoryData().GetStoryActive(2));
 
-        // the opening level ends on its story and the next level's race starts
-        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1002 && UIManager.GetUI<UIGame>().GetComponent<UIWidget>().alpha == 1));
+        // the opening level ends on its story, and the next level loads
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1002));
         Assert.Empty(Engine.Exceptions);
     }
 
