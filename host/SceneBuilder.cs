@@ -109,6 +109,30 @@ public static class SceneBuilder
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
 
+        // the chapter screen's medal hint, with a chest for each reward of a medal
+        CupRewardHint cupHint = Prefab<UIChapters>("UI/Chapter/UIChapters").cupHint;
+        cupHint.chests = new UISprite[4];
+        for (int i = 0; i < cupHint.chests.Length; i++)
+        {
+            cupHint.chests[i] = cupHint.transform.Find("Chest" + i).GetComponent<UISprite>();
+        }
+
+        // the girl screen's rows, one for each of a girl's three properties
+        UIGirl girl = Prefab<UIGirl>("UI/Girls/UIGirl");
+        girl.properties = new UIGirlProperty[GirlDataLoader.EnhanceCount];
+        for (int i = 0; i < girl.properties.Length; i++)
+        {
+            girl.properties[i] = girl.transform.Find("Property" + i).GetComponent<UIGirlProperty>();
+        }
+
+        // the exchange screen's offers, one for each coin or diamond row of the store
+        UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
+        exchange.items = new ExchangeItem[6];
+        for (int i = 0; i < exchange.items.Length; i++)
+        {
+            exchange.items[i] = exchange.transform.Find("Item" + i).GetComponent<ExchangeItem>();
+        }
+
         // the race screen's item buttons, one for each item the player carries
         UIGame race = Prefab<UIGame>("UI/UIGame");
         race.handChange.items = new UIItem[3];
