@@ -53,6 +53,7 @@ public class FrontEndTests
         Save.SaveData();
     }
 
+    /// <summary>A tap on the top bar's back button, and the fades of the change of screen.</summary>
     internal static void TapBack()
     {
         Boot.Tap(UIManager.GetUI<UITop>().transform.Find("Normal/Btn_Back"));
@@ -109,6 +110,7 @@ public class FrontEndTests
 
     static void HubButtons()
     {
+        // today's sign-in taken: no sign-in window on entering; the code joins the hub's buttons to the remote
         UIMain main = StartInTheHub();
         Assert.False(UIManager.GetUI<UILogin>().InShowing());
 
