@@ -146,14 +146,6 @@ public static class SceneBuilder
             race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
         }
 
-        // the exchange window's items, one for each coin and diamond item of the store
-        UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
-        exchange.items = new ExchangeItem[6];
-        for (int i = 0; i < exchange.items.Length; i++)
-        {
-            exchange.items[i] = exchange.transform.Find("Item" + i).GetComponent<ExchangeItem>();
-        }
-
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
         foreach (string name in RaceSingletons)
         {
