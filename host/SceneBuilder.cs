@@ -94,7 +94,13 @@ public static class SceneBuilder
 
         // the story screens, whose prefabs are not named after their component
         Prefab<AsideUI>("UI/Plot/Aside");
-        Prefab<AskUI>("UI/Plot/Ask");
+        AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
+        // the ask screen's two choice buttons, under the labels that show the choices
+        ask.AskBtn = new[]
+        {
+            ask.transform.Find("BackGround/Ask_1").GetComponent<UIButton>(),
+            ask.transform.Find("BackGround/Ask_2").GetComponent<UIButton>(),
+        };
         Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
 
         // the showroom's halls, with the models of their backgrounds
@@ -108,6 +114,29 @@ public static class SceneBuilder
 
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+
+        // the sign-in screen's seven days, each showing the SignReward row of its id
+        Transform days = Prefab<UILogin>("UI/Login/UILogin").signReward.group;
+        for (int i = 0; i < 7; i++)
+        {
+            days.GetChild(i).GetComponent<UISignGrid>().id = i + 1;
+        }
+
+        // the achievement list: a vertical grid of rows 130 apart in a scroll view, each row's reward
+        // button taking taps through the row's box collider
+        AchUIMgr achievements = Prefab<AchUIMgr>("UI/Achievements/AchUIMgr");
+        Transform list = achievements.transform.Find("Scroll View");
+        achievements.achMove = list.GetComponent<AchMove>();
+        achievements.Grid = list.Find("Grid").GetComponent<UIWrapContent>();
+        achievements.Grid.itemSize = 130;
+        achievements.Grid.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        achievements.achMove.AchItemComp = new AchItem[5];
+        for (int i = 0; i < achievements.achMove.AchItemComp.Length; i++)
+        {
+            AchItem row = achievements.Grid.transform.Find("Item" + i).GetComponent<AchItem>();
+            row.Box = row.GetRewardBtn.gameObject.AddComponent<BoxCollider>();
+            achievements.achMove.AchItemComp[i] = row;
+        }
 
         // the race screen's item buttons, one for each item the player carries
         UIGame race = Prefab<UIGame>("UI/UIGame");

@@ -234,7 +234,7 @@ public class AchUIMgr : UIBase
         DiamonCount = 0;
                 
         //获取所有已完成但是未领取的成就
-        for(int i=1;i<AchManager.AchDict.Count;i++)
+        for(int i=1;i<=AchManager.AchDict.Count;i++)
         {
             if(AchManager.AchDict.ContainsKey (i))
             {

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs G1-G3 from the hub: the daily sign-in, achievements and daily missions. Race stats are recorded
+/// through AchDispose, as the race records them (NPC wrecks, overtakes, drift, levels passed).
+/// </summary>
+public class RewardJobTests
+{
+    /// <summary>A player past the opening race presses the title's start button twice and reaches the hub.</summary>
+    static UIMain EnterHub()
+    {
+        Save.GetGKData().firstEnter = false;
+        UIStart title = UIManager.GetUI<UIStart>();
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Boot.Tap(title.btn_Start);
+        UIMain hub = UIManager.GetUI<UIMain>();
+        Assert.True(Boot.RunUntil(() => hub.InShowing()));
+        Engine.RunSeconds(1);
+        return hub;
+    }
+
+    static void DayPasses()
+    {
+        Save.GetLoginData().lastQuit = DateTime.Now.AddDays(-1).ToShortDateString();
+        Save.SaveData();
+    }
+
+    // G1: the hub pops the sign-in up; its button gives the first day's reward once, and the day is saved
+    [Fact]
+    public void SignInGivesTheDaysRewardOnceADay()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(SignInFirstDay));
+        NewProcess.Run(typeof(RewardJobTests), nameof(SignInSameDayAgain));
+    }
+
+    static void SignInFirstDay()
+    {
+        Boot.Start();
+        EnterHub();
+        UILogin login = UIManager.GetUI<UILogin>();
+        Assert.True(login.InShowing());
+        Transform firstDay = login.signReward.group.GetChild(0);
+        Assert.False(firstDay.Find("Ok").gameObject.activeSelf);
+
+        Transform get = login.transform.Find("Btn_Get");
+        Boot.Tap(get);
+        Assert.Equal(1000 + 500, Save.GetPackData().CoinCount);
+        Assert.Equal(1, Save.GetLoginData().signDays);
+        Assert.Equal(DateTime.Now.ToShortDateString(), Save.GetLoginData().lastQuit);
+        Assert.True(firstDay.Find("Ok").gameObject.activeSelf);
+        Assert.True(UIManager.GetUI<UISinglePopup>().InShowing());
+
+        Boot.Tap(get);
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
+        Assert.Equal(1, Save.GetLoginData().signDays);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void SignInSameDayAgain()
+    {
+        Boot.Start(false);
+        UIMain hub = EnterHub();
+        UILogin login = UIManager.GetUI<UILogin>();
+        Assert.False(login.InShowing());
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
+
+        hub.ShowLoginBonus(); // the hub's Login button
+        Assert.True(login.InShowing());
+        Assert.Equal("关 闭", login.btnContent.text);
+        Boot.Tap(login.transform.Find("Btn_Get"));
+        Engine.RunSeconds(1);
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
+        Assert.Equal(1, Save.GetLoginData().signDays);
+        Assert.False(login.InShowing());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // G1: with VIP (level 2, bonus x2) a VIP day's reward is doubled, a day without the VIP mark is not
+    [Fact]
+    public void SignInDoublesOnlyVipDaysForAVip()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(SignInVipDay));
+        NewProcess.Run(typeof(RewardJobTests), nameof(SignInPlainDay));
+    }
+
+    static void SignInVipDay()
+    {
+        Boot.Start();
+        Save.GetLoginData().signDays = 3;
+        Save.GetPackData().vipLevel = 2;
+        EnterHub();
+        Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
+        Assert.Equal(1000 + 2 * 1000, Save.GetPackData().CoinCount);
+        Assert.Equal(4, Save.GetLoginData().signDays);
+        DayPasses();
+    }
+
+    static void SignInPlainDay()
+    {
+        Boot.Start(false);
+        EnterHub();
+        int items = Save.GetPackData().CommonProps["1001002"];
+        Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
+        Assert.Equal(items + 2, Save.GetPackData().CommonProps["1001002"]);
+        Assert.Equal(5, Save.GetLoginData().signDays);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // G2: race stats reach three achievements; one is claimed from its row, the rest all at once by
+    // currency; each reward is given once and the hub's count follows
+    [Fact]
+    public void AchievementsReachedInRacesAreClaimedOnce()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(ClaimAchievements));
+    }
+
+    static void ClaimAchievements()
+    {
+        Boot.Start();
+        for (int i = 1; i <= 20; i++) AchDispose.OverTake(i);
+        for (int i = 0; i < 10; i++) AchDispose.DesCar((CarType)1, 1);
+        foreach (int level in new[] { 1001, 1002, 1003, 1004, 1005 })
+        {
+            AchDispose.RefreshMacthAch(level, GKManager.GetGKObject(level).gkType);
+        }
+        UIMain hub = EnterHub();
+        PackData pack = Save.GetPackData();
+
+        hub.ShowAchieve(); // the hub's Achievements button
+        AchUIMgr achievements = UIManager.GetUI<AchUIMgr>();
+        Engine.RunSeconds(1);
+        Assert.True(achievements.InShowing());
+        Assert.Equal("3", hub.achFValue.text);
+        Assert.EndsWith("3/12", achievements.ProLabel.text);
+
+        // the reached ones come first: destroy 10 cars (500 coins), overtake 20 (500 coins), pass 5 levels (10 diamonds)
+        AchItem first = achievements.achMove.AchItemComp[0];
+        Assert.Equal(1, first.AchId);
+        Boot.Tap(first.GetRewardBtn);
+        Assert.Equal(1000 + 500, pack.CoinCount);
+        Assert.True(Save.GetAchSaveData().AchInfoDict["1"].IsGeted);
+        Assert.Equal("2", hub.achFValue.text);
+
+        Boot.Tap(achievements.CoinBtn);
+        Assert.Equal(1500 + 500, pack.CoinCount);
+        Assert.Equal("1", hub.achFValue.text);
+        Boot.Tap(achievements.DiamondBtn);
+        Assert.Equal(20 + 10, pack.DiamondCount);
+        Assert.Equal("0", hub.achFValue.text);
+
+        Boot.Tap(achievements.CoinBtn);
+        Boot.Tap(achievements.DiamondBtn);
+        Engine.RunSeconds(1);
+        foreach (AchItem row in achievements.achMove.AchItemComp)
+        {
+            Boot.Tap(row.GetRewardBtn);
+        }
+        Assert.Equal(2000, pack.CoinCount);
+        Assert.Equal(30, pack.DiamondCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // G2: claiming all at once reaches the last achievement of the table
+    [Fact]
+    public void ClaimAllTakesTheTablesLastAchievement()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(ClaimLastAchievement));
+    }
+
+    static void ClaimLastAchievement()
+    {
+        Boot.Start();
+        Save.GetGirlData().maxAchieves = 5;
+        UIMain hub = EnterHub();
+        hub.ShowAchieve();
+        Engine.RunSeconds(1);
+        Assert.Equal("1", hub.achFValue.text);
+        Boot.Tap(UIManager.GetUI<AchUIMgr>().DiamondBtn);
+        Assert.Equal(20 + 30, Save.GetPackData().DiamondCount);
+        Assert.Equal("0", hub.achFValue.text);
+    }
+}
