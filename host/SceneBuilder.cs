@@ -115,6 +115,15 @@ public static class SceneBuilder
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
 
+        // the hub's buttons, each taking taps through its box collider
+        Transform hub = Prefab<UIMain>("UI/UIMain").transform;
+        foreach (string path in new[] { "Left/Achievements", "Left/Login", "Left/Mission", "Bottom/BuyCar", "Bottom/Upgrade", "Bottom/Girls", "Bottom/Store", "Bottom/Play" })
+        {
+            Transform button = hub.Find(path);
+            button.gameObject.AddComponent<UIButton>();
+            button.gameObject.AddComponent<BoxCollider>();
+        }
+
         // the sign-in screen's seven days, each showing the SignReward row of its id
         Transform days = Prefab<UILogin>("UI/Login/UILogin").signReward.group;
         for (int i = 0; i < 7; i++)
@@ -122,8 +131,9 @@ public static class SceneBuilder
             days.GetChild(i).GetComponent<UISignGrid>().id = i + 1;
         }
 
-        // the achievement list: a vertical grid of rows 130 apart in a scroll view, each row's reward
-        // button taking taps through the row's box collider
+        // the achievement list: a scroll view with a grid of rows 130 apart that scrolls up and down (the
+        // grid finds its panel and scroll view from itself up), each row's reward button taking taps
+        // through the row's box collider
         AchUIMgr achievements = Prefab<AchUIMgr>("UI/Achievements/AchUIMgr");
         Transform list = achievements.transform.Find("Scroll View");
         achievements.achMove = list.GetComponent<AchMove>();

@@ -10,7 +10,7 @@ using Xunit;
 public class RewardJobTests
 {
     /// <summary>A player past the opening race presses the title's start button twice and reaches the hub.</summary>
-    static UIMain EnterHub()
+    internal static UIMain EnterHub()
     {
         Save.GetGKData().firstEnter = false;
         UIStart title = UIManager.GetUI<UIStart>();
@@ -182,5 +182,129 @@ public class RewardJobTests
         Boot.Tap(UIManager.GetUI<AchUIMgr>().DiamondBtn);
         Assert.Equal(20 + 30, Save.GetPackData().DiamondCount);
         Assert.Equal("0", hub.achFValue.text);
+    }
+
+    static Dictionary<string, int> MissionIds()
+    {
+        Dictionary<string, int> ids = new Dictionary<string, int>();
+        foreach (KeyValuePair<string, MissionItemData> slot in Save.GetMissionData().FinishDict)
+        {
+            ids[slot.Key] = slot.Value.missionId;
+        }
+        return ids;
+    }
+
+    static string SlotOf(MissionType type)
+    {
+        foreach (KeyValuePair<string, int> slot in MissionIds())
+        {
+            if (CsvTable<Mission>.GetRow(slot.Value).Type == (int)type) return slot.Key;
+        }
+        return null;
+    }
+
+    static void AssertThreeMissionsOfOtherTypes()
+    {
+        HashSet<int> types = new HashSet<int>();
+        foreach (int id in MissionIds().Values)
+        {
+            types.Add(CsvTable<Mission>.GetRow(id).Type);
+        }
+        Assert.Equal(3, types.Count);
+    }
+
+    // G3: three missions of the day; a race's wrecks finish one, its reward is claimed once, and after the
+    // daily refresh time the next start brings new missions in place of the finished and the untouched one
+    [Fact]
+    public void DailyMissionsProgressInRacesAndRenewAfterTheRefreshTime()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(ClaimMission));
+        NewProcess.Run(typeof(RewardJobTests), nameof(MissionsOfTheNextDay));
+    }
+
+    static void ClaimMission()
+    {
+        Boot.Start();
+        AssertThreeMissionsOfOtherTypes();
+        string destroy = SlotOf(MissionType.DestroyCar);
+        string drift = SlotOf(MissionType.Drift);
+        for (int i = 0; i < 5; i++) AchDispose.DesCar((CarType)1, 1);
+        AchDispose.DriftDis(4);
+        UIMain hub = EnterHub();
+        Assert.Equal("1", hub.missFValue.text);
+
+        hub.ShowMissionUI(); // the hub's Mission button
+        MissionUIMgr ui = UIManager.GetUI<MissionUIMgr>();
+        Engine.RunSeconds(1);
+        Dictionary<string, MissionItem> items = new Dictionary<string, MissionItem>();
+        foreach (MissionItem item in ui.UIGridCompent.GetComponentsInChildren<MissionItem>())
+        {
+            items[item.ItemId.ToString()] = item;
+        }
+        Assert.Equal("5/5", items[destroy].ProgressLabel.text);
+        Assert.Equal("4/10", items[drift].ProgressLabel.text);
+
+        Boot.Tap(ui.GetRewardBtn);
+        Assert.Equal(1000 + 500, Save.GetPackData().CoinCount);
+        Assert.True(Save.GetMissionData().FinishDict[destroy].finish);
+        Assert.True(items[destroy].FinishLabel.gameObject.activeSelf);
+        Assert.Equal("0", hub.missFValue.text);
+        Boot.Tap(ui.GetRewardBtn);
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
+        Assert.Empty(Engine.Exceptions);
+
+        // a day later
+        Save.GetMissionData().DateTime = Save.GetMissionData().DateTime.AddDays(-1);
+        Save.SaveData();
+    }
+
+    static void MissionsOfTheNextDay()
+    {
+        Boot.Start(false);
+        Dictionary<string, int> today = MissionIds();
+        AssertThreeMissionsOfOtherTypes();
+        string drift = SlotOf(MissionType.Drift);
+        Assert.NotNull(drift);
+        Assert.Equal(4, MissionManager.Instance.MissionDict[today[drift]].Progress);
+        foreach (KeyValuePair<string, int> slot in today)
+        {
+            Assert.False(Save.GetMissionData().FinishDict[slot.Key].finish);
+            if (slot.Key != drift)
+            {
+                Assert.NotEqual(MissionType.DestroyCar, (MissionType)CsvTable<Mission>.GetRow(slot.Value).Type);
+                Assert.Equal(0, MissionManager.Instance.MissionDict[slot.Value].Progress);
+            }
+        }
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
+    }
+
+    // G3: a start on the day of the last refresh renews the missions at the next refresh time, not before
+    [Fact]
+    public void MissionsRenewAtTheRefreshTimeWhileTheGameRuns()
+    {
+        NewProcess.Run(typeof(RewardJobTests), nameof(RefreshTimeInAMinute));
+        NewProcess.Run(typeof(RewardJobTests), nameof(RenewAtTheRefreshTime));
+    }
+
+    static void RefreshTimeInAMinute()
+    {
+        Boot.Start();
+        Save.GetMissionData().DateTime = DateTime.Now.AddDays(-1).AddSeconds(60);
+        Save.SaveData();
+    }
+
+    static void RenewAtTheRefreshTime()
+    {
+        Boot.Start(false);
+        Dictionary<string, int> before = MissionIds();
+        Engine.RunSeconds(20);
+        Assert.Equal(before, MissionIds());
+        Engine.RunSeconds(50);
+        foreach (KeyValuePair<string, int> slot in MissionIds())
+        {
+            Assert.NotEqual(before[slot.Key], slot.Value);
+        }
+        AssertThreeMissionsOfOtherTypes();
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -1,0 +1,159 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs G4-G5 as a player meets them: the opening race's story (talks, a choice, CG moves, camera, fades,
+/// skip) and the hub's tutorial, the story that the opening story's first choice leads to.
+/// </summary>
+public class StoryJobTests
+{
+    /// <summary>A fresh save's title, pressed twice: the opening race starts with its story.</summary>
+    static StoryObject StartOpeningRace()
+    {
+        Boot.Start();
+        UIStart title = UIManager.GetUI<UIStart>();
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1001 && StoryManager.GetStoryObject(1).InEnter));
+        return StoryManager.GetStoryObject(1);
+    }
+
+    /// <summary>Runs frames until the condition holds, the player tapping the talk on screen each second.</summary>
+    static bool PlayUntil(Func<bool> condition, float seconds = 60f)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++)
+        {
+            if (condition()) return true;
+            if (i % 30 == 29 && DialogueManager.Instance.CurDialogueList.Count > 0)
+            {
+                EasyTouch.RaiseSimpleTap(new Gesture { pickObject = DialogueManager.Instance.CurDialogueList[0].DialogueObj });
+            }
+            Engine.Step();
+        }
+        return condition();
+    }
+
+    /// <summary>The ask on screen, once its buttons listen.</summary>
+    static AskUI WaitForAsk()
+    {
+        Assert.True(PlayUntil(() => DialogueManager.Instance.CurAsk != null && DialogueManager.Instance.CurAsk.DialogueObj));
+        Engine.Step();
+        return UIManager.GetUI<AskUI>();
+    }
+
+    // G4: the opening race's story: the camera goes to its CG point, the rival car runs its path, the
+    // talks go on by taps, the first choice activates the next story (the tutorial), the rival is removed,
+    // the screen fades out and the story ends with the level passed
+    [Fact]
+    public void OpeningStoryRunsItsTalksChoiceAndCgToItsEnd()
+    {
+        NewProcess.Run(typeof(StoryJobTests), nameof(PlayOpeningStory));
+    }
+
+    static void PlayOpeningStory()
+    {
+        StoryObject story = StartOpeningRace();
+        Engine.Step();
+        Assert.True(CgDispose.SkipBtn.activeSelf);
+
+        AskUI ask = WaitForAsk();
+        Assert.Equal(CgPoint.GetPoint("CG_Camera").position, Camera.main.transform.position);
+        Assert.Equal(CgPoint.GetPoint("CG_EnemyRun").position, CGManager.GetCGTransform("enemy").position);
+        Assert.Equal("好啊，带我看看", ask.AskBtn[0].GetComponentInChildren<UILabel>().text);
+        Assert.False(Save.GetStoryData().GetStoryActive(2));
+        Boot.Tap(ask.AskBtn[0]);
+        Engine.RunSeconds(0.2f);
+        Assert.True(Save.GetStoryData().GetStoryActive(2));
+
+        Assert.True(PlayUntil(() => FadeManager.m_Fade.activeSelf && FadeManager.m_Fade.GetComponent<UITexture>().color.a >= 0.99f));
+        Assert.Null(CGManager.GetCGObject("enemy"));
+        Assert.NotEqual(CgPoint.GetPoint("CG_Camera").position, Camera.main.transform.position);
+        Assert.Empty(Engine.Exceptions);
+
+        // the end passes the story level and hands on to the next level's race
+        Assert.True(PlayUntil(() => !story.InEnter, 5f));
+        Assert.Equal(1, Save.GetAchSaveData().FinishLevDict["1001"]);
+        Assert.True(GKManager.GetGKObject(1002).active);
+        Assert.False(FadeManager.m_Fade.activeSelf);
+        Assert.False(CgDispose.SkipBtn.activeSelf);
+    }
+
+    // G4: the second choice leads to no story, and the skip button ends the story at once
+    [Fact]
+    public void OtherChoiceLeadsNowhereAndSkipEndsTheStory()
+    {
+        NewProcess.Run(typeof(StoryJobTests), nameof(ChooseOtherThenSkip));
+    }
+
+    static void ChooseOtherThenSkip()
+    {
+        StoryObject story = StartOpeningRace();
+        AskUI ask = WaitForAsk();
+        Boot.Tap(ask.AskBtn[1]);
+        Engine.RunSeconds(0.5f);
+        Assert.True(story.InEnter);
+        Assert.False(Save.GetStoryData().GetStoryActive(2));
+        Assert.NotNull(CGManager.GetCGObject("enemy"));
+        Assert.Empty(Engine.Exceptions);
+
+        Boot.Tap(CgDispose.SkipBtn.transform);
+        Assert.False(story.InEnter);
+        Assert.False(CgDispose.SkipBtn.activeSelf);
+        Assert.Equal(1, Save.GetAchSaveData().FinishLevDict["1001"]);
+        Assert.False(Save.GetStoryData().GetStoryActive(2));
+    }
+
+    // G5: the tutorial bound to the hub locks the hub, points at its Play button and goes on when Play is
+    // tapped; closed, it stays closed after a restart (StorySave), and the hub shows the sign-in instead
+    [Fact]
+    public void HubTutorialLocksTheHubUntilItsButtonIsTapped()
+    {
+        NewProcess.Run(typeof(StoryJobTests), nameof(PlayHubTutorial));
+        NewProcess.Run(typeof(StoryJobTests), nameof(TutorialStaysClosed));
+    }
+
+    static void PlayHubTutorial()
+    {
+        Boot.Start();
+        StoryManager.ActiveStory(2); // as the opening story's first choice leaves it
+        UIMain hub = RewardJobTests.EnterHub();
+        StoryObject tutorial = StoryManager.GetStoryObject(2);
+        Assert.True(tutorial.InEnter);
+        Assert.False(UIManager.GetUI<UILogin>().InShowing());
+        UIButton store = hub.transform.Find("Bottom/Store").GetComponent<UIButton>();
+        UIButton play = hub.transform.Find("Bottom/Play").GetComponent<UIButton>();
+        Assert.False(store.isEnabled);
+        Assert.False(play.isEnabled);
+
+        Assert.True(PlayUntil(() => Tutorial.instance.aHint.widget.gameObject == play.gameObject));
+        Assert.True(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
+        Assert.True(play.isEnabled);
+        Assert.False(store.isEnabled);
+
+        Boot.Tap(store);
+        Engine.RunSeconds(1);
+        Assert.True(tutorial.InEnter);
+        Boot.Tap(play);
+        Assert.True(Boot.RunUntil(() => !tutorial.InEnter, 1f));
+        Assert.True(Save.GetStoryData().GetStoryClose(2));
+        Assert.False(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
+        Assert.True(store.isEnabled);
+        Assert.True(play.isEnabled);
+        // the talk's TV buttons look for the CG skip button, which only a CG story of the same start loads
+        Assert.All(Engine.Exceptions, e => Assert.Contains("DialogueUI.GetButtonTrans", e.StackTrace));
+
+        Application.Quit();
+        Engine.Step();
+    }
+
+    static void TutorialStaysClosed()
+    {
+        Boot.Start(false);
+        RewardJobTests.EnterHub();
+        Assert.Null(StoryManager.GetStoryObject(2));
+        Assert.True(UIManager.GetUI<UILogin>().InShowing());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
