@@ -23,12 +23,6 @@ public class RewardJobTests
         return hub;
     }
 
-    static void DayPasses()
-    {
-        Save.GetLoginData().lastQuit = DateTime.Now.AddDays(-1).ToShortDateString();
-        Save.SaveData();
-    }
-
     // G1: the hub pops the sign-in up; its button gives the first day's reward once, and the day is saved
     [Fact]
     public void SignInGivesTheDaysRewardOnceADay()
@@ -96,7 +90,10 @@ public class RewardJobTests
         Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
         Assert.Equal(1000 + 2 * 1000, Save.GetPackData().CoinCount);
         Assert.Equal(4, Save.GetLoginData().signDays);
-        DayPasses();
+
+        // a day later
+        Save.GetLoginData().lastQuit = DateTime.Now.AddDays(-1).ToShortDateString();
+        Save.SaveData();
     }
 
     static void SignInPlainDay()
@@ -174,7 +171,7 @@ public class RewardJobTests
     static void ClaimLastAchievement()
     {
         Boot.Start();
-        Save.GetGirlData().maxAchieves = 5;
+        Save.GetGirlData().maxAchieves = 5; // girls raised to their top five times: the last achievement, 30 diamonds
         UIMain hub = EnterHub();
         hub.ShowAchieve();
         Engine.RunSeconds(1);
