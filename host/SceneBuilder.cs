@@ -97,9 +97,13 @@ public static class SceneBuilder
 
         // the story screens, whose prefabs are not named after their component
         Prefab<AsideUI>("UI/Plot/Aside");
-        // the ask screen's two choice buttons
         AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
-        ask.AskBtn = new[] { ask.transform.Find("BackGround/Ask_1").GetComponent<UIButton>(), ask.transform.Find("BackGround/Ask_2").GetComponent<UIButton>() };
+        // the ask screen's two choice buttons, under the labels that show the choices
+        ask.AskBtn = new[]
+        {
+            ask.transform.Find("BackGround/Ask_1").GetComponent<UIButton>(),
+            ask.transform.Find("BackGround/Ask_2").GetComponent<UIButton>(),
+        };
         Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
 
         // the showroom's halls, with the models of their backgrounds
@@ -136,6 +140,39 @@ public static class SceneBuilder
         for (int i = 0; i < exchange.items.Length; i++)
         {
             exchange.items[i] = exchange.transform.Find("Item" + i).GetComponent<ExchangeItem>();
+        }
+
+        // the hub's buttons, each taking taps through its box collider
+        Transform hub = Prefab<UIMain>("UI/UIMain").transform;
+        foreach (string path in new[] { "Left/Achievements", "Left/Login", "Left/Mission", "Bottom/BuyCar", "Bottom/Upgrade", "Bottom/Girls", "Bottom/Store", "Bottom/Play" })
+        {
+            Transform button = hub.Find(path);
+            button.gameObject.AddComponent<UIButton>();
+            button.gameObject.AddComponent<BoxCollider>();
+        }
+
+        // the sign-in screen's seven days, each showing the SignReward row of its id
+        Transform days = Prefab<UILogin>("UI/Login/UILogin").signReward.group;
+        for (int i = 0; i < 7; i++)
+        {
+            days.GetChild(i).GetComponent<UISignGrid>().id = i + 1;
+        }
+
+        // the achievement list: a scroll view with a grid of rows 130 apart that scrolls up and down (the
+        // grid finds its panel and scroll view from itself up), each row's reward button taking taps
+        // through the row's box collider
+        AchUIMgr achievements = Prefab<AchUIMgr>("UI/Achievements/AchUIMgr");
+        Transform list = achievements.transform.Find("Scroll View");
+        achievements.achMove = list.GetComponent<AchMove>();
+        achievements.Grid = list.Find("Grid").GetComponent<UIWrapContent>();
+        achievements.Grid.itemSize = 130;
+        achievements.Grid.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+        achievements.achMove.AchItemComp = new AchItem[5];
+        for (int i = 0; i < achievements.achMove.AchItemComp.Length; i++)
+        {
+            AchItem row = achievements.Grid.transform.Find("Item" + i).GetComponent<AchItem>();
+            row.Box = row.GetRewardBtn.gameObject.AddComponent<BoxCollider>();
+            achievements.achMove.AchItemComp[i] = row;
         }
 
         // the race screen's item buttons, one for each item the player carries
