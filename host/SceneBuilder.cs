@@ -51,6 +51,12 @@ public static class SceneBuilder
         return ((GameObject)Resources.Load(path)).GetComponent<T>();
     }
 
+    /// <summary>What a prefab's button runs when tapped, as its onClick list holds it.</summary>
+    static void OnClick(GameObject button, EventDelegate.Callback call)
+    {
+        EventDelegate.Add(button.GetComponent<UIButton>().onClick, call);
+    }
+
     public static void Build()
     {
         GameObject root = new GameObject("UI Root");
@@ -116,6 +122,49 @@ public static class SceneBuilder
         {
             race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
         }
+
+        // the exchange screen's items, one for each coin or diamond pack of the store
+        UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
+        exchange.items = new ExchangeItem[6];
+        for (int i = 0; i < exchange.items.Length; i++)
+        {
+            exchange.items[i] = exchange.transform.Find("Items/Item" + i).GetComponent<ExchangeItem>();
+        }
+
+        // the girl screen's property rows, one for each of the three bonuses of a girl
+        UIGirl girls = Prefab<UIGirl>("UI/Girls/UIGirl");
+        girls.properties = new UIGirlProperty[3];
+        for (int i = 0; i < girls.properties.Length; i++)
+        {
+            girls.properties[i] = girls.transform.Find("Properties/Property" + i).GetComponent<UIGirlProperty>();
+        }
+
+        // the standing girls of the girl screen: a skin of Uni2D sprites, and their hidden field left empty
+        foreach (string path in new[] { "Girls/Lily/NaviGirl", "Girls/Rose/NaviGirl" })
+        {
+            NaviGirl girl = Prefab<NaviGirl>(path);
+            Object.DestroyImmediate(girl.mtrans.parent.gameObject);
+            girl.mtrans = null;
+            girl.transform.Find("Skin/Body").GetComponent<Uni2DSprite>();
+        }
+
+        // the showroom's car models, on the layer whose drag turns the car
+        foreach (string car in new[] { "Car_Red", "Car_Blue", "Car_Bee" })
+        {
+            ((GameObject)Resources.Load(car)).layer = LayerMask.NameToLayer("Car");
+        }
+
+        // the taps that the hub's, the garage's and the girl screen's buttons send to their screens
+        Transform hub = Prefab<UIMain>("UI/UIMain").transform;
+        OnClick(hub.Find("Bottom/BuyCar").gameObject, () => UIManager.GetUI<UIMain>().NaviToBuyCar());
+        OnClick(hub.Find("Bottom/Upgrade").gameObject, () => UIManager.GetUI<UIMain>().NaviToUpgrade());
+        OnClick(hub.Find("Bottom/Girls").gameObject, () => UIManager.GetUI<UIMain>().NaviToGirlUI());
+        OnClick(Prefab<UICarPurchase>("UI/Car/UICarPurchase").sell.buyBtn, () => UIManager.GetUI<UICarPurchase>().sell.Purchase());
+        CarUpgradePart upgrade = Prefab<UICarUpgrade>("UI/Car/UICarUpgrade").upgrade;
+        OnClick(upgrade.btnOneLevel, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeOneLv());
+        OnClick(upgrade.btnMax, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeToMax());
+        OnClick(girls.transform.Find("GirlSwitch/Left").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnLeft());
+        OnClick(girls.transform.Find("GirlSwitch/Right").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnRight());
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
         foreach (string name in RaceSingletons)

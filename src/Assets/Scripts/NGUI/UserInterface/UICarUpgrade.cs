@@ -121,7 +121,7 @@ public class UICarUpgrade : UIBase
         int coinCost = 0;
         int diamondCost = 0;
         CarLevelData level;
-        for (int i = curLv; i < maxLevel - 1; i++)
+        for (int i = curLv; i < maxLevel; i++)
         {
             level = loader.FastGetLevel(curCar, i);
             switch (level.costType)
@@ -176,6 +176,7 @@ public class UICarUpgrade : UIBase
         if (isSelected)
         {
             cur = next;
+            curLv = newLv;
         }
         else
         {
