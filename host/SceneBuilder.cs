@@ -86,6 +86,9 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
+        // the race's countdown, a picture for each of 3, 2, 1 and go
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "Num3", "Num2", "Num1", "Go" };
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
@@ -112,8 +115,14 @@ public static class SceneBuilder
             new HallInfo { type = HallType.Normal, modelId = 71 },
         };
 
-        // the chapter screen's story choice, with its one faction
-        Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+        // the chapter screen's story choice, with its one faction, and the chests of its cup hint
+        UIChapters chapters = Prefab<UIChapters>("UI/Chapter/UIChapters");
+        chapters.choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+        chapters.cupHint.chests = new UISprite[3];
+        for (int i = 0; i < chapters.cupHint.chests.Length; i++)
+        {
+            chapters.cupHint.chests[i] = chapters.cupHint.transform.Find("Chest" + i).GetComponent<UISprite>();
+        }
 
         // the race screen's item buttons, one for each item the player carries
         UIGame race = Prefab<UIGame>("UI/UIGame");
@@ -159,6 +168,9 @@ public static class SceneBuilder
         OnClick(hub.Find("Bottom/BuyCar").gameObject, () => UIManager.GetUI<UIMain>().NaviToBuyCar());
         OnClick(hub.Find("Bottom/Upgrade").gameObject, () => UIManager.GetUI<UIMain>().NaviToUpgrade());
         OnClick(hub.Find("Bottom/Girls").gameObject, () => UIManager.GetUI<UIMain>().NaviToGirlUI());
+        OnClick(hub.Find("Bottom/Play").gameObject, () => UIManager.GetUI<UIMain>().NaviToChapters());
+        OnClick(chapters.transform.Find("Bottom/Continue").gameObject, () => UIManager.GetUI<UIChapters>().Continue());
+        OnClick(Prefab<UIReady>("UI/UIReady").transform.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
         OnClick(Prefab<UICarPurchase>("UI/Car/UICarPurchase").sell.buyBtn, () => UIManager.GetUI<UICarPurchase>().sell.Purchase());
         CarUpgradePart upgrade = Prefab<UICarUpgrade>("UI/Car/UICarUpgrade").upgrade;
         OnClick(upgrade.btnOneLevel, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeOneLv());
@@ -171,5 +183,8 @@ public static class SceneBuilder
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
+
+        // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
+        race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
     }
 }

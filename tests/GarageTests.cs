@@ -5,9 +5,9 @@ using Xunit;
 public class GarageTests
 {
     /// <summary>A start past the opening race, up to the hub.</summary>
-    internal static UIMain ToHub()
+    internal static UIMain ToHub(bool freshSave = true)
     {
-        Boot.Start();
+        Boot.Start(freshSave);
         Save.GetGKData().firstEnter = false;
         UIStart title = UIManager.GetUI<UIStart>();
         Boot.Tap(title.btn_Start);
@@ -27,6 +27,48 @@ public class GarageTests
         Assert.True(Boot.RunUntil(() => screen.InShowing()));
         Engine.RunSeconds(1);
         return screen;
+    }
+
+    /// <summary>A save past the opening race whose hint after a failed race has been read.</summary>
+    internal static void SaveAfterTheFailureHint()
+    {
+        Boot.Start();
+        Save.GetGKData().firstEnter = false;
+        Save.GetStoryData().CloseStory(3);
+        Save.SaveData();
+    }
+
+    /// <summary>From the hub's play button through the chapter screen (the level's icon, continue) to its preparation.</summary>
+    internal static UIReady ToReady(UIMain hub, int levelId)
+    {
+        GKManager.SetGKActive(levelId);
+        UIChapters chapters = Open<UIChapters>(hub, "Bottom/Play");
+        foreach (UILevel level in chapters.GetComponentsInChildren<UILevel>(true))
+        {
+            if (level.id == levelId) level.gameObject.SendMessage("OnPress", true);
+        }
+        Engine.Step();
+        Boot.Tap(chapters.transform.Find("Bottom/Continue"));
+        UIReady ready = UIManager.GetUI<UIReady>();
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        Engine.RunSeconds(1);
+        return ready;
+    }
+
+    /// <summary>The race started from the preparation, past its countdown.</summary>
+    internal static void StartRace(UIReady ready)
+    {
+        Boot.Tap(ready.transform.Find("Right/BeginRaceBtn"));
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIGame>().InShowing()));
+        Engine.RunSeconds(4);
+    }
+
+    /// <summary>The race's end at the finish line (the finish prop's contact calls GKStop(false)), up to the failed result.</summary>
+    internal static void FinishAndFail()
+    {
+        GKManager.GKStop(false);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing()));
+        Engine.RunSeconds(3);
     }
 
     internal static bool TopUpShown()
@@ -242,5 +284,83 @@ public class GarageTests
         Open<UICarUpgrade>(hub, "Bottom/Upgrade");
         Assert.Equal(1, cars.selected);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D4_AfterFailuresATrialCarIsLentThenOfferedForSale()
+    {
+        NewProcess.Run(typeof(GarageTests), nameof(SaveAfterTheFailureHint));
+        NewProcess.Run(typeof(GarageTests), nameof(TrialAndSale));
+    }
+
+    static void TrialAndSale()
+    {
+        UIMain hub = ToHub(false);
+        CarSave cars = Save.GetCarData();
+        PackData pack = Save.GetPackData();
+        UIReady ready = ToReady(hub, 1002);
+        UITrialPopup trial = UIManager.GetUI<UITrialPopup>();
+
+        StartRace(ready);
+        FinishAndFail();
+        Assert.False(trial.gameObject.activeInHierarchy);
+
+        // a retry counts the same level again: the second failure offers the trial
+        Boot.Tap(UIManager.GetUI<UISettleFail>().retry);
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        StartRace(ready);
+        FinishAndFail();
+        Assert.True(trial.gameObject.activeInHierarchy);
+        Assert.Equal("试驾蓝色旋风", trial.transform.Find("Title").GetComponent<UILabel>().text);
+        Assert.Equal(1, cars.trialStep);
+
+        // the trial lends the second car at its level 3 for one race, with a shield
+        int shields = pack.CommonProps["1001003"];
+        Boot.Tap(trial.btn_trial);
+        Assert.Equal(2, PlayerInfo.carModelId);
+        Assert.Equal(80, PlayerInfo.maxSpeed);
+        Assert.Equal(shields + 1, pack.CommonProps["1001003"]);
+        Assert.Equal(1, cars.selected);
+        Assert.False(cars.IsOwn(2));
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIGame>().InShowing()));
+        Engine.RunSeconds(4);
+        FinishAndFail();
+
+        // back at the preparation the sale popup offers the car through its store item, for 30 diamonds
+        Boot.Tap(UIManager.GetUI<UISettleFail>().retry);
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        UISalePopup sale = UIManager.GetUI<UISalePopup>();
+        Assert.True(sale.gameObject.activeInHierarchy);
+        Assert.Equal("蓝色旋风特惠", sale.transform.Find("Back/Title").GetComponent<UILabel>().text);
+        pack.Earn(MoneyType.Diamond, 10);
+        Boot.Tap(sale.btn_buy);
+        Assert.True(cars.IsOwn(2));
+        Assert.Equal(0, pack.DiamondCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void D4_OnlyFailuresOnOtherLevelsOfCountingTypesTriggerTheTrial()
+    {
+        NewProcess.Run(typeof(GarageTests), nameof(FailureCount));
+    }
+
+    static void FailureCount()
+    {
+        Boot.Start();
+        CarTrialControl trials = CarTrialControl.instance;
+        Assert.False(trials.OnFail(1003));
+        Assert.False(trials.OnFail(2001));
+        Assert.False(trials.OnFail(1002));
+        Assert.False(trials.OnFail(1002));
+        Assert.True(trials.OnFail(1004));
+        Assert.Equal(1003002, trials.data.PropCarID);
+
+        // the next trial needs four failures in all
+        Assert.False(trials.OnFail(1005));
+        Assert.True(trials.OnFail(1006));
+        Assert.Equal(1003003, trials.data.PropCarID);
+        Assert.False(trials.isEnabled);
+        Assert.Equal(2, Save.GetCarData().trialStep);
     }
 }
