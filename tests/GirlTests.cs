@@ -46,7 +46,7 @@ public class GirlTests
         Assert.NotNull(girls.FindOwn(1002));
         Assert.Equal(1002, girls.selected);
         Assert.Equal(0, pack.DiamondCount);
-        WindowPop.instance.PopOut();
+        Boot.Tap(UIManager.GetUI<UISinglePopup>().closeBtn);
 
         Boot.Tap(screen.transform.Find("GirlSwitch/Left"));
         Engine.RunSeconds(2);
@@ -144,7 +144,7 @@ public class GirlTests
     [Fact]
     public void E2_TheSelectedGirlSpeaksAndGivesHerBonusesInTheRace()
     {
-        NewProcess.Run(typeof(GarageTests), "SaveAfterTheFailureHint");
+        NewProcess.Run(typeof(GarageTests), nameof(GarageTests.SaveAfterTheFailureHint));
         NewProcess.Run(typeof(GirlTests), nameof(GirlInTheRace));
     }
 
