@@ -51,6 +51,24 @@ public static class SceneBuilder
         return ((GameObject)Resources.Load(path)).GetComponent<T>();
     }
 
+    /// <summary>Blank children of a prefab's object, name0, name1 ... (or from the first number given),
+    /// each with the component T, for an array the prefab fills with them.</summary>
+    static T[] Children<T>(Component owner, string name, int count, int first = 0) where T : Component
+    {
+        T[] children = new T[count];
+        for (int i = 0; i < count; i++)
+        {
+            children[i] = owner.transform.Find(name + (first + i)).GetComponent<T>();
+        }
+        return children;
+    }
+
+    /// <summary>What a prefab's button runs when tapped, as its onClick list holds it.</summary>
+    static void OnClick(GameObject button, EventDelegate.Callback call)
+    {
+        EventDelegate.Add(button.GetComponent<UIButton>().onClick, call);
+    }
+
     public static void Build()
     {
         GameObject root = new GameObject("UI Root");
@@ -80,8 +98,8 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
-        // the race countdown's sprites: 3, 2, 1, GO
-        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "GO" };
+        // the race's countdown, a picture for each of 3, 2, 1 and go
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "Num3", "Num2", "Num1", "Go" };
 
         foreach (string name in Singletons)
         {
@@ -99,11 +117,7 @@ public static class SceneBuilder
         Prefab<AsideUI>("UI/Plot/Aside");
         AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
         // the ask screen's two choice buttons, under the labels that show the choices
-        ask.AskBtn = new[]
-        {
-            ask.transform.Find("BackGround/Ask_1").GetComponent<UIButton>(),
-            ask.transform.Find("BackGround/Ask_2").GetComponent<UIButton>(),
-        };
+        ask.AskBtn = Children<UIButton>(ask, "BackGround/Ask_", 2, 1);
         Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
 
         // the showroom's halls, with the models of their backgrounds
@@ -115,32 +129,19 @@ public static class SceneBuilder
             new HallInfo { type = HallType.Normal, modelId = 71 },
         };
 
-        // the chapter screen's story choice, with its one faction
-        Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+        // the chapter screen's story choice, with its one faction, and its medal hint's chests, one for each
+        // reward of a medal
+        UIChapters chapters = Prefab<UIChapters>("UI/Chapter/UIChapters");
+        chapters.choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+        chapters.cupHint.chests = Children<UISprite>(chapters.cupHint, "Chest", 4);
 
-        // the chapter screen's medal hint, with a chest for each reward of a medal
-        CupRewardHint cupHint = Prefab<UIChapters>("UI/Chapter/UIChapters").cupHint;
-        cupHint.chests = new UISprite[4];
-        for (int i = 0; i < cupHint.chests.Length; i++)
-        {
-            cupHint.chests[i] = cupHint.transform.Find("Chest" + i).GetComponent<UISprite>();
-        }
+        // the girl screen's property rows, one for each of the three bonuses of a girl
+        UIGirl girls = Prefab<UIGirl>("UI/Girls/UIGirl");
+        girls.properties = Children<UIGirlProperty>(girls, "Properties/Property", GirlDataLoader.EnhanceCount);
 
-        // the girl screen's rows, one for each of a girl's three properties
-        UIGirl girl = Prefab<UIGirl>("UI/Girls/UIGirl");
-        girl.properties = new UIGirlProperty[GirlDataLoader.EnhanceCount];
-        for (int i = 0; i < girl.properties.Length; i++)
-        {
-            girl.properties[i] = girl.transform.Find("Property" + i).GetComponent<UIGirlProperty>();
-        }
-
-        // the exchange screen's offers, one for each coin or diamond row of the store
+        // the exchange screen's offers, one for each coin or diamond pack of the store
         UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
-        exchange.items = new ExchangeItem[6];
-        for (int i = 0; i < exchange.items.Length; i++)
-        {
-            exchange.items[i] = exchange.transform.Find("Item" + i).GetComponent<ExchangeItem>();
-        }
+        exchange.items = Children<ExchangeItem>(exchange, "Items/Item", 6);
 
         // the hub's buttons, each taking taps through its box collider
         Transform hub = Prefab<UIMain>("UI/UIMain").transform;
@@ -167,26 +168,52 @@ public static class SceneBuilder
         achievements.Grid = list.Find("Grid").GetComponent<UIWrapContent>();
         achievements.Grid.itemSize = 130;
         achievements.Grid.GetComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-        achievements.achMove.AchItemComp = new AchItem[5];
-        for (int i = 0; i < achievements.achMove.AchItemComp.Length; i++)
+        achievements.achMove.AchItemComp = Children<AchItem>(achievements.Grid, "Item", 5);
+        foreach (AchItem row in achievements.achMove.AchItemComp)
         {
-            AchItem row = achievements.Grid.transform.Find("Item" + i).GetComponent<AchItem>();
             row.Box = row.GetRewardBtn.gameObject.AddComponent<BoxCollider>();
-            achievements.achMove.AchItemComp[i] = row;
         }
 
         // the race screen's item buttons, one for each item the player carries
         UIGame race = Prefab<UIGame>("UI/UIGame");
-        race.handChange.items = new UIItem[3];
-        for (int i = 0; i < race.handChange.items.Length; i++)
+        race.handChange.items = Children<UIItem>(race.handChange, "Item", 3);
+
+        // the standing girls of the girl screen: a skin of Uni2D sprites, and their hidden field left empty
+        foreach (string path in new[] { "Girls/Lily/NaviGirl", "Girls/Rose/NaviGirl" })
         {
-            race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
+            NaviGirl girl = Prefab<NaviGirl>(path);
+            Object.DestroyImmediate(girl.mtrans.parent.gameObject);
+            girl.mtrans = null;
+            girl.transform.Find("Skin/Body").GetComponent<Uni2DSprite>();
         }
+
+        // the showroom's car models, on the layer whose drag turns the car
+        foreach (string car in new[] { "Car_Red", "Car_Blue", "Car_Bee" })
+        {
+            ((GameObject)Resources.Load(car)).layer = LayerMask.NameToLayer("Car");
+        }
+
+        // the taps that the hub's, the garage's and the girl screen's buttons send to their screens
+        OnClick(hub.Find("Bottom/BuyCar").gameObject, () => UIManager.GetUI<UIMain>().NaviToBuyCar());
+        OnClick(hub.Find("Bottom/Upgrade").gameObject, () => UIManager.GetUI<UIMain>().NaviToUpgrade());
+        OnClick(hub.Find("Bottom/Girls").gameObject, () => UIManager.GetUI<UIMain>().NaviToGirlUI());
+        OnClick(hub.Find("Bottom/Play").gameObject, () => UIManager.GetUI<UIMain>().NaviToChapters());
+        OnClick(chapters.transform.Find("Bottom/Continue").gameObject, () => UIManager.GetUI<UIChapters>().Continue());
+        OnClick(Prefab<UIReady>("UI/UIReady").transform.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
+        OnClick(Prefab<UICarPurchase>("UI/Car/UICarPurchase").sell.buyBtn, () => UIManager.GetUI<UICarPurchase>().sell.Purchase());
+        CarUpgradePart upgrade = Prefab<UICarUpgrade>("UI/Car/UICarUpgrade").upgrade;
+        OnClick(upgrade.btnOneLevel, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeOneLv());
+        OnClick(upgrade.btnMax, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeToMax());
+        OnClick(girls.transform.Find("GirlSwitch/Left").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnLeft());
+        OnClick(girls.transform.Find("GirlSwitch/Right").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnRight());
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
         foreach (string name in RaceSingletons)
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
+
+        // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
+        race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
     }
 }
