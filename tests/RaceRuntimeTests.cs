@@ -51,6 +51,46 @@ public class RaceRuntimeTests
         player.CarModel.SendMessage("OnTriggerEnter", other);
     }
 
+    /// <summary>
+    /// Runs the race until the condition holds, with the contacts the car meets on the way: the middle of
+    /// each piece of road as the car enters it (the next piece streams in).
+    /// </summary>
+    static void DriveUntil(PlayerObject player, Func<bool> condition, float seconds = 60)
+    {
+        Assert.True(Boot.RunUntil(() =>
+        {
+            foreach (BoxCollider middle in UnityEngine.Object.FindObjectsOfType<BoxCollider>())
+            {
+                if (middle.name == SceneConst.RoadMiddle && !s_Passed.Contains(middle)
+                    && Vector3.Distance(player.CarModel.transform.position, middle.transform.parent.position) < 1f)
+                {
+                    s_Passed.Add(middle);
+                    Touch(player, middle);
+                }
+            }
+            return condition();
+        }, seconds));
+    }
+
+    static readonly System.Collections.Generic.List<Collider> s_Passed = new System.Collections.Generic.List<Collider>();
+
+    /// <summary>Drives to the entry of the next curve, drifts through it and leaves it; the distance it drifted.</summary>
+    static float DriftThroughNextCurve(PlayerObject player)
+    {
+        SceneSet entry = UnityEngine.Object.FindObjectsOfType<SceneSet>().Where(t => t.canDrift && !s_Passed.Contains(t.GetComponent<Collider>()))
+            .OrderBy(t => Vector3.Distance(t.transform.position, player.CarModel.transform.position)).First();
+        Transform exit = entry.transform.parent.Find(SceneConst.LevelTurn);
+        DriveUntil(player, () => Vector3.Distance(player.CarModel.transform.position, entry.transform.position) < 0.6f);
+        s_Passed.Add(entry.GetComponent<Collider>());
+        float start = player.GetPosition();
+        Touch(player, entry.GetComponent<Collider>());
+        Assert.True(player.InDrift());
+        DriveUntil(player, () => Vector3.Distance(player.CarModel.transform.position, exit.position) < 1.5f);
+        Touch(player, exit.GetComponent<Collider>());
+        Assert.False(player.InDrift());
+        return player.GetPosition() - start;
+    }
+
     /// <summary>The nearest car of the traffic ahead whose model is on the road.</summary>
     static NPCObject NearestTrafficCar()
     {
@@ -110,6 +150,56 @@ public class RaceRuntimeTests
         Touch(player, passed.NpcModel.GetComponent<Collider>());
         Assert.Equal(hp, passed.HP);
         Assert.Equal(speed, player.GetCurMoveSpee());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACoinADriftAndTheFinishLineMakeTheLevelsReward()
+    {
+        NewProcess.Run(typeof(RaceRuntimeTests), nameof(DriftingLevel));
+    }
+
+    static void DriftingLevel()
+    {
+        PlayerObject player = EnterRace(1006);
+        UIGame game = UIManager.GetUI<UIGame>();
+        PackData pack = Save.GetPackData();
+        int coinsBefore = pack.CoinCount;
+
+        // the first coin on the road, touched when the car reaches it
+        PropObject coin = UnityEngine.Object.FindObjectsOfType<PropObject>()
+            .Where(p => p.PropHandleType == (int)PropHandleEvent.Candy).OrderBy(p => p.transform.position.z).First();
+        Assert.True(Boot.RunUntil(() => player.CarModel.transform.position.z >= coin.transform.position.z));
+        Touch(player, coin.GetComponent<Collider>());
+        Assert.Equal(coin.Prop, PackManager.Coin);
+        Assert.Equal(coin.Prop.ToString(), game.coinsLabel.text);
+
+        // the curves: drifting from the entry to the exit of each counts the distance as the level's progress
+        float curve1 = DriftThroughNextCurve(player);
+        Assert.InRange(GKManager.CurGKObject().condition.curCount, curve1 - 1f, curve1);
+        float curve2 = DriftThroughNextCurve(player);
+        float drifted = GKManager.CurGKObject().condition.curCount;
+        Console.WriteLine("drifted " + drifted + " of " + curve1 + " + " + curve2);
+        Assert.InRange(drifted, curve1 + curve2 - 2f, curve1 + curve2);
+        Engine.RunSeconds(1);
+        Assert.Equal(drifted, GKManager.CurGKObject().condition.curCount);
+
+        // the finish line ends the level: its grade turns into the reward the settlement shows
+        RewardInfo reward = null;
+        EventManager.RegisterEvent(EventKey.AccountInfo, args => reward = (RewardInfo)args[0]);
+        float driftsBefore = Save.GetAchSaveData().DriftDis;
+        GameObject finish = PropDispose.FixObjDict.Keys.First(o => o.GetComponent<PropObject>().PropHandleType == (int)PropHandleEvent.Stop);
+        Touch(player, finish.GetComponent<Collider>());
+        Assert.Equal(0, GKManager.CurGKId());
+        Assert.Equal(GKRewardLevel.copper, reward.RewardLevel);
+        Assert.Equal(120, reward.CoinBase);
+        Assert.Equal(coin.Prop, reward.CoinGather);
+        RewardProp chest = Assert.Single(reward.PropList);
+        Assert.Equal(1002000, chest.Id);
+        Assert.Equal(1002000, Assert.Single(chest.PropList).PropId);
+        Assert.Equal(coinsBefore + coin.Prop + 120 + 1, pack.CoinCount);
+        Assert.Equal(driftsBefore + drifted, Save.GetAchSaveData().DriftDis);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleSuccess>().InShowing()));
         Assert.Empty(Engine.Exceptions);
     }
 }
