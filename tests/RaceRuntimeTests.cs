@@ -202,4 +202,118 @@ public class RaceRuntimeTests
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleSuccess>().InShowing()));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void SteeringMovesTheCarAcrossLanesWhileHeld()
+    {
+        NewProcess.Run(typeof(RaceRuntimeTests), nameof(Steering));
+    }
+
+    static void Steering()
+    {
+        PlayerObject player = EnterRace(1002);
+        const float lane = 3f;
+
+        // the left button pressed and held (as CarOperate hands its press on)
+        PlayerManager.EnterHorMove(MoveType.Left);
+        Engine.RunSeconds(0.5f);
+        float left = player.GetHorLen();
+        Assert.True(left <= -lane, "left " + left);
+        Assert.Equal(left, player.CarBody.transform.localPosition.x);
+
+        // a release of the other button changes nothing; the release of this one keeps the car where it is
+        PlayerManager.LevelHorMove(MoveType.Right);
+        Engine.RunSeconds(0.1f);
+        Assert.True(player.GetHorLen() < left);
+        PlayerManager.LevelHorMove(MoveType.Left);
+        Engine.Step();
+        float kept = player.GetHorLen();
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(kept, player.GetHorLen());
+
+        // the right button takes it back across
+        PlayerManager.EnterHorMove(MoveType.Right);
+        Engine.RunSeconds(0.5f);
+        Assert.True(player.GetHorLen() >= kept + lane);
+        PlayerManager.LevelHorMove(MoveType.Right);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A press on the race screen's button of that item, as NGUI sends it.</summary>
+    static void PressItem(int propId)
+    {
+        UIItem item = UIManager.GetUI<UIGame>().handChange.items.First(i => i.id == propId);
+        item.gameObject.SendMessage("OnPress", true);
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// A hit on the nearest car of the traffic; whether the player lost speed (the car is hit either way).
+    /// </summary>
+    static bool HitSlowsThePlayer(PlayerObject player)
+    {
+        NPCObject car = NearestTrafficCar();
+        int hp = car.HP;
+        float speed = player.GetCurMoveSpee();
+        Touch(player, car.NpcModel.GetComponent<Collider>());
+        Assert.True(car.HP < hp);
+        bool slowed = player.GetCurMoveSpee() < speed;
+        Engine.RunSeconds(Config.HitStopTime * 2);
+        return slowed;
+    }
+
+    [Fact]
+    public void ShieldSprintAndMagnetChangeTheRaceForTheirTime()
+    {
+        NewProcess.Run(typeof(RaceRuntimeTests), nameof(Buffs));
+    }
+
+    static void Buffs()
+    {
+        PlayerObject player = EnterRace(1002);
+
+        // the shield item: hits do not slow the car while it lasts
+        PressItem(1001003);
+        Assert.True(Shield.m_IsShield);
+        Assert.False(HitSlowsThePlayer(player));
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1003).BuffTime);
+        Assert.False(Shield.m_IsShield);
+        Assert.True(HitSlowsThePlayer(player));
+
+        // the sprint item (HotWheels): the car turns into its robot, which hits do not slow, and back
+        GameObject car = player.MeshModel;
+        PressItem(1001002);
+        Assert.True(Sprint.isTransform);
+        Assert.NotEqual(car, player.MeshModel);
+        Assert.True(player.MeshModel.activeSelf);
+        Assert.False(car.activeSelf);
+        Assert.False(HitSlowsThePlayer(player));
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1008).BuffTime);
+        Assert.False(Sprint.isTransform);
+        Assert.Equal(car, player.MeshModel);
+        Assert.True(car.activeSelf);
+
+        // the magnet (a chest's buff): a coin its field around the car reaches is pulled in and counted once
+        BuffManager.Instance.UseBuff(1005);
+        Assert.True(MagnetBuff.isAttract);
+        Collider field = player.CarBody.transform.Find("magnet").GetComponent<Collider>();
+        PropObject coin = null;
+        DriveUntil(player, () =>
+        {
+            coin = UnityEngine.Object.FindObjectsOfType<PropObject>().FirstOrDefault(p => p.PropHandleType == (int)PropHandleEvent.Candy
+                && p.gameObject.activeInHierarchy && Vector3.Distance(p.transform.position, player.CarBody.transform.position) < 10f);
+            return coin != null;
+        });
+        int coins = PackManager.Coin;
+        coin.gameObject.SendMessage("OnTriggerEnter", field);
+        Assert.True(Boot.RunUntil(() => Vector3.Distance(coin.transform.position, player.CarBody.transform.position) < 1f, 2));
+        Touch(player, coin.GetComponent<Collider>());
+        Assert.Equal(coins, PackManager.Coin);
+        Assert.True(Boot.RunUntil(() => PackManager.Coin != coins, 2));
+        Assert.Equal(coins + coin.Prop, PackManager.Coin);
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1005).BuffTime);
+        Assert.False(MagnetBuff.isAttract);
+        Assert.True(field == null, "the magnet's field is gone");
+        Assert.Empty(Engine.Exceptions);
+    }
 }
