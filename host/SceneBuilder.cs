@@ -128,6 +128,9 @@ public static class SceneBuilder
             race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
         }
 
+        // the girl's voice in the race speaks through the race screen's bubble
+        Prefab<GirlVoiceControl>("GirlVoiceControl").pop = race.handChange.voiceGirl;
+
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
         foreach (string name in RaceSingletons)
         {

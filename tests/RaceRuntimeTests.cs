@@ -10,14 +10,16 @@ using Xunit;
 public class RaceRuntimeTests
 {
     /// <summary>
-    /// Boots on a save that has left the opening race behind and has the level open, enters the race
+    /// Boots on a save that has left the opening race behind and has the level open (and what else the
+    /// given step leaves in the save), enters the race
     /// from the hub (Chapters, the level, Continue, Ready's race button) and runs until the countdown is over.
     /// </summary>
-    internal static PlayerObject EnterRace(int levelId)
+    internal static PlayerObject EnterRace(int levelId, Action save = null)
     {
         Boot.Start();
         Save.GetGKData().firstEnter = false;
         GKManager.SetGKActive(levelId);
+        if (save != null) save();
 
         UIStart title = UIManager.GetUI<UIStart>();
         Boot.Tap(title.btn_Start);
@@ -92,7 +94,7 @@ public class RaceRuntimeTests
     }
 
     /// <summary>The nearest car of the traffic ahead whose model is on the road.</summary>
-    static NPCObject NearestTrafficCar()
+    internal static NPCObject NearestTrafficCar()
     {
         NPCObject car = null;
         Assert.True(Boot.RunUntil(() =>
