@@ -129,4 +129,101 @@ public class CoreServiceTests
         Assert.DoesNotContain(boost, BuffManager.MyBuffList);
         Assert.Empty(Engine.Exceptions);
     }
+
+    /// <summary>Boots to the hub, the opening race behind.</summary>
+    static void EnterHub()
+    {
+        Boot.Start();
+        Save.GetGKData().firstEnter = false;
+        UIStart title = UIManager.GetUI<UIStart>();
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
+        Engine.RunSeconds(0.5f);
+    }
+
+    [Fact]
+    public void AchievementsFinishWhenTheirProgressMeetsTheCondition()
+    {
+        NewProcess.Run(typeof(CoreServiceTests), nameof(Achievements));
+    }
+
+    static void Achievements()
+    {
+        EnterHub();
+        AchBase coins = AchManager.AchDict[2];    // collect 500 coins of any kind
+        AchBase cars = AchManager.AchDict[9];     // own 2 cars
+        AchBase upgraded = AchManager.AchDict[11]; // a car upgraded to its top level
+        Assert.Equal(500f, coins.Condition);
+        Assert.Equal(1f, cars.Progress);
+
+        // what races and the garage record: coins picked up, a second car bought, a car raised to the top
+        AchDispose.GatProp(PropCanGat.SmallCoin, 300);
+        AchDispose.GatProp(PropCanGat.BigCoin, 199);
+        AchDispose.GatProp(PropCanGat.RanPropBox, 5);
+        Save.GetCarData().Own(2);
+        Save.GetCarData().Record(1, 5, true);
+
+        // the achievements screen shows what they come to
+        UIManager.GetUI<UIMain>().ShowAchieve();
+        Engine.Step();
+        Assert.Equal(499f, coins.Progress);
+        Assert.False(Save.GetAchSaveData().GetAchInfo("2").IsFinished);
+        Assert.Equal(2f, cars.Progress);
+        Assert.True(Save.GetAchSaveData().GetAchInfo("9").IsFinished);
+        Assert.True(Save.GetAchSaveData().GetAchInfo("11").IsFinished);
+        AchDispose.GatProp(PropCanGat.PileCoin, 1);
+        AchDispose.RefreshAchDict();
+        Assert.Equal(500f, coins.Progress);
+        Assert.True(Save.GetAchSaveData().GetAchInfo("2").IsFinished);
+        Assert.Equal(3, AchDispose.GetRewardAchCount());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AGiftCodePassesOnlyWithItsCheckAndOnce()
+    {
+        NewProcess.Run(typeof(CoreServiceTests), nameof(GiftCodes));
+    }
+
+    static void GiftCodes()
+    {
+        EnterHub();
+        UITop top = UIManager.GetUI<UITop>();
+        Boot.Tap(top.transform.Find("Main/Btn_KeFu").GetComponent<UIButton>());
+        UIKeFuPopup popup = UIManager.GetUI<UIKeFuPopup>();
+        Assert.True(popup.gameObject.activeInHierarchy);
+        UIBulletin message = UIManager.GetUI<UIBulletin>();
+        List<int> used = Save.GetGiftBagData().giftBagList;
+
+        // a code of pack 7, as the game's generator makes them; the same with one digit of the pack or of
+        // the 16-bit check changed
+        string code = GiftBagManager.MakeGiveBagKey(7);
+        int[] order = GiftKey.keyList[GiftBagManager.ToIntOf(code, 0, code.Length - 1)];
+        Func<int, string> changed = i => code.Substring(0, i) + GiftBagManager.ToFit0x((Convert.ToInt32(code[i].ToString(), 16) + 1) % 16, 1) + code.Substring(i + 1);
+        foreach (string wrong in new[] { changed(order[0]), changed(order[4]), changed(order[7]) })
+        {
+            popup.input.value = wrong;
+            popup.GetGift();
+            Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1));
+            Assert.Equal(CsvTable<MainConfig>.GetRow((int)InfoPopType.WrongGiftCode).StrValue, message.contentLabel.text);
+            WindowPop.instance.PopOut();
+            Engine.RunSeconds(0.5f);
+        }
+        Assert.Empty(used);
+
+        popup.input.value = code.Substring(0, 5) + "-" + code.Substring(5).ToLower();
+        popup.GetGift();
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(new[] { 7 }, used);
+        Assert.False(message.gameObject.activeInHierarchy);
+
+        popup.input.value = code;
+        popup.GetGift();
+        Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1));
+        Assert.Equal(CsvTable<MainConfig>.GetRow((int)InfoPopType.HaveGetGift).StrValue, message.contentLabel.text);
+        Assert.Equal(new[] { 7 }, used);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
