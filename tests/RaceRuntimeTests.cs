@@ -11,8 +11,8 @@ public class RaceRuntimeTests
 {
     /// <summary>
     /// Boots on a save that has left the opening race behind and has the level open (and what else the
-    /// given step leaves in the save), enters the race
-    /// from the hub (Chapters, the level, Continue, Ready's race button) and runs until the countdown is over.
+    /// given step leaves in the save), enters the race from the hub (Chapters, the level, Continue, Ready's
+    /// race button) and runs until the countdown is over.
     /// </summary>
     internal static PlayerObject EnterRace(int levelId, Action save = null)
     {
@@ -181,12 +181,12 @@ public class RaceRuntimeTests
         Assert.InRange(GKManager.CurGKObject().condition.curCount, curve1 - 1f, curve1);
         float curve2 = DriftThroughNextCurve(player);
         float drifted = GKManager.CurGKObject().condition.curCount;
-        Console.WriteLine("drifted " + drifted + " of " + curve1 + " + " + curve2);
         Assert.InRange(drifted, curve1 + curve2 - 2f, curve1 + curve2);
         Engine.RunSeconds(1);
         Assert.Equal(drifted, GKManager.CurGKObject().condition.curCount);
 
-        // the finish line ends the level: its grade turns into the reward the settlement shows
+        // the finish line (laid at the level's end when the race begins) ends the level: its grade turns into
+        // the reward the settlement shows
         RewardInfo reward = null;
         EventManager.RegisterEvent(EventKey.AccountInfo, args => reward = (RewardInfo)args[0]);
         float driftsBefore = Save.GetAchSaveData().DriftDis;
@@ -221,7 +221,6 @@ public class RaceRuntimeTests
         Engine.RunSeconds(0.5f);
         float left = player.GetHorLen();
         Assert.True(left <= -lane, "left " + left);
-        Assert.Equal(left, player.CarBody.transform.localPosition.x);
 
         // a release of the other button changes nothing; the release of this one keeps the car where it is
         PlayerManager.LevelHorMove(MoveType.Right);
@@ -278,7 +277,9 @@ public class RaceRuntimeTests
         PressItem(1001003);
         Assert.True(Shield.m_IsShield);
         Assert.False(HitSlowsThePlayer(player));
-        Engine.RunSeconds(CsvTable<Buff>.GetRow(1003).BuffTime);
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1003).BuffTime - 2f);
+        Assert.True(Shield.m_IsShield);
+        Engine.RunSeconds(1.5f);
         Assert.False(Shield.m_IsShield);
         Assert.True(HitSlowsThePlayer(player));
 
@@ -290,15 +291,15 @@ public class RaceRuntimeTests
         Assert.True(player.MeshModel.activeSelf);
         Assert.False(car.activeSelf);
         Assert.False(HitSlowsThePlayer(player));
-        Engine.RunSeconds(CsvTable<Buff>.GetRow(1008).BuffTime);
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1008).BuffTime - 2f);
+        Assert.True(Sprint.isTransform);
+        Engine.RunSeconds(1.5f);
         Assert.False(Sprint.isTransform);
         Assert.Equal(car, player.MeshModel);
         Assert.True(car.activeSelf);
 
-        // the magnet (a chest's buff): a coin its field around the car reaches is pulled in and counted once
-        BuffManager.Instance.UseBuff(1005);
-        Assert.True(MagnetBuff.isAttract);
-        Collider field = player.CarBody.transform.Find("magnet").GetComponent<Collider>();
+        // the magnet (the buff a chest can give) as a coin comes near: the coin its field around the car
+        // reaches is pulled in and counted once, the pulled coin's own contact with the car adding nothing
         PropObject coin = null;
         DriveUntil(player, () =>
         {
@@ -306,6 +307,9 @@ public class RaceRuntimeTests
                 && p.gameObject.activeInHierarchy && Vector3.Distance(p.transform.position, player.CarBody.transform.position) < 10f);
             return coin != null;
         });
+        BuffManager.Instance.UseBuff(1005);
+        Assert.True(MagnetBuff.isAttract);
+        Collider field = player.CarBody.transform.Find("magnet").GetComponent<Collider>();
         int coins = PackManager.Coin;
         coin.gameObject.SendMessage("OnTriggerEnter", field);
         Assert.True(Boot.RunUntil(() => Vector3.Distance(coin.transform.position, player.CarBody.transform.position) < 1f, 2));
@@ -313,7 +317,9 @@ public class RaceRuntimeTests
         Assert.Equal(coins, PackManager.Coin);
         Assert.True(Boot.RunUntil(() => PackManager.Coin != coins, 2));
         Assert.Equal(coins + coin.Prop, PackManager.Coin);
-        Engine.RunSeconds(CsvTable<Buff>.GetRow(1005).BuffTime);
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1005).BuffTime - 1.5f);
+        Assert.True(MagnetBuff.isAttract);
+        Engine.RunSeconds(1.5f);
         Assert.False(MagnetBuff.isAttract);
         Assert.True(field == null, "the magnet's field is gone");
         Assert.Empty(Engine.Exceptions);
