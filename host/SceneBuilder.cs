@@ -80,7 +80,7 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
-        // the race's countdown, one sprite for each of its four sounds
+        // the race countdown's sprites: 3, 2, 1, GO
         Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "GO" };
 
         foreach (string name in Singletons)
@@ -112,7 +112,7 @@ public static class SceneBuilder
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
 
-        // the chapter screen's hint of a cup's chests, a sprite for each chest a level can give
+        // the chapter screen's medal hint, with a chest for each reward of a medal
         CupRewardHint cupHint = Prefab<UIChapters>("UI/Chapter/UIChapters").cupHint;
         cupHint.chests = new UISprite[4];
         for (int i = 0; i < cupHint.chests.Length; i++)

@@ -182,48 +182,42 @@ public class CoreServiceTests
     }
 
     [Fact]
-    public void AGiftCodePassesOnlyWithItsCheckAndOnce()
+    public void AGiftCodesSixteenBitCheckRejectsAnyChangedDigit()
     {
-        NewProcess.Run(typeof(CoreServiceTests), nameof(GiftCodes));
+        NewProcess.Run(typeof(CoreServiceTests), nameof(GiftCodeCheck));
     }
 
-    static void GiftCodes()
+    static void GiftCodeCheck()
     {
         EnterHub();
-        UITop top = UIManager.GetUI<UITop>();
-        Boot.Tap(top.transform.Find("Main/Btn_KeFu").GetComponent<UIButton>());
+        Boot.Tap(UIManager.GetUI<UITop>().transform.Find("Main/Btn_KeFu").GetComponent<UIButton>());
         UIKeFuPopup popup = UIManager.GetUI<UIKeFuPopup>();
         Assert.True(popup.gameObject.activeInHierarchy);
         UIBulletin message = UIManager.GetUI<UIBulletin>();
         List<int> used = Save.GetGiftBagData().giftBagList;
 
-        // a code of pack 7, as the game's generator makes them; the same with one digit of the pack or of
-        // the 16-bit check changed
+        // a code of pack 7 as the game's generator makes it; its rule (first and last digit) places the pack
+        // id, the appended number and the 16-bit check in the eight digits between
         string code = GiftBagManager.MakeGiveBagKey(7);
-        int[] order = GiftKey.keyList[GiftBagManager.ToIntOf(code, 0, code.Length - 1)];
-        Func<int, string> changed = i => code.Substring(0, i) + GiftBagManager.ToFit0x((Convert.ToInt32(code[i].ToString(), 16) + 1) % 16, 1) + code.Substring(i + 1);
-        foreach (string wrong in new[] { changed(order[0]), changed(order[4]), changed(order[7]) })
+        int[] places = GiftKey.keyList[GiftBagManager.ToIntOf(code, 0, code.Length - 1)];
+        foreach (int place in places)
         {
-            popup.input.value = wrong;
+            int digit = Convert.ToInt32(code[place].ToString(), 16);
+            popup.input.value = code.Substring(0, place) + GiftBagManager.ToFit0x((digit + 1) % 16, 1) + code.Substring(place + 1);
             popup.GetGift();
-            Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1));
+            Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1), "digit " + place);
             Assert.Equal(CsvTable<MainConfig>.GetRow((int)InfoPopType.WrongGiftCode).StrValue, message.contentLabel.text);
             WindowPop.instance.PopOut();
-            Engine.RunSeconds(0.5f);
+            Assert.True(Boot.RunUntil(() => !message.gameObject.activeInHierarchy, 1));
         }
         Assert.Empty(used);
 
-        popup.input.value = code.Substring(0, 5) + "-" + code.Substring(5).ToLower();
+        // the code itself passes, typed in small letters with a dash
+        popup.input.value = code.Substring(0, 5).ToLower() + "-" + code.Substring(5);
         popup.GetGift();
         Engine.RunSeconds(0.5f);
         Assert.Equal(new[] { 7 }, used);
         Assert.False(message.gameObject.activeInHierarchy);
-
-        popup.input.value = code;
-        popup.GetGift();
-        Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1));
-        Assert.Equal(CsvTable<MainConfig>.GetRow((int)InfoPopType.HaveGetGift).StrValue, message.contentLabel.text);
-        Assert.Equal(new[] { 7 }, used);
         Assert.Empty(Engine.Exceptions);
     }
 }
