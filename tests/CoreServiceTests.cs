@@ -172,6 +172,7 @@ public class CoreServiceTests
         Assert.False(Save.GetAchSaveData().GetAchInfo("2").IsFinished);
         Assert.Equal(2f, cars.Progress);
         Assert.True(Save.GetAchSaveData().GetAchInfo("9").IsFinished);
+        Assert.Equal(upgraded.Condition, upgraded.Progress);
         Assert.True(Save.GetAchSaveData().GetAchInfo("11").IsFinished);
         AchDispose.GatProp(PropCanGat.PileCoin, 1);
         AchDispose.RefreshAchDict();
