@@ -80,6 +80,9 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
+        // the countdown's sprites: three, two, one, go
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "go" };
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
@@ -122,5 +125,8 @@ public static class SceneBuilder
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
+
+        // the girl's voice speaks through the race screen's talking head
+        Prefab<GirlVoiceControl>("GirlVoiceControl").pop = race.handChange.voiceGirl;
     }
 }

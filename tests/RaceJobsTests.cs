@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 10, jobs C7-C13: what happens in a race, entered as a player enters it. A first start leaves the
+/// save of a player who has opened the chapter's levels up to the one played and races with the navigator
+/// girl Lily; the next start enters that level from the title screen, the chapters and Ready.
+/// </summary>
+public class RaceJobsTests
+{
+    const string LevelSetting = "RACE_TESTS_LEVEL";
+
+    /// <summary>The saves of a player left by a first start, by the newest level open.</summary>
+    static readonly Dictionary<int, string> s_Saves = new Dictionary<int, string>();
+
+    /// <summary>Runs the step in a race of the level, on a copy of a save that has the levels up to it open.</summary>
+    static void Play(int level, string step)
+    {
+        Environment.SetEnvironmentVariable(LevelSetting, level.ToString());
+        string save;
+        if (!s_Saves.TryGetValue(level, out save))
+        {
+            NewProcess.Run(typeof(RaceJobsTests), nameof(SaveOfAPlayer));
+            save = s_Saves[level] = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH");
+        }
+        string copy = save + "-" + step;
+        Directory.CreateDirectory(copy);
+        foreach (string file in Directory.GetFiles(save))
+        {
+            File.Copy(file, Path.Combine(copy, Path.GetFileName(file)), true);
+        }
+        Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", copy);
+        NewProcess.Run(typeof(RaceJobsTests), step);
+    }
+
+    static int Level
+    {
+        get { return int.Parse(Environment.GetEnvironmentVariable(LevelSetting)); }
+    }
+
+    static void SaveOfAPlayer()
+    {
+        Boot.Start();
+        Save.GetGKData().firstEnter = false;
+        for (int id = Level / 1000 * 1000 + 1; id <= Level; id++)
+        {
+            GKManager.SetGKActive(id);
+        }
+        GirlSave girls = Save.GetGirlData();
+        girls.Own(1001);
+        girls.selected = 1001;
+        Save.SaveData();
+    }
+
+    /// <summary>From the title screen to the hub, the chapters, the level, Ready and its start button.</summary>
+    static UIGame EnterRace()
+    {
+        Boot.Start(false);
+        UIStart title = UIManager.GetUI<UIStart>();
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Boot.Tap(title.btn_Start);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
+        Engine.RunSeconds(1);
+
+        UIManager.GetUI<UIMain>().NaviToChapters();
+        UIChapters chapters = UIManager.GetUI<UIChapters>();
+        Assert.True(Boot.RunUntil(() => chapters.InShowing()));
+        Engine.RunSeconds(1);
+        Transform level = chapters.group.transform.Find("chapter" + (Level / 1000 - 1) + "/" + (Level % 1000 - 1));
+        level.gameObject.SendMessage("OnPress", true);
+        chapters.Continue();
+
+        UIReady ready = UIManager.GetUI<UIReady>();
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        Engine.RunSeconds(1);
+        ready.Game();
+
+        UIGame game = UIManager.GetUI<UIGame>();
+        Assert.True(Boot.RunUntil(() => game.InShowing() && !game.readyGo.bStartTime && PlayerManager.GetPlayer().GetCurMoveSpee() > 1));
+        Assert.Equal(Level, GKManager.CurGKId());
+        Engine.Exceptions.Clear();
+        return game;
+    }
+
+    /// <summary>The child of that name (Find would make one in a blank model).</summary>
+    static GameObject Child(GameObject parent, string name)
+    {
+        foreach (Transform child in parent.transform)
+        {
+            if (child.name == name) return child.gameObject;
+        }
+        return null;
+    }
+
+    // ---- C7 buffs ----
+
+    [Fact]
+    public void C7_EachBuffChangesWhatItShouldForItsTime()
+    {
+        Play(1005, nameof(Buffs));
+    }
+
+    static void Buffs()
+    {
+        EnterRace();
+        PlayerObject player = PlayerManager.GetPlayer();
+        float normal = 60f;
+
+        // the start boost is nitro: faster for its 3 s
+        Assert.True(player.GetTargetSpeed() > normal);
+        Assert.True(Boot.RunUntil(() => BuffManager.MyBuffList.Count == 0, 4));
+        Assert.Equal(normal, player.GetTargetSpeed(), 2);
+
+        // the overtake boost: its speed and time raised by Lily's overtake bonus (+10 %, +1 s)
+        BuffManager.Instance.UseBuff(1002);
+        Engine.Step();
+        Assert.Equal(normal + 8 * 1.1f, player.GetTargetSpeed(), 2);
+        Engine.RunSeconds(2.5f);
+        Assert.Equal(normal + 8 * 1.1f, player.GetTargetSpeed(), 2);
+        Assert.True(Boot.RunUntil(() => BuffManager.MyBuffList.Count == 0, 2));
+        Assert.Equal(normal, player.GetTargetSpeed(), 2);
+
+        // sprint turns the car into its robot for 5 s
+        GameObject car = player.MeshModel;
+        BuffManager.Instance.UseBuff(1008);
+        Engine.Step();
+        Assert.True(Sprint.isTransform);
+        Assert.NotSame(car, player.MeshModel);
+        Assert.True(player.MeshModel.activeSelf);
+        Assert.False(car.activeSelf);
+        Engine.RunSeconds(4.5f);
+        Assert.True(Sprint.isTransform);
+        Assert.True(Boot.RunUntil(() => !Sprint.isTransform, 2));
+        Assert.Same(car, player.MeshModel);
+        Assert.True(car.activeSelf);
+
+        // phantom: the car's shader goes additive, and it passes through cars, for 4 s
+        BuffManager.Instance.UseBuff(1007);
+        Engine.Step();
+        Assert.True(Phantom.isPhantom);
+        Renderer mesh = player.MeshModel.transform.Find("Mesh").renderer;
+        Assert.Equal("Mobile/Particles/Additive", mesh.material.shader.name);
+        Engine.RunSeconds(3.5f);
+        Assert.True(Phantom.isPhantom);
+        Assert.True(Boot.RunUntil(() => !Phantom.isPhantom, 2));
+        Assert.Same(BuffManager.CarCurMat, mesh.material);
+
+        // magnet: a trigger around the car draws coins, for 6 s
+        BuffManager.Instance.UseBuff(1005);
+        Engine.Step();
+        Assert.True(MagnetBuff.isAttract);
+        GameObject magnet = Child(player.CarBody, "magnet");
+        Assert.True(magnet.GetComponent<SphereCollider>().isTrigger);
+        Engine.RunSeconds(5.5f);
+        Assert.True(MagnetBuff.isAttract);
+        Assert.True(Boot.RunUntil(() => !MagnetBuff.isAttract, 2));
+        Engine.Step();
+        Assert.False(magnet);
+
+        // shield for 5 s
+        BuffManager.Instance.UseBuff(1003);
+        Engine.Step();
+        Assert.True(Shield.m_IsShield);
+        Engine.RunSeconds(4.5f);
+        Assert.True(Shield.m_IsShield);
+        Assert.True(Boot.RunUntil(() => !Shield.m_IsShield, 2));
+
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // ---- C9 items ----
+
+    /// <summary>A press on an item slot of the race screen.</summary>
+    static void Press(UIItem slot)
+    {
+        slot.gameObject.SendMessage("OnPress", true);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void C9_TheItemSlotsFireTheirItemAndAnEmptyOneBuysOneForDiamonds()
+    {
+        Play(1005, nameof(Items));
+    }
+
+    static void Items()
+    {
+        UIGame game = EnterRace();
+        PackData pack = Save.GetPackData();
+        UIItem missile = game.handChange.items[0], hotWheels = game.handChange.items[1], shield = game.handChange.items[2];
+        Assert.Equal(new[] { 1001001, 1001002, 1001003 }, new[] { missile.id, hotWheels.id, shield.id });
+        Assert.Equal(3, pack.CommonProps["1001002"]);
+
+        // the hot wheels sprint; the other slots wait while it runs
+        Press(hotWheels);
+        Assert.Equal(2, pack.CommonProps["1001002"]);
+        Assert.True(Sprint.isTransform);
+        Assert.True(hotWheels.isCd && missile.isCd && shield.isCd);
+        Press(shield);
+        Assert.Equal(3, pack.CommonProps["1001003"]);
+        Assert.False(Shield.m_IsShield);
+
+        // the shield, once the sprint is over
+        Assert.True(Boot.RunUntil(() => !shield.isCd, 6));
+        Press(shield);
+        Assert.Equal(2, pack.CommonProps["1001003"]);
+        Assert.True(Shield.m_IsShield);
+
+        // the last two hot wheels, each after the slot's cooldown: then it is empty and offers to buy one
+        for (int left = 1; left >= 0; left--)
+        {
+            Assert.True(Boot.RunUntil(() => !hotWheels.isCd, 11));
+            Press(hotWheels);
+            Assert.Equal(left, pack.CommonProps["1001002"]);
+        }
+        GameObject buy = hotWheels.transform.Find("Buy").gameObject;
+        Assert.True(buy.activeSelf);
+
+        // an empty slot buys one for a diamond, the next one costs two
+        int diamonds = pack.DiamondCount;
+        Assert.True(Boot.RunUntil(() => !hotWheels.isCd, 11));
+        Press(hotWheels);
+        Assert.Equal(diamonds - 1, pack.DiamondCount);
+        Assert.Equal(1, pack.CommonProps["1001002"]);
+        Assert.False(buy.activeSelf);
+        Assert.Equal("2", hotWheels.diamond.text);
+        Press(hotWheels);
+        Assert.Equal(0, pack.CommonProps["1001002"]);
+        Assert.True(Sprint.isTransform);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // ---- C10 missiles ----
+
+    [Fact]
+    public void C10_AFiredMissileSlowsTheRivalItHitsOrWrecksTraffic()
+    {
+        Play(1004, nameof(Missiles));
+    }
+
+    /// <summary>The race's cars other than the player's: rivals (actors) and traffic.</summary>
+    static List<NPCObject> Cars(bool actors)
+    {
+        List<NPCObject> cars = new List<NPCObject>();
+        for (int id = 0; id < 100; id++)
+        {
+            NPCObject npc = NPCManager.GetNpcObject(id);
+            if (npc != null && npc.NpcModel != null && npc.IsActor == actors && !npc.IsInDie()) cars.Add(npc);
+        }
+        return cars;
+    }
+
+    /// <summary>Once the missile slot is ready and a car of the kind is just ahead, fires the missile at it and
+    /// sends its contact when it reaches the car, as the engine would.</summary>
+    static NPCObject Hit(UIGame game, bool rival)
+    {
+        PlayerObject player = PlayerManager.GetPlayer();
+        Predicate<NPCObject> justAhead = npc => npc.GetPosition() > player.GetPosition() && npc.GetPosition() < player.GetPosition() + 20;
+        Assert.True(Boot.RunUntil(() => !game.handChange.items[0].isCd && Cars(rival).Exists(justAhead), 10));
+        NPCObject car = Cars(rival).Find(justAhead);
+        Press(game.handChange.items[0]);
+        MissileEvent missile = null;
+        Assert.True(Boot.RunUntil(() => (missile = UnityEngine.Object.FindObjectOfType<MissileEvent>()) != null, 1));
+        Assert.True(Boot.RunUntil(() => Vector3.Distance(missile.transform.position, car.NpcModel.transform.position) < 3, 5));
+        missile.SendMessage("OnCollisionEnter", new Collision(car.MeshModel.GetComponent<BoxCollider>()));
+        return car;
+    }
+
+    static void Missiles()
+    {
+        UIGame game = EnterRace();
+
+        // a rival hit by a missile is slowed and flashes red for 3 s
+        NPCObject rival = Hit(game, true);
+        Assert.True(rival.MissileOverTake);
+        Assert.Equal("Transparent/Diffuse", rival.NpcModel.transform.Find("Mesh").renderer.material.shader.name);
+        Assert.True(Boot.RunUntil(() => !rival.MissileOverTake, 3.5f));
+        Assert.Same(rival.NpcMat, rival.NpcModel.transform.Find("Mesh").renderer.material);
+
+        // a car that is not a rival, hit by a missile, is wrecked
+        NPCObject traffic = Hit(game, false);
+        Assert.True(traffic.IsInDie());
+        Assert.Equal(1, Save.GetPackData().CommonProps["1001001"]);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
