@@ -120,11 +120,23 @@ public static class SceneBuilder
             race.handChange.items[i] = race.handChange.transform.Find("Item" + i).GetComponent<UIItem>();
         }
 
+        // the exchange screen's offers, three of coins and three of diamonds
+        UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
+        exchange.items = new ExchangeItem[6];
+        for (int i = 0; i < exchange.items.Length; i++)
+        {
+            exchange.items[i] = exchange.transform.Find("Item" + i).GetComponent<ExchangeItem>();
+        }
+
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
         foreach (string name in RaceSingletons)
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
+
+        // the pause menu pops in as a whole
+        PauseMenu pause = Prefab<PauseMenu>("UI/Game/PauseMenu");
+        pause.group = pause.gameObject;
 
         // the girl's voice speaks through the race screen's talking head
         Prefab<GirlVoiceControl>("GirlVoiceControl").pop = race.handChange.voiceGirl;

@@ -86,6 +86,17 @@ public class RaceJobsTests
         return game;
     }
 
+    /// <summary>The race failure's story hint, a dialogue, sets its TV buttons 1 s after it opens and reads the
+    /// skip button of a story scene, which no scene has made in this start: a fault of the game's, logged, that
+    /// stops nothing.</summary>
+    const string FailureHintFault = "DialogueUI.GetButtonTrans";
+
+    /// <summary>No exception was thrown but by the game's faults named.</summary>
+    static void AssertCleanBut(params string[] faults)
+    {
+        Assert.All(Engine.Exceptions, e => Assert.True(Array.Exists(faults, f => e.StackTrace.Contains(f)), e.ToString()));
+    }
+
     /// <summary>The child of that name (Find would make one in a blank model).</summary>
     static GameObject Child(GameObject parent, string name)
     {
@@ -286,5 +297,107 @@ public class RaceJobsTests
         Assert.True(traffic.IsInDie());
         Assert.Equal(1, Save.GetPackData().CommonProps["1001001"]);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // ---- C11 pause ----
+
+    [Fact]
+    public void C11_PauseContinueRestartAndQuitTheRace()
+    {
+        Play(1005, nameof(PauseMenu));
+    }
+
+    static void PauseMenu()
+    {
+        UIGame game = EnterRace();
+        PlayerObject player = PlayerManager.GetPlayer();
+        PauseMenu menu = UIManager.GetUI<PauseMenu>();
+        int coins = Save.GetPackData().CoinCount;
+
+        // paused, the car and the clock stand still
+        game.ShowPauseMenu();
+        Assert.True(menu.isEnabled && UIGame.isPause);
+        float at = player.GetPosition(), past = game.past;
+        Engine.RunSeconds(1);
+        Assert.Equal(at, player.GetPosition());
+        Assert.Equal(past, game.past);
+
+        // on again
+        Boot.Tap(menu.btn_continue);
+        Engine.RunSeconds(1);
+        Assert.False(menu.isEnabled || UIGame.isPause);
+        Assert.True(player.GetPosition() > at + 5);
+        Assert.True(game.past > past);
+
+        // restarted from the start line, with a new countdown
+        game.ShowPauseMenu();
+        Boot.Tap(menu.btn_restart);
+        // the old car, released but destroyed only at the end of the tap's frame, has run its Update once more
+        // with its speed callback into the released player: a fault of the game's, logged, that stops nothing
+        AssertCleanBut("PlayerObject.OnSpeedChange");
+        Engine.Exceptions.Clear();
+        Assert.True(Boot.RunUntil(() => game.InShowing() && game.readyGo.bStartTime));
+        Assert.False(UIGame.isPause);
+        player = PlayerManager.GetPlayer();
+        Assert.Equal(10, player.GetPosition(), 1);
+        Assert.Equal(1005, GKManager.CurGKId());
+        Assert.True(Boot.RunUntil(() => player.GetPosition() > 20, 6));
+
+        // quit: back to Ready, the race left without rewards
+        game.ShowPauseMenu();
+        Boot.Tap(menu.btn_quit);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing(), 3));
+        Assert.False(game.InShowing());
+        Assert.Null(PlayerManager.GetPlayer());
+        Assert.Equal(0, GKManager.CurGKId());
+        Assert.Equal(coins, Save.GetPackData().CoinCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // ---- C12 revive ----
+
+    [Fact]
+    public void C12_OnFailureTheRevivePopupBuysTimeForDiamondsOrOpensTheTopUpOrSkipsToTheResult()
+    {
+        Play(1005, nameof(Revive));
+    }
+
+    static void Revive()
+    {
+        EnterRace();
+        UIRevive revive = UIManager.GetUI<UIRevive>();
+        PackData pack = Save.GetPackData();
+        Assert.Equal(20, pack.DiamondCount);
+
+        // the clock runs out short of the finish: the race stops for the popup, which offers 10 s and nitro
+        Assert.True(Boot.RunUntil(() => revive.InShowing(), 50));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("10秒+氮气", revive.hintLabel.text);
+
+        // each revive costs 10 diamonds and gives 10 s more, with nitro
+        for (int diamonds = 10; diamonds >= 0; diamonds -= 10)
+        {
+            revive.Revive();
+            Engine.Step();
+            Assert.False(revive.InShowing());
+            Assert.Equal(diamonds, pack.DiamondCount);
+            Assert.Equal(1, Time.timeScale);
+            Assert.Equal(1006, BuffManager.MyBuffList[0].BuffId);
+            Engine.RunSeconds(9);
+            Assert.Equal(1005, GKManager.CurGKId());
+            Assert.True(Boot.RunUntil(() => revive.InShowing(), 2));
+        }
+
+        // too few diamonds: the top-up opens; closed, the popup skips to the result, a failure
+        revive.Revive();
+        UIQuickPayment topUp = UIManager.GetUI<UIQuickPayment>();
+        Assert.True(topUp.InShowing());
+        Assert.Equal(0, pack.DiamondCount);
+        Boot.Tap(topUp.closeBtn);
+        Assert.False(topUp.InShowing());
+        revive.Skip();
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing(), 5));
+        Assert.Equal(0, GKManager.CurGKId());
+        AssertCleanBut(FailureHintFault);
     }
 }
