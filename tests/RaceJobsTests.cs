@@ -107,6 +107,40 @@ public class RaceJobsTests
         return null;
     }
 
+    /// <summary>The road's trigger boxes, which the car drives into.</summary>
+    static readonly string[] RoadTriggers = { SceneConst.RoadMiddle, SceneConst.EnterTurn, SceneConst.LevelTurn };
+
+    /// <summary>Drives on until the condition holds and sends the contacts the engine would: the car's with the
+    /// road's trigger boxes it enters, and with each prop the player wants as it reaches it, on both sides. (The car
+    /// is taken to be in the prop's lane: steering is a job of its own.)</summary>
+    static bool Drive(Func<bool> until, float seconds, params int[] wanted)
+    {
+        PlayerObject player = PlayerManager.GetPlayer();
+        Collider body = player.CarBody.GetComponent<BoxCollider>();
+        HashSet<GameObject> touched = new HashSet<GameObject>();
+        return Boot.RunUntil(() =>
+        {
+            foreach (Collider c in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                Vector3 inBox = c.transform.InverseTransformPoint(player.CarBody.transform.position);
+                if (Array.IndexOf(RoadTriggers, c.name) >= 0 && Mathf.Abs(inBox.x) <= 0.5f && Mathf.Abs(inBox.z) <= 0.5f && touched.Add(c.gameObject))
+                {
+                    player.CarModel.SendMessage("OnTriggerEnter", c);
+                }
+            }
+            foreach (PropObject prop in UnityEngine.Object.FindObjectsOfType<PropObject>())
+            {
+                if (Array.IndexOf(wanted, prop.PropId) < 0 || Mathf.Abs(player.CarModel.transform.InverseTransformPoint(prop.transform.position).z) >= 1.5f || !touched.Add(prop.gameObject)) continue;
+                // a coin's or chest's collider is made by the game; the others' come with their model
+                Collider[] own = prop.GetComponents<Collider>();
+                Collider c = own.Length > 0 ? own[0] : prop.GetComponent<BoxCollider>();
+                prop.SendMessage("OnCollisionEnter", new Collision(body));
+                player.CarModel.SendMessage("OnTriggerEnter", c);
+            }
+            return until();
+        }, seconds);
+    }
+
     // ---- C7 buffs ----
 
     [Fact]
@@ -399,5 +433,48 @@ public class RaceJobsTests
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing(), 5));
         Assert.Equal(0, GKManager.CurGKId());
         AssertCleanBut(FailureHintFault);
+    }
+
+    // ---- C8 pickups ----
+
+    [Fact]
+    public void C8_CoinsChestsKeysBombsAndClocksDoWhatTheirPropSays()
+    {
+        Play(1003, nameof(Pickups));
+    }
+
+    static void Pickups()
+    {
+        UIGame game = EnterRace();
+        PlayerObject player = PlayerManager.GetPlayer();
+        Condition gather = GKManager.CurGKObject().condition;
+        Assert.True(Boot.RunUntil(() => BuffManager.MyBuffList.Count == 0, 4));
+
+        // a pile of coins: two coins each, counted on the race screen
+        Assert.True(Drive(() => PackManager.Coin > 0, 20, 1003));
+        Assert.Equal(2, PackManager.Coin);
+        Assert.Equal("2", game.coinsLabel.text);
+
+        // a key: one more of the five the level asks for
+        Assert.True(Drive(() => gather.curCount > 0, 10, 1007));
+        Assert.Equal(1, gather.curCount);
+        Assert.Equal("1", game.goal.curLabel.text);
+
+        // a bomb slows the car for 2 s
+        Assert.True(Drive(() => BuffManager.MyBuffList.Count > 0, 10, 1008));
+        Assert.Equal(1004, BuffManager.MyBuffList[0].BuffId);
+        Assert.Equal(50, player.GetTargetSpeed(), 2);
+        Assert.True(Boot.RunUntil(() => BuffManager.MyBuffList.Count == 0, 3));
+
+        // a clock adds 10 s to the race's time
+        string before = game.goal.timing.secLabel.text;
+        Assert.True(Drive(() => game.goal.extraLabel.text == "+10s", 10, 1006));
+        Engine.Step();
+        Assert.True(float.Parse(game.goal.timing.secLabel.text) > float.Parse(before) + 5);
+
+        // a chest gives one of its buffs: nitro, shield or magnet
+        Assert.True(Drive(() => BuffManager.MyBuffList.Count > 0, 10, 1004));
+        Assert.Contains(BuffManager.MyBuffList[0].BuffId, new[] { 6, 7, 1005 });
+        Assert.Empty(Engine.Exceptions);
     }
 }
