@@ -477,4 +477,126 @@ public class RaceJobsTests
         Assert.Contains(BuffManager.MyBuffList[0].BuffId, new[] { 6, 7, 1005 });
         Assert.Empty(Engine.Exceptions);
     }
+
+    // ---- C13 settlement ----
+
+    [Fact]
+    public void C13_TheResultScreenPaysCoinsCupsAndUnlocksOpensChestsAndGoesOnToTheNextLevel()
+    {
+        Play(1004, nameof(Settlement));
+    }
+
+    static void Settlement()
+    {
+        EnterRace();
+        PackData pack = Save.GetPackData();
+        int coins = pack.CoinCount, diamonds = pack.DiamondCount, shields = pack.CommonProps["1001003"];
+        Assert.False(Save.GetGirlData().unlock.Check(1002));
+        Assert.False(GKManager.GetGKObject(1005).active);
+
+        // the coins on the way, then the finish line, ahead of both rivals and within 40 s: gold
+        int collected = 0;
+        Assert.True(Drive(() => { collected = Math.Max(collected, PackManager.Coin); return GKManager.CurGKId() == 0; }, 45, 1003, 1005));
+        Assert.True(collected > 0);
+        UISettleSuccess result = UIManager.GetUI<UISettleSuccess>();
+        Assert.True(Boot.RunUntil(() => result.InShowing(), 5));
+        Assert.Equal(GKRewardLevel.gold, GKManager.GetGKObject(1004).MaxRLevel);
+
+        // paid: the coins collected, the level's 120, Lily's 10 % of those collected, and the gold medal's
+        // chests: a coin, a shield and a diamond
+        int bonus = collected / 10;
+        Assert.Equal(coins + collected + 120 + bonus + 1, pack.CoinCount);
+        Assert.Equal(diamonds + 1, pack.DiamondCount);
+        Assert.Equal(shields + 1, pack.CommonProps["1001003"]);
+        Assert.Equal((collected + 120 + bonus).ToString(), result.coinSettle.totalLabel.text);
+
+        // the golden cup, the girl Rose that the level unlocks, and the next level
+        Assert.Equal(1, pack.cups);
+        Assert.True(Save.GetGirlData().unlock.Check(1002));
+        Assert.True(GKManager.GetGKObject(1005).active);
+
+        // the three chests open on a tap; then the buttons show
+        UIOpenChest chests = ResultControl.instance.openChest;
+        Assert.False(result.btns.activeSelf);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(chests.unused[i].gameObject.activeSelf);
+            Boot.Tap(chests.unused[i]);
+            Assert.EndsWith("_open", chests.unused[i].sprite.spriteName);
+        }
+        Assert.False(chests.unused[3].gameObject.activeSelf);
+        Assert.True(Boot.RunUntil(() => result.btns.activeSelf, 2));
+
+        // on: Ready for the next level
+        Boot.Tap(result.nextLevelBtn);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing() && !result.InShowing(), 3));
+        Assert.Equal(1005, RaceLevel.instance.id);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void C13_AFailedRaceShowsTheFailGuideAndRetriesTheLevel()
+    {
+        Play(1005, nameof(Retry));
+    }
+
+    [Fact]
+    public void C13_TheFailGuidesShortcutLeavesTheResultForItsScreen()
+    {
+        Play(1005, nameof(FailGuide));
+    }
+
+    /// <summary>Runs the race out of time and skips the revive: the fail screen.</summary>
+    static UISettleFail Fail()
+    {
+        UIRevive revive = UIManager.GetUI<UIRevive>();
+        Assert.True(Boot.RunUntil(() => revive.InShowing(), 60));
+        revive.Skip();
+        UISettleFail result = UIManager.GetUI<UISettleFail>();
+        Assert.True(Boot.RunUntil(() => result.InShowing(), 5));
+        return result;
+    }
+
+    static void Retry()
+    {
+        EnterRace();
+        PackData pack = Save.GetPackData();
+        int coins = pack.CoinCount;
+
+        // no medal, no base coins, nothing unlocked; the fail guide over the result
+        UISettleFail result = Fail();
+        UIFailGuide guide = UIManager.GetUI<UIFailGuide>();
+        Assert.True(Boot.RunUntil(() => guide.InShowing() && result.btns.activeSelf, 2));
+        Assert.Equal(GKRewardLevel.notPass, GKManager.GetGKObject(1005).MaxRLevel);
+        Assert.Equal(coins, pack.CoinCount);
+        Assert.False(GKManager.GetGKObject(1006).active);
+
+        // the guide closed, retry: Ready for the same level, and the race again
+        Boot.Tap(guide.close);
+        Assert.False(guide.InShowing());
+        Boot.Tap(result.retry);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing() && !result.InShowing(), 3));
+        Assert.Equal(1005, RaceLevel.instance.id);
+        UIManager.GetUI<UIReady>().Game();
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1005 && PlayerManager.GetPlayer() != null, 10));
+
+        // failed a second time in a row: a trial of a better car is offered instead of the guide
+        Fail();
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UITrialPopup>().InShowing(), 2));
+        Assert.False(guide.InShowing());
+        AssertCleanBut(FailureHintFault);
+    }
+
+    static void FailGuide()
+    {
+        EnterRace();
+        UISettleFail result = Fail();
+        UIFailGuide guide = UIManager.GetUI<UIFailGuide>();
+        Assert.True(Boot.RunUntil(() => guide.InShowing(), 2));
+        Boot.Tap(guide.naviToUpgrade);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UICarUpgrade>().InShowing() && !result.InShowing(), 3));
+        Assert.False(guide.InShowing());
+        Assert.Null(PlayerManager.GetPlayer());
+        AssertCleanBut(FailureHintFault);
+    }
 }
