@@ -82,6 +82,9 @@ public class RaceJobsTests
         UIGame game = UIManager.GetUI<UIGame>();
         Assert.True(Boot.RunUntil(() => game.InShowing() && !game.readyGo.bStartTime && PlayerManager.GetPlayer().GetCurMoveSpee() > 1));
         Assert.Equal(Level, GKManager.CurGKId());
+        // the chapters screen's cup hint reads chest sprites that its prefab holds and the scene here does not
+        // give it: outside the race, and it stops nothing on the way in
+        AssertCleanBut("CupRewardHint.Awake");
         Engine.Exceptions.Clear();
         return game;
     }
@@ -183,7 +186,7 @@ public class RaceJobsTests
         Assert.Same(car, player.MeshModel);
         Assert.True(car.activeSelf);
 
-        // phantom: the car's shader goes additive, and it passes through cars, for 4 s
+        // phantom: the car's shader goes additive for 4 s
         BuffManager.Instance.UseBuff(1007);
         Engine.Step();
         Assert.True(Phantom.isPhantom);
@@ -206,10 +209,14 @@ public class RaceJobsTests
         Engine.Step();
         Assert.False(magnet);
 
-        // shield for 5 s
+        // shield for 5 s; a bomb's slowing, which the shield excludes, does not take meanwhile
         BuffManager.Instance.UseBuff(1003);
         Engine.Step();
         Assert.True(Shield.m_IsShield);
+        BuffManager.Instance.UseBuff(1004);
+        Engine.Step();
+        Assert.Single(BuffManager.MyBuffList);
+        Assert.Equal(normal, player.GetTargetSpeed(), 2);
         Engine.RunSeconds(4.5f);
         Assert.True(Shield.m_IsShield);
         Assert.True(Boot.RunUntil(() => !Shield.m_IsShield, 2));
@@ -322,6 +329,9 @@ public class RaceJobsTests
         // a rival hit by a missile is slowed and flashes red for 3 s
         NPCObject rival = Hit(game, true);
         Assert.True(rival.MissileOverTake);
+        float at = rival.GetPosition();
+        Engine.RunSeconds(0.5f);
+        Assert.True(rival.GetPosition() - at < rival.NpcRow.MaxSpeed / 3.6f * 0.5f / 2);
         Assert.Equal("Transparent/Diffuse", rival.NpcModel.transform.Find("Mesh").renderer.material.shader.name);
         Assert.True(Boot.RunUntil(() => !rival.MissileOverTake, 3.5f));
         Assert.Same(rival.NpcMat, rival.NpcModel.transform.Find("Mesh").renderer.material);
