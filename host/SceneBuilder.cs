@@ -213,6 +213,10 @@ public static class SceneBuilder
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
 
+        // the pause menu pops in as a whole
+        PauseMenu pause = Prefab<PauseMenu>("UI/Game/PauseMenu");
+        pause.group = pause.gameObject;
+
         // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
         race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
     }
