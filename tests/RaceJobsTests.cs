@@ -82,22 +82,8 @@ public class RaceJobsTests
         UIGame game = UIManager.GetUI<UIGame>();
         Assert.True(Boot.RunUntil(() => game.InShowing() && !game.readyGo.bStartTime && PlayerManager.GetPlayer().GetCurMoveSpee() > 1));
         Assert.Equal(Level, GKManager.CurGKId());
-        // the chapters screen's cup hint reads chest sprites that its prefab holds and the scene here does not
-        // give it: outside the race, and it stops nothing on the way in
-        AssertCleanBut("CupRewardHint.Awake");
-        Engine.Exceptions.Clear();
+        Assert.Empty(Engine.Exceptions);
         return game;
-    }
-
-    /// <summary>The race failure's story hint, a dialogue, sets its TV buttons 1 s after it opens and reads the
-    /// skip button of a story scene, which no scene has made in this start: a fault of the game's, logged, that
-    /// stops nothing.</summary>
-    const string FailureHintFault = "DialogueUI.GetButtonTrans";
-
-    /// <summary>No exception was thrown but by the game's faults named.</summary>
-    static void AssertCleanBut(params string[] faults)
-    {
-        Assert.All(Engine.Exceptions, e => Assert.True(Array.Exists(faults, f => e.StackTrace.Contains(f)), e.ToString()));
     }
 
     /// <summary>The child of that name (Find would make one in a blank model).</summary>
@@ -376,10 +362,7 @@ public class RaceJobsTests
         // restarted from the start line, with a new countdown
         game.ShowPauseMenu();
         Boot.Tap(menu.btn_restart);
-        // the old car, released but destroyed only at the end of the tap's frame, has run its Update once more
-        // with its speed callback into the released player: a fault of the game's, logged, that stops nothing
-        AssertCleanBut("PlayerObject.OnSpeedChange");
-        Engine.Exceptions.Clear();
+        Assert.Empty(Engine.Exceptions);
         Assert.True(Boot.RunUntil(() => game.InShowing() && game.readyGo.bStartTime));
         Assert.False(UIGame.isPause);
         player = PlayerManager.GetPlayer();
@@ -442,7 +425,7 @@ public class RaceJobsTests
         revive.Skip();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing(), 5));
         Assert.Equal(0, GKManager.CurGKId());
-        AssertCleanBut(FailureHintFault);
+        Assert.Empty(Engine.Exceptions);
     }
 
     // ---- C8 pickups ----
@@ -594,7 +577,7 @@ public class RaceJobsTests
         Fail();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UITrialPopup>().InShowing(), 2));
         Assert.False(guide.InShowing());
-        AssertCleanBut(FailureHintFault);
+        Assert.Empty(Engine.Exceptions);
     }
 
     static void FailGuide()
@@ -607,6 +590,6 @@ public class RaceJobsTests
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UICarUpgrade>().InShowing() && !result.InShowing(), 3));
         Assert.False(guide.InShowing());
         Assert.Null(PlayerManager.GetPlayer());
-        AssertCleanBut(FailureHintFault);
+        Assert.Empty(Engine.Exceptions);
     }
 }
