@@ -80,6 +80,9 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
+        // the countdown's sprites: three, two, one, go
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "go" };
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
@@ -108,6 +111,14 @@ public static class SceneBuilder
 
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+
+        // the chapter screen's cup hint, with a chest sprite for each reward of a medal
+        CupRewardHint cupHint = Prefab<UIChapters>("UI/Chapter/UIChapters").cupHint;
+        cupHint.chests = new UISprite[4];
+        for (int i = 0; i < cupHint.chests.Length; i++)
+        {
+            cupHint.chests[i] = cupHint.transform.Find("Chest" + i).GetComponent<UISprite>();
+        }
 
         // the race screen's item buttons, one for each item the player carries
         UIGame race = Prefab<UIGame>("UI/UIGame");

@@ -357,7 +357,7 @@ public class PropDispose
     }
 	private static void SetPropInfo(GameObject pObj,object pArg)
 	{
-		if(!(PropObject)pObj.GetComponent<PropObject>())
+		if(pObj.GetComponents<PropObject>().Length == 0)
 		{
 			pObj.AddComponent<PropObject>();
 			pObj.GetComponent<PropObject>().PropHandleType = ((BirthGameObjectInfo)pArg).HandleType;
