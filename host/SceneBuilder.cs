@@ -80,8 +80,8 @@ public static class SceneBuilder
         }
         control.SetActive(true);
 
-        // the countdown's sprites: three, two, one, go
-        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "go" };
+        // the race's countdown, one sprite for each of its four sounds
+        Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "3", "2", "1", "GO" };
 
         foreach (string name in Singletons)
         {
@@ -112,7 +112,7 @@ public static class SceneBuilder
         // the chapter screen's story choice, with its one faction
         Prefab<UIChapters>("UI/Chapter/UIChapters").choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
 
-        // the chapter screen's cup hint, with a chest sprite for each reward of a medal
+        // the chapter screen's hint of a cup's chests, a sprite for each chest a level can give
         CupRewardHint cupHint = Prefab<UIChapters>("UI/Chapter/UIChapters").cupHint;
         cupHint.chests = new UISprite[4];
         for (int i = 0; i < cupHint.chests.Length; i++)
@@ -129,6 +129,12 @@ public static class SceneBuilder
         }
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
+
+        // the race screen's steering buttons, left and right
+        CarOperate operate = racePrefab.AddComponent<CarOperate>();
+        operate.leftBtn = racePrefab.transform.Find("AnchorLB/BtnLeft").gameObject;
+        operate.rightBtn = racePrefab.transform.Find("AnchorRB/BtnRight").gameObject;
+
         foreach (string name in RaceSingletons)
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;

@@ -181,4 +181,51 @@ public class RaceTests
         Assert.True(Drive(10, () => NPCManager.GetNormalNpcCount() > 0));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void TheCarSteersAcrossLanesTheViewChangesAndVibrationIsSaved()
+    {
+        NewProcess.Run(typeof(RaceTests), nameof(SteerAndChangeView));
+    }
+
+    static void SteerAndChangeView()
+    {
+        StartWithLevelsOpen(1002);
+        EnterRace(1002);
+        UIGame game = UIManager.GetUI<UIGame>();
+        CarOperate operate = game.GetComponent<CarOperate>();
+        Transform body = Player.CarBody.transform;
+
+        // the left button held moves the car left, let go it keeps its lane
+        operate.leftBtn.SendMessage("OnPress", true);
+        Drive(0.5f);
+        operate.leftBtn.SendMessage("OnPress", false);
+        Drive(0.2f);
+        float lane = body.localPosition.x;
+        Assert.True(lane < -1);
+        Drive(0.5f);
+        Assert.Equal(lane, body.localPosition.x);
+
+        // the remote's right arrow moves it right
+        TVController.PressRightArrow();
+        Drive(1);
+        TVController.ReleaseRightArrow();
+        Assert.True(body.localPosition.x > lane + 2);
+
+        // the view button switches between the two cameras
+        CamerFollow follow = Camera.main.GetComponent<CamerFollow>();
+        game.ChangeAspect();
+        Assert.Equal(CamerDispose.CameraTwoData["Distance"], follow.distance);
+        game.ChangeAspect();
+        Assert.Equal(CamerDispose.CameraOneData["Distance"], follow.distance);
+
+        // vibration off, kept in the save at the race's end
+        Assert.True(Save.GetSettingsData().isVibOn);
+        game.vibSwitch.SendMessage("OnClick");
+        Assert.False(Save.GetSettingsData().isVibOn);
+        Touch(PropDispose.FixObjDict.Keys.First(p => p.GetComponent<PropObject>().PropId == 1005));
+        Assert.Null(GKManager.CurGKObject());
+        Assert.False(JsonManager.StringToObject<Settings>(PlayerPrefs.GetString("Settings")).isVibOn);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
