@@ -19,6 +19,12 @@ public class RaceTests
     /// </summary>
     static void StartWithLevelsOpen(params int[] levels)
     {
+        StartWithLevels(levels, new int[0]);
+    }
+
+    /// <summary>The same, some of the open levels passed before (with a copper cup).</summary>
+    static void StartWithLevels(int[] open, int[] passed)
+    {
         string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
@@ -26,9 +32,13 @@ public class RaceTests
         GKData gk = new GKData();
         gk.Init();
         gk.firstEnter = false;
-        foreach (int id in levels)
+        foreach (int id in open)
         {
             gk.GetSaveData(id).active = true;
+        }
+        foreach (int id in passed)
+        {
+            gk.GetSaveData(id).gkRLevel = GKRewardLevel.copper;
         }
         StorySave story = new StorySave();
         story.Init();
@@ -61,7 +71,15 @@ public class RaceTests
         UIChapters chapters = UIManager.GetUI<UIChapters>();
         Assert.True(Boot.RunUntil(() => chapters.InShowing()));
         Engine.RunSeconds(0.5f);
+        // the arrow to the level's chapter, then the level
         UILevel level = chapters.GetComponentsInChildren<UILevel>(true).First(l => l.id == levelId);
+        string page = string.Format(LanguageManager.Instance.GetText("第{0}章"), level.chapterIndex + 1);
+        for (int i = 0; i < 10 && chapters.chapterSeqLabel.text != page; i++)
+        {
+            chapters.right.SendMessage("OnClick");
+            Engine.RunSeconds(1);
+        }
+        Assert.Equal(page, chapters.chapterSeqLabel.text);
         level.gameObject.SendMessage("OnPress", true);
         Engine.Step();
         chapters.Continue();
@@ -99,37 +117,139 @@ public class RaceTests
     }
 
     /// <summary>
-    /// Runs the race for that long, or until the condition holds: the car touches each road trigger (the
-    /// road's middle, a curve's entry and exit) as its path reaches it, as the engine would send it.
+    /// Runs the race for that long, or until the condition holds. The car touches what lies across its
+    /// road as it gets there, as the engine would send it: the road's middle, a curve's entry and exit,
+    /// and the gates (checkpoints, the finish line).
     /// </summary>
-    static bool Drive(float seconds, Func<bool> until = null)
+    static bool Drive(float seconds, Func<bool> until = null, Action eachFrame = null)
     {
         for (int i = 0; i < seconds / Engine.FrameTime; i++)
         {
             if (until != null && until()) return true;
+            Vector3 from = Player != null && Player.CarModel != null ? Player.CarModel.transform.position : Vector3.zero;
             Engine.Step();
             if (Player == null || Player.CarModel == null) continue;
-            Vector3 car = Player.CarModel.transform.position;
+
+            Vector3 to = Player.CarModel.transform.position;
+            s_From = from;
+            s_To = to;
+            if (eachFrame != null) eachFrame();
             foreach (Collider trigger in RoadTriggers())
             {
-                if (!s_Touched.Contains(trigger) && (trigger.transform.position - car).magnitude < 1f)
+                // reached when it is no longer ahead of the car's last step
+                Vector3 p = trigger.transform.position;
+                if (!s_Touched.Contains(trigger) && (p - to).magnitude < (to - from).magnitude + 1f && Vector3.Dot(p - to, to - from) <= 0)
                 {
                     s_Touched.Add(trigger);
                     Touch(trigger.gameObject);
+                }
+            }
+            foreach (KeyValuePair<GameObject, FxObjInfo> gate in PropDispose.FixObjDict.ToArray())
+            {
+                int id = gate.Key.GetComponent<PropObject>().PropId;
+                if ((id == Finish || id == Checkpoint) && gate.Key.activeInHierarchy && Player != null
+                    && Player.GetPosition() >= gate.Value.roadLen && s_Touched.Add(gate.Key.GetComponent<Collider>() ?? gate.Key.AddComponent<BoxCollider>()))
+                {
+                    Touch(gate.Key);
                 }
             }
         }
         return until != null && until();
     }
 
-    static readonly HashSet<Collider> s_Touched = new HashSet<Collider>();
+    /// <summary>Drives on until the level ends (at most that long); true if it did.</summary>
+    static bool DriveToEnd(Action eachFrame = null)
+    {
+        return Drive(150, () => GKManager.CurGKObject() == null, eachFrame);
+    }
 
-    static IEnumerable<Collider> RoadTriggers()
+    /// <summary>Where the car was before this frame and is now (set by Drive).</summary>
+    static Vector3 s_From, s_To;
+
+    /// <summary>True when the object was reached by the car's last step, within that distance of its path.</summary>
+    static bool Reached(Vector3 p, float aside)
+    {
+        return (p - s_To).magnitude < (s_To - s_From).magnitude + aside && Vector3.Dot(p - s_To, s_To - s_From) <= 0;
+    }
+
+    /// <summary>The player steers to each prop of that kind the car gets to, and picks it up.</summary>
+    static void PickUp(int propId)
+    {
+        foreach (PropObject prop in UnityEngine.Object.FindObjectsOfType<PropObject>())
+        {
+            if (prop.PropId == propId && Reached(prop.transform.position, 7f))
+            {
+                Touch(prop.gameObject);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The car comes up right behind the NPC and passes it closely. Its forward ray would find the NPC
+    /// first: the engine stand-in's Raycast hits nothing, so the test gives that hit's one consequence in
+    /// PlayerObject.CheckOverTake, OverTakeCar.NearCar. Then the car goes through the NPC's overtake box.
+    /// </summary>
+    static void Overtake(NPCObject npc)
+    {
+        OverTakeCar.NearCar(npc.NpcId);
+        Touch(npc.NpcModel.transform.Find(CarConst.OverTakeBox).gameObject);
+    }
+
+    static readonly HashSet<NPCObject> s_Passed = new HashSet<NPCObject>();
+
+    /// <summary>Each car of the traffic that the player's car passes, it passes closely.</summary>
+    static void OvertakeTraffic()
+    {
+        foreach (NPCObject npc in Traffic())
+        {
+            if (npc.GetPosition() < Player.GetPosition() && s_Passed.Add(npc))
+            {
+                Overtake(npc);
+            }
+        }
+    }
+
+    /// <summary>The cars of the traffic now on the road (no rival, no police), with their models.</summary>
+    static List<NPCObject> Traffic()
+    {
+        List<NPCObject> list = new List<NPCObject>();
+        for (int id = 0; id < 1000; id++)
+        {
+            NPCObject npc = NPCManager.GetNpcObject(id);
+            if (npc != null && !npc.IsActor && !npc.IsPolice && npc.NpcModel != null && !npc.IsInDie())
+            {
+                list.Add(npc);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>The player's car runs into the NPC, as the engine sends it.</summary>
+    static void Hit(NPCObject npc)
+    {
+        Player.CarModel.SendMessage("OnCollisionEnter", new Collision(npc.NpcModel.GetComponent<Collider>() ?? npc.NpcModel.AddComponent<BoxCollider>()));
+    }
+
+    const int Finish = 1005;
+    const int Checkpoint = 1006;
+
+    static readonly HashSet<Collider> s_Touched = new HashSet<Collider>();
+    static Transform s_LastRoad;
+    static Collider[] s_RoadTriggers = new Collider[0];
+
+    /// <summary>The triggers of the road pieces now built (looked up again when a piece is added).</summary>
+    static Collider[] RoadTriggers()
     {
         GameObject root = GameObject.Find("RoadRoot");
-        if (root == null) return new Collider[0];
-        return root.GetComponentsInChildren<Collider>().Where(c => c.name == SceneConst.RoadMiddle
-            || c.name == SceneConst.EnterTurn || c.name == SceneConst.LevelTurn).ToArray();
+        if (root == null || root.transform.childCount == 0) return new Collider[0];
+        Transform last = root.transform.GetChild(root.transform.childCount - 1);
+        if (last != s_LastRoad)
+        {
+            s_LastRoad = last;
+            s_RoadTriggers = root.GetComponentsInChildren<Collider>().Where(c => c.name == SceneConst.RoadMiddle
+                || c.name == SceneConst.EnterTurn || c.name == SceneConst.LevelTurn).ToArray();
+        }
+        return s_RoadTriggers;
     }
 
     #endregion
@@ -219,13 +339,206 @@ public class RaceTests
         game.ChangeAspect();
         Assert.Equal(CamerDispose.CameraOneData["Distance"], follow.distance);
 
-        // vibration off, kept in the save at the race's end
+        // vibration off, kept in the save when the race is left from the pause menu
         Assert.True(Save.GetSettingsData().isVibOn);
         game.vibSwitch.SendMessage("OnClick");
         Assert.False(Save.GetSettingsData().isVibOn);
-        Touch(PropDispose.FixObjDict.Keys.First(p => p.GetComponent<PropObject>().PropId == 1005));
-        Assert.Null(GKManager.CurGKObject());
+        game.ShowPauseMenu();
+        Boot.Tap(game.pauseMenu.btn_quit);
+        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing()));
         Assert.False(JsonManager.StringToObject<Settings>(PlayerPrefs.GetString("Settings")).isVibOn);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    #region level types
+
+    /// <summary>The medal of the last race that ended, as the game hands it to the settlement.</summary>
+    static GKRewardLevel? s_Medal;
+
+    static void ListenForMedals()
+    {
+        EventManager.RegisterEvent(EventKey.GKReward, args => s_Medal = (GKRewardLevel)args[0], false);
+    }
+
+    /// <summary>Drives the race to its end; returns the medal it gave, checked to be in the save as the level's best.</summary>
+    static GKRewardLevel RaceToEnd(Action eachFrame = null)
+    {
+        int id = GKManager.CurGKId();
+        s_Medal = null;
+        Assert.True(DriveToEnd(eachFrame));
+        Assert.NotNull(s_Medal);
+        GKObject gk = GKManager.GetGKObject(id);
+        GKSaveData saved = JsonManager.StringToObject<GKData>(PlayerPrefs.GetString("GKData")).GetSaveData(id);
+        Assert.Equal(gk.MaxRLevel, saved.gkRLevel);
+        Assert.Equal(gk.maxGrade, saved.maxGrade);
+        return s_Medal.Value;
+    }
+
+    /// <summary>The medal a race graded by its time gives: the level's thresholds in seconds, under the pass mark.</summary>
+    static GKRewardLevel ByTime(int id, float seconds)
+    {
+        Condition c = GKManager.GetGKObject(id).condition;
+        return seconds <= c.gold ? GKRewardLevel.gold : seconds <= c.silver ? GKRewardLevel.silver
+            : seconds <= c.copper ? GKRewardLevel.copper : GKRewardLevel.normal;
+    }
+
+    /// <summary>The medal a race graded by a count gives.</summary>
+    static GKRewardLevel ByCount(int id, float count)
+    {
+        Condition c = GKManager.GetGKObject(id).condition;
+        return count < c.targetCount ? GKRewardLevel.notPass : count >= c.gold ? GKRewardLevel.gold
+            : count >= c.silver ? GKRewardLevel.silver : count >= c.copper ? GKRewardLevel.copper : GKRewardLevel.normal;
+    }
+
+    /// <summary>On the result screen, the next level's button (after a win) or retry (after a loss), then Ready's start.</summary>
+    static void GoOn(bool won)
+    {
+        UISettleSuccess success = UIManager.GetUI<UISettleSuccess>();
+        UISettleFail fail = UIManager.GetUI<UISettleFail>();
+        UIButton button = won ? success.nextLevelBtn : fail.retry;
+        Assert.True(Boot.RunUntil(() => button.gameObject.activeInHierarchy, 20));
+        Boot.Tap(button);
+        UIReady ready = UIManager.GetUI<UIReady>();
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        Engine.RunSeconds(0.5f);
+        ready.Game();
+        Assert.True(Boot.RunUntil(Racing, 30));
+    }
+
+    /// <summary>Every two seconds the car runs into the traffic car nearest to it.</summary>
+    static Action Crashing()
+    {
+        int frame = 0;
+        return () =>
+        {
+            if (++frame % 60 != 0) return;
+            NPCObject nearest = Traffic().OrderBy(n => Math.Abs(n.GetPosition() - Player.GetPosition())).FirstOrDefault();
+            if (nearest != null) Hit(nearest);
+        };
+    }
+
+    /// <summary>The car rams the nearest traffic car of that type (-1: any it can damage) until that many are wrecked.</summary>
+    static Action Wrecking(int carType, int count)
+    {
+        int wrecked = 0;
+        NPCObject target = null;
+        return () =>
+        {
+            if (target != null && target.IsInDie())
+            {
+                wrecked++;
+                target = null;
+            }
+            if (wrecked >= count) return;
+            if (target == null)
+            {
+                target = Traffic().Where(n => (carType == -1 || n.NpcRow.Type == carType) && n.NpcRow.DEF < Player.ack)
+                    .OrderBy(n => Math.Abs(n.GetPosition() - Player.GetPosition())).FirstOrDefault();
+            }
+            if (target != null) Hit(target);
+        };
+    }
+
+    #endregion
+
+    [Fact]
+    public void EachLevelTypeEndsWithTheMedalItsRulesGive()
+    {
+        NewProcess.Run(typeof(RaceTests), nameof(ChapterOneLevels));
+        NewProcess.Run(typeof(RaceTests), nameof(ChapterTwoLevels));
+    }
+
+    static void ChapterOneLevels()
+    {
+        StartWithLevelsOpen(1001, 1002, 1003, 1004, 1005, 1006);
+        ListenForMedals();
+
+        // story: told (here skipped), it ends passed, and the first race follows it
+        ChooseLevel(1001);
+        Assert.True(Boot.RunUntil(() => CgDispose.SkipBtn != null && CgDispose.SkipBtn.activeInHierarchy, 30));
+        Boot.Tap(CgDispose.SkipBtn.GetComponent<UIButton>());
+        Assert.True(Boot.RunUntil(() => s_Medal != null));
+        Assert.Equal(GKRewardLevel.normal, s_Medal);
+        Assert.Equal(GKRewardLevel.normal, JsonManager.StringToObject<GKData>(PlayerPrefs.GetString("GKData")).GetSaveData(1001).gkRLevel);
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1002 && Racing(), 30));
+
+        // overtake: the cars it passes closely
+        GKRewardLevel medal = RaceToEnd(OvertakeTraffic);
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(1002, GKManager.GetGKObject(1002).maxGrade), medal);
+        GoOn(true);
+
+        // gather: the keys it picks up
+        medal = RaceToEnd(() => PickUp(1007));
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(1003, GKManager.GetGKObject(1003).maxGrade), medal);
+        GoOn(true);
+
+        // chase: crashing into the traffic it falls behind both rivals; then it finishes ahead, graded by its time
+        Assert.Equal(GKRewardLevel.notPass, RaceToEnd(Crashing()));
+        GoOn(false);
+        medal = RaceToEnd();
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByTime(1004, GKManager.GetGKObject(1004).maxGrade), medal);
+        GoOn(true);
+
+        // time: crashing, the clock runs out and the revive offer lapses; then it reaches the finish in time
+        Assert.Equal(GKRewardLevel.notPass, RaceToEnd(Crashing()));
+        GoOn(false);
+        medal = RaceToEnd();
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByTime(1005, GKManager.GetGKObject(1005).maxGrade), medal);
+        GoOn(true);
+
+        // drifting: the curves it drifts through
+        medal = RaceToEnd();
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(1006, GKManager.GetGKObject(1006).maxGrade), medal);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void ChapterTwoLevels()
+    {
+        // the qualifying was passed before: its first pass unlocks the other faction's story (job C13)
+        StartWithLevels(new[] { 1001, 1002, 1003, 1004, 1005, 1006, 2001, 2002, 2003, 2004, 2005 }, new[] { 2005 });
+        ListenForMedals();
+        EnterRace(2001);
+
+        // elude: a crash ends it, the revive offer lapsing; then no crash, graded by its time
+        NPCObject car = null;
+        Assert.True(Drive(20, () => (car = Traffic().FirstOrDefault()) != null));
+        Hit(car);
+        Assert.Equal(GKRewardLevel.notPass, RaceToEnd());
+        GoOn(false);
+        GKRewardLevel medal = RaceToEnd();
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByTime(2001, GKManager.GetGKObject(2001).maxGrade), medal);
+        GoOn(true);
+
+        // destroy: the cars it wrecks
+        medal = RaceToEnd(Wrecking(-1, 3));
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(2002, GKManager.GetGKObject(2002).maxGrade), medal);
+        GoOn(true);
+
+        // combo: its longest run of overtakes
+        medal = RaceToEnd(OvertakeTraffic);
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(2003, GKManager.GetGKObject(2003).maxGrade), medal);
+        GoOn(true);
+
+        // strike: the lorries (car type 2) it wrecks
+        medal = RaceToEnd(Wrecking(2, 2));
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByCount(2004, GKManager.GetGKObject(2004).maxGrade), medal);
+        GoOn(true);
+
+        // qualifying: crashing, it falls behind the rivals; then it finishes ahead, graded by its time
+        Assert.Equal(GKRewardLevel.notPass, RaceToEnd(Crashing()));
+        GoOn(false);
+        medal = RaceToEnd();
+        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(ByTime(2005, GKManager.GetGKObject(2005).maxGrade), medal);
         Assert.Empty(Engine.Exceptions);
     }
 }

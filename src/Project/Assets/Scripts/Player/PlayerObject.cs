@@ -350,6 +350,7 @@ public class PlayerObject {
 	}
 	
 	public void Release(){
+		Puase(true);
 		
 		FadeManager.m_Fade.SetActive(false);
 		
