@@ -71,15 +71,16 @@ public class RaceTests
         UIChapters chapters = UIManager.GetUI<UIChapters>();
         Assert.True(Boot.RunUntil(() => chapters.InShowing()));
         Engine.RunSeconds(0.5f);
-        // the arrow to the level's chapter, then the level
+        // the arrows to the level's chapter, then the level
         UILevel level = chapters.GetComponentsInChildren<UILevel>(true).First(l => l.id == levelId);
-        string page = string.Format(LanguageManager.Instance.GetText("第{0}章"), level.chapterIndex + 1);
-        for (int i = 0; i < 10 && chapters.chapterSeqLabel.text != page; i++)
+        string format = LanguageManager.Instance.GetText("第{0}章");
+        int shown = Enumerable.Range(0, 10).First(c => chapters.chapterSeqLabel.text == string.Format(format, c + 1));
+        for (int i = 0; i < Math.Abs(level.chapterIndex - shown); i++)
         {
-            chapters.right.SendMessage("OnClick");
+            (level.chapterIndex > shown ? chapters.right : chapters.left).SendMessage("OnClick");
             Engine.RunSeconds(1);
         }
-        Assert.Equal(page, chapters.chapterSeqLabel.text);
+        Assert.Equal(string.Format(format, level.chapterIndex + 1), chapters.chapterSeqLabel.text);
         level.gameObject.SendMessage("OnPress", true);
         Engine.Step();
         chapters.Continue();
@@ -539,6 +540,87 @@ public class RaceTests
         medal = RaceToEnd();
         Assert.NotEqual(GKRewardLevel.notPass, medal);
         Assert.Equal(ByTime(2005, GKManager.GetGKObject(2005).maxGrade), medal);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>Every NPC on the road now: traffic, police and rivals.</summary>
+    static List<NPCObject> AllNpcs()
+    {
+        List<NPCObject> list = new List<NPCObject>();
+        for (int id = 0; id < 1000; id++)
+        {
+            NPCObject npc = NPCManager.GetNpcObject(id);
+            if (npc != null) list.Add(npc);
+        }
+        return list;
+    }
+
+    [Fact]
+    public void TrafficComesAsTheLevelSaysThePoliceBlocksHitsTakeHpAndRivalsRank()
+    {
+        NewProcess.Run(typeof(RaceTests), nameof(TrafficPoliceAndRivals));
+    }
+
+    static void TrafficPoliceAndRivals()
+    {
+        StartWithLevelsOpen(1004);
+        EnterRace(1004);
+        GKObject chase = GKManager.CurGKObject();
+        UILabel rank = UIManager.GetUI<UIGame>().goal.curLabel;
+
+        // the rivals start ahead: the player is third
+        Drive(1);
+        List<NPCObject> rivals = AllNpcs().Where(n => n.IsActor).ToList();
+        Assert.Equal(chase.actorNpcList.Select(a => a.npcId), rivals.Select(r => r.TemplateId));
+        Assert.All(rivals, r => Assert.True(r.GetPosition() > Player.GetPosition()));
+        Assert.Equal(3, NPCManager.GetRanking());
+        Assert.Equal("3", rank.text);
+
+        // the traffic: the level's cars, no more than its count, the first in its lane; one police car,
+        // born beside the player
+        List<int> kinds = chase.npcBirth.npcBDList.Select(b => b.NpcEmplateId).ToList();
+        NPCObject first = null, police = null;
+        float born = 0;
+        Assert.True(Drive(40, () => police != null, () =>
+        {
+            List<NPCObject> traffic = AllNpcs().Where(n => !n.IsActor).ToList();
+            Assert.All(traffic, n => Assert.Contains(n.TemplateId, kinds));
+            Assert.True(NPCManager.GetNormalNpcCount() <= chase.npcBirth.maxCount);
+            Assert.True(traffic.Count(n => n.IsPolice) <= 1);
+            first = first ?? traffic.FirstOrDefault(n => n.NpcModel != null);
+            police = traffic.FirstOrDefault(n => n.IsPolice && n.NpcModel != null);
+            if (police != null) born = police.GetPosition() - Player.GetPosition();
+        }));
+        Assert.Equal(3f, first.GetHorLen());
+        Assert.InRange(born, -5f, 5f);
+        Assert.Equal(5f, Math.Abs(police.GetHorLen() - Player.GetHorLen()));
+
+        // the police car passes, pulls into the player's lane and stops across it; the car runs into it
+        Assert.True(Drive(20, () => police.policeCanHit));
+        Assert.True(police.GetPosition() > Player.GetPosition());
+        Assert.Equal(Player.GetHorLen(), police.GetHorLen());
+        float speed = Player.GetCurMoveSpee();
+        Hit(police);
+        Assert.True(Player.GetCurMoveSpee() < speed);
+
+        // a hit takes the car's attack less the other's defence from its HP; a wreck counts
+        NPCObject car = null;
+        Assert.True(Drive(20, () => (car = Traffic().FirstOrDefault(n => n.TemplateId == 1)) != null));
+        int hp = car.HP;
+        Hit(car);
+        Assert.Equal(hp - (Player.ack - car.NpcRow.DEF), car.HP);
+        int wrecks = Save.GetAchSaveData().DesCarDict["1"];
+        while (!car.IsInDie())
+        {
+            Drive(Engine.FrameTime);
+            Hit(car);
+        }
+        Assert.Equal(wrecks + 1, Save.GetAchSaveData().DesCarDict["1"]);
+
+        // passing the rivals, the player leads
+        Assert.True(Drive(60, () => rank.text == "1"));
+        Assert.Equal(1, NPCManager.GetRanking());
+        Assert.Equal(new[] { 2, 3 }, rivals.OrderByDescending(r => r.GetPosition()).Select(r => r.Ranking));
         Assert.Empty(Engine.Exceptions);
     }
 }
