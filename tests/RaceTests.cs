@@ -623,4 +623,51 @@ public class RaceTests
         Assert.Equal(new[] { 2, 3 }, rivals.OrderByDescending(r => r.GetPosition()).Select(r => r.Ranking));
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void PassingACarCountsOnceCombosLapseAndTheOvertakeBoostStarts()
+    {
+        NewProcess.Run(typeof(RaceTests), nameof(Overtaking));
+    }
+
+    static void Overtaking()
+    {
+        StartWithLevelsOpen(2003);
+        EnterRace(2003);
+        UIGame game = UIManager.GetUI<UIGame>();
+        List<int> overtakes = new List<int>();
+        EventManager.RegisterEvent(EventKey.OverTake, args => overtakes.Add((int)args[0]), false);
+        int passed = Save.GetAchSaveData().OverTakeCount;
+        Drive(4);
+        Assert.Empty(overtakes);
+        float topSpeed = Player.GetTargetSpeed();
+
+        // the first car passed closely: one overtake, its hint, the overtake boost
+        Assert.True(Drive(30, () => overtakes.Count == 1, OvertakeTraffic));
+        NPCObject car = s_Passed.Single();
+        Assert.Equal(1, overtakes[0]);
+        Assert.Equal("1", game.otHint.comboLabel.text);
+        Assert.Equal(passed + 1, Save.GetAchSaveData().OverTakeCount);
+        Assert.Contains(BuffManager.MyBuffList, b => b.BuffId == Config.OverTakeBuff);
+        Assert.True(Player.GetTargetSpeed() > topSpeed);
+
+        // its overtake box touched again, it does not count again
+        Touch(car.NpcModel.transform.Find(CarConst.OverTakeBox).gameObject);
+        Assert.Single(overtakes);
+        Assert.Equal(passed + 1, Save.GetAchSaveData().OverTakeCount);
+
+        // two cars passed within the combo time make a combo of two
+        Assert.True(Drive(60, () => overtakes.Last() == 2, OvertakeTraffic));
+        Assert.Equal("2", game.otHint.comboLabel.text);
+        Assert.Equal(2, GKManager.CurGKObject().condition.curCount);
+        Assert.Equal(2, Save.GetMissionData().ConOverTake);
+
+        // after the combo time without a pass the count starts over
+        Drive(Config.LXOverTakeTime + 0.5f);
+        int count = overtakes.Count;
+        Assert.True(Drive(60, () => overtakes.Count > count, OvertakeTraffic));
+        Assert.Equal(1, overtakes.Last());
+        Assert.Equal(2, GKManager.CurGKObject().condition.curCount);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
