@@ -120,38 +120,30 @@ public class RaceTests
     /// <summary>
     /// Runs the race for that long, or until the condition holds. The car touches what lies across its
     /// road as it gets there, as the engine would send it: the road's middle, a curve's entry and exit,
-    /// and the gates (checkpoints, the finish line).
+    /// and the gates (checkpoints, the finish line). Each frame's further doings come in eachFrame.
     /// </summary>
     static bool Drive(float seconds, Func<bool> until = null, Action eachFrame = null)
     {
         for (int i = 0; i < seconds / Engine.FrameTime; i++)
         {
             if (until != null && until()) return true;
-            Vector3 from = Player != null && Player.CarModel != null ? Player.CarModel.transform.position : Vector3.zero;
+            bool driving = Player != null && Player.CarModel != null;
+            s_From = driving ? Player.CarModel.transform.position : s_To;
             Engine.Step();
-            if (Player == null || Player.CarModel == null) continue;
+            if (!driving || Player == null || Player.CarModel == null) continue;
+            s_To = Player.CarModel.transform.position;
 
-            Vector3 to = Player.CarModel.transform.position;
-            s_From = from;
-            s_To = to;
             if (eachFrame != null) eachFrame();
             foreach (Collider trigger in RoadTriggers())
             {
-                // reached when it is no longer ahead of the car's last step
-                Vector3 p = trigger.transform.position;
-                if (!s_Touched.Contains(trigger) && (p - to).magnitude < (to - from).magnitude + 1f && Vector3.Dot(p - to, to - from) <= 0)
-                {
-                    s_Touched.Add(trigger);
-                    Touch(trigger.gameObject);
-                }
+                if (Reached(trigger.transform.position, 1f)) TouchOnce(trigger.gameObject);
             }
             foreach (KeyValuePair<GameObject, FxObjInfo> gate in PropDispose.FixObjDict.ToArray())
             {
                 int id = gate.Key.GetComponent<PropObject>().PropId;
-                if ((id == Finish || id == Checkpoint) && gate.Key.activeInHierarchy && Player != null
-                    && Player.GetPosition() >= gate.Value.roadLen && s_Touched.Add(gate.Key.GetComponent<Collider>() ?? gate.Key.AddComponent<BoxCollider>()))
+                if ((id == Finish || id == Checkpoint) && gate.Key.activeInHierarchy && Player.GetPosition() >= gate.Value.roadLen)
                 {
-                    Touch(gate.Key);
+                    TouchOnce(gate.Key);
                 }
             }
         }
@@ -164,13 +156,21 @@ public class RaceTests
         return Drive(150, () => GKManager.CurGKObject() == null, eachFrame);
     }
 
-    /// <summary>Where the car was before this frame and is now (set by Drive).</summary>
+    /// <summary>Where the car was before the last frame and after it (set by Drive).</summary>
     static Vector3 s_From, s_To;
 
-    /// <summary>True when the object was reached by the car's last step, within that distance of its path.</summary>
+    /// <summary>True when the car's last step got to the point (no longer ahead), passing it within that distance.</summary>
     static bool Reached(Vector3 p, float aside)
     {
         return (p - s_To).magnitude < (s_To - s_From).magnitude + aside && Vector3.Dot(p - s_To, s_To - s_From) <= 0;
+    }
+
+    static readonly HashSet<GameObject> s_Touched = new HashSet<GameObject>();
+
+    /// <summary>A trigger the car drives through is touched once.</summary>
+    static void TouchOnce(GameObject pObject)
+    {
+        if (s_Touched.Add(pObject)) Touch(pObject);
     }
 
     /// <summary>The player steers to each prop of that kind the car gets to, and picks it up.</summary>
@@ -213,14 +213,17 @@ public class RaceTests
     /// <summary>The cars of the traffic now on the road (no rival, no police), with their models.</summary>
     static List<NPCObject> Traffic()
     {
+        return AllNpcs().Where(n => !n.IsActor && !n.IsPolice && n.NpcModel != null && !n.IsInDie()).ToList();
+    }
+
+    /// <summary>Every NPC of the race: traffic, police and rivals (their ids count up from 0 in a start).</summary>
+    static List<NPCObject> AllNpcs()
+    {
         List<NPCObject> list = new List<NPCObject>();
         for (int id = 0; id < 1000; id++)
         {
             NPCObject npc = NPCManager.GetNpcObject(id);
-            if (npc != null && !npc.IsActor && !npc.IsPolice && npc.NpcModel != null && !npc.IsInDie())
-            {
-                list.Add(npc);
-            }
+            if (npc != null) list.Add(npc);
         }
         return list;
     }
@@ -234,7 +237,6 @@ public class RaceTests
     const int Finish = 1005;
     const int Checkpoint = 1006;
 
-    static readonly HashSet<Collider> s_Touched = new HashSet<Collider>();
     static Transform s_LastRoad;
     static Collider[] s_RoadTriggers = new Collider[0];
 
@@ -286,7 +288,7 @@ public class RaceTests
         Assert.Equal(1002, GKManager.CurGKId());
         Assert.Equal(Config.RoadNum, GameObject.Find("RoadRoot").transform.childCount);
         Assert.NotNull(RenderSettings.skybox);
-        Assert.Contains(PropDispose.FixObjDict.Keys, p => p.GetComponent<PropObject>().PropId == 1005);
+        Assert.Contains(PropDispose.FixObjDict.Keys, p => p.GetComponent<PropObject>().PropId == Finish);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<PropObject>());
 
         // the countdown ran, the race screen is up and the start boost is on
@@ -295,11 +297,15 @@ public class RaceTests
         Assert.Equal(TVController.PageState.Page_Gaming, TVController.GetPageState());
         Assert.Contains(BuffManager.MyBuffList, b => b.BuffId == 1006);
 
-        // the car drives and the traffic comes
+        // the car drives, the traffic comes, and past a road's middle the next piece is built for the first
         float start = Player.GetPosition();
         Drive(3);
         Assert.True(Player.GetPosition() > start + 30);
         Assert.True(Drive(10, () => NPCManager.GetNormalNpcCount() > 0));
+        Transform roads = GameObject.Find("RoadRoot").transform;
+        Transform firstRoad = roads.GetChild(0);
+        Assert.True(Drive(15, () => roads.GetChild(0) != firstRoad));
+        Assert.Equal(Config.RoadNum, roads.childCount);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -543,18 +549,6 @@ public class RaceTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    /// <summary>Every NPC on the road now: traffic, police and rivals.</summary>
-    static List<NPCObject> AllNpcs()
-    {
-        List<NPCObject> list = new List<NPCObject>();
-        for (int id = 0; id < 1000; id++)
-        {
-            NPCObject npc = NPCManager.GetNpcObject(id);
-            if (npc != null) list.Add(npc);
-        }
-        return list;
-    }
-
     [Fact]
     public void TrafficComesAsTheLevelSaysThePoliceBlocksHitsTakeHpAndRivalsRank()
     {
@@ -668,6 +662,47 @@ public class RaceTests
         Assert.True(Drive(60, () => overtakes.Count > count, OvertakeTraffic));
         Assert.Equal(1, overtakes.Last());
         Assert.Equal(2, GKManager.CurGKObject().condition.curCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACurveAtDriftSpeedDriftsAndTheDistanceCountsForAchievementsMissionsAndTheLevel()
+    {
+        NewProcess.Run(typeof(RaceTests), nameof(Drifting));
+    }
+
+    static void Drifting()
+    {
+        StartWithLevelsOpen(1006);
+        EnterRace(1006);
+        Condition drifting = GKManager.CurGKObject().condition;
+        UILabel shown = UIManager.GetUI<UIGame>().goal.curLabel;
+        float achieved = Save.GetAchSaveData().DriftDis;
+        int mission = Save.GetMissionData().Drift;
+
+        // on the straight no drift
+        Drive(3);
+        Assert.False(Player.CanDrift);
+        Assert.False(Player.InDrift());
+
+        // the curve's entry, taken above the drift share of top speed, starts a drift
+        Assert.True(Drive(30, () => Player.InDrift()));
+        Assert.True(Player.CanDrift);
+        Assert.Equal(RoadType.RightCurve, Player.InRoadType);
+
+        // through the curve the distance grows, and the drift ends at its exit
+        float start = Player.GetPosition();
+        Assert.True(Drive(10, () => !Player.InDrift()));
+        float curve = Player.GetPosition() - start;
+        Assert.InRange(drifting.curCount, curve - 2, curve + 2);
+        Assert.Equal(drifting.curCount.ToString(), shown.text);
+
+        // at the level's end its drifts go to the achievements' and missions' totals and grade the level
+        Assert.True(DriveToEnd());
+        float total = GKManager.GetGKObject(1006).maxGrade;
+        Assert.True(total > curve * 2);
+        Assert.Equal(achieved + total, Save.GetAchSaveData().DriftDis, 3);
+        Assert.Equal(mission + (int)total, Save.GetMissionData().Drift);
         Assert.Empty(Engine.Exceptions);
     }
 }
