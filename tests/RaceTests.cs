@@ -333,9 +333,13 @@ public class RaceTests
         Drive(0.5f);
         Assert.Equal(lane, body.localPosition.x);
 
-        // the remote's right arrow moves it right
+        // the remote's right arrow moves it right; letting go of a button it is not moving by changes nothing
         TVController.PressRightArrow();
         Drive(1);
+        operate.leftBtn.SendMessage("OnPress", false);
+        float x = body.localPosition.x;
+        Drive(0.2f);
+        Assert.True(body.localPosition.x > x);
         TVController.ReleaseRightArrow();
         Assert.True(body.localPosition.x > lane + 2);
 
@@ -546,6 +550,10 @@ public class RaceTests
         medal = RaceToEnd();
         Assert.NotEqual(GKRewardLevel.notPass, medal);
         Assert.Equal(ByTime(2005, GKManager.GetGKObject(2005).maxGrade), medal);
+        // its rivals wear their places over their heads
+        List<NPCObject> rivals = AllNpcs().Where(n => n.IsActor).OrderByDescending(n => n.GetPosition()).ToList();
+        Assert.Equal(new[] { "2", "3", "4" }, rivals.Select(r => r.NpcModel.GetComponentsInChildren<TextMesh>(true)
+            .Single(t => t.transform.parent != null && t.transform.parent.name.StartsWith("labMsg")).text));
         Assert.Empty(Engine.Exceptions);
     }
 
