@@ -385,7 +385,7 @@ public class RaceTests
         return s_Medal.Value;
     }
 
-    /// <summary>The medal a race graded by its time gives: the level's thresholds in seconds, under the pass mark.</summary>
+    /// <summary>The medal a race graded by its time gives, by the level's thresholds in seconds.</summary>
     static GKRewardLevel ByTime(int id, float seconds)
     {
         Condition c = GKManager.GetGKObject(id).condition;
