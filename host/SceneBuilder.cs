@@ -208,6 +208,12 @@ public static class SceneBuilder
         OnClick(girls.transform.Find("GirlSwitch/Right").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnRight());
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
+
+        // the race screen's steering buttons, left and right
+        CarOperate operate = racePrefab.AddComponent<CarOperate>();
+        operate.leftBtn = racePrefab.transform.Find("AnchorLB/BtnLeft").gameObject;
+        operate.rightBtn = racePrefab.transform.Find("AnchorRB/BtnRight").gameObject;
+
         foreach (string name in RaceSingletons)
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
