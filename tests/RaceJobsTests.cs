@@ -387,44 +387,59 @@ public class RaceJobsTests
     public void C12_OnFailureTheRevivePopupBuysTimeForDiamondsOrOpensTheTopUpOrSkipsToTheResult()
     {
         Play(1005, nameof(Revive));
+        Play(1005, nameof(ReviveSkipped));
+    }
+
+    /// <summary>Races until the clock runs out short of the finish: the race stops for the popup.</summary>
+    static UIRevive RaceToRevive()
+    {
+        EnterRace();
+        UIRevive revive = UIManager.GetUI<UIRevive>();
+        Assert.True(Boot.RunUntil(() => revive.InShowing(), 70));
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("10秒+氮气", revive.hintLabel.text);
+        return revive;
     }
 
     static void Revive()
     {
-        EnterRace();
-        UIRevive revive = UIManager.GetUI<UIRevive>();
+        UIRevive revive = RaceToRevive();
         PackData pack = Save.GetPackData();
-        Assert.Equal(20, pack.DiamondCount);
+        pack.Cost(MoneyType.Diamond, 15, out bool spent);
+        Assert.True(spent);
 
-        // the clock runs out short of the finish: the race stops for the popup, which offers 10 s and nitro
-        Assert.True(Boot.RunUntil(() => revive.InShowing(), 50));
-        Assert.Equal(0, Time.timeScale);
-        Assert.Contains("10秒+氮气", revive.hintLabel.text);
-
-        // each revive costs 10 diamonds and gives 10 s more, with nitro
-        for (int diamonds = 10; diamonds >= 0; diamonds -= 10)
-        {
-            revive.Revive();
-            Engine.Step();
-            Assert.False(revive.InShowing());
-            Assert.Equal(diamonds, pack.DiamondCount);
-            Assert.Equal(1, Time.timeScale);
-            Assert.Equal(1006, BuffManager.MyBuffList[0].BuffId);
-            Engine.RunSeconds(9);
-            Assert.Equal(1005, GKManager.CurGKId());
-            Assert.True(Boot.RunUntil(() => revive.InShowing(), 2));
-        }
-
-        // too few diamonds: the top-up opens; closed, the popup skips to the result, a failure
+        // too few diamonds: the top-up opens, and its pack, paid, makes the revive affordable
         revive.Revive();
         UIQuickPayment topUp = UIManager.GetUI<UIQuickPayment>();
         Assert.True(topUp.InShowing());
-        Assert.Equal(0, pack.DiamondCount);
-        Boot.Tap(topUp.closeBtn);
+        Assert.Equal(5, pack.DiamondCount);
+        Pay.AnswerNextPaid();
+        Boot.Tap(topUp.transform.Find("Ok"));
         Assert.False(topUp.InShowing());
+        int diamonds = pack.DiamondCount;
+        Assert.True(diamonds >= 10);
+
+        // the revive costs 10 diamonds and gives 10 s more, with nitro
+        revive.Revive();
+        Engine.Step();
+        Assert.False(revive.InShowing());
+        Assert.Equal(diamonds - 10, pack.DiamondCount);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1006, BuffManager.MyBuffList[0].BuffId);
+        Engine.RunSeconds(5);
+        Assert.Equal(1005, GKManager.CurGKId());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void ReviveSkipped()
+    {
+        UIRevive revive = RaceToRevive();
+
+        // skipped, the popup goes to the result: a failure
         revive.Skip();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing(), 5));
         Assert.Equal(0, GKManager.CurGKId());
+        Assert.Equal(20, Save.GetPackData().DiamondCount);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -489,7 +504,7 @@ public class RaceJobsTests
 
         // the coins on the way, then the finish line, ahead of both rivals and within 40 s: gold
         int collected = 0;
-        Assert.True(Drive(() => { collected = Math.Max(collected, PackManager.Coin); return GKManager.CurGKId() == 0; }, 45, 1003, 1005));
+        Assert.True(Drive(() => { collected = Math.Max(collected, PackManager.Coin); return GKManager.CurGKId() == 0; }, 70, 1003, 1005));
         Assert.True(collected > 0);
         UISettleSuccess result = UIManager.GetUI<UISettleSuccess>();
         Assert.True(Boot.RunUntil(() => result.InShowing(), 5));

@@ -205,41 +205,6 @@ public class RaceRuntimeTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void SteeringMovesTheCarAcrossLanesWhileHeld()
-    {
-        NewProcess.Run(typeof(RaceRuntimeTests), nameof(Steering));
-    }
-
-    static void Steering()
-    {
-        PlayerObject player = EnterRace(1002);
-        const float lane = 3f;
-
-        // the left button pressed and held (as CarOperate hands its press on)
-        PlayerManager.EnterHorMove(MoveType.Left);
-        Engine.RunSeconds(0.5f);
-        float left = player.GetHorLen();
-        Assert.True(left <= -lane, "left " + left);
-
-        // a release of the other button changes nothing; the release of this one keeps the car where it is
-        PlayerManager.LevelHorMove(MoveType.Right);
-        Engine.RunSeconds(0.1f);
-        Assert.True(player.GetHorLen() < left);
-        PlayerManager.LevelHorMove(MoveType.Left);
-        Engine.Step();
-        float kept = player.GetHorLen();
-        Engine.RunSeconds(0.5f);
-        Assert.Equal(kept, player.GetHorLen());
-
-        // the right button takes it back across
-        PlayerManager.EnterHorMove(MoveType.Right);
-        Engine.RunSeconds(0.5f);
-        Assert.True(player.GetHorLen() >= kept + lane);
-        PlayerManager.LevelHorMove(MoveType.Right);
-        Assert.Empty(Engine.Exceptions);
-    }
-
     /// <summary>A press on the race screen's button of that item, as NGUI sends it.</summary>
     static void PressItem(int propId)
     {

@@ -43,9 +43,9 @@ public class RaceSetupTests
         PressLevel(chapters, "chapter0/1");
         Assert.Equal("1-2", detail.seqLabel.text);
         Assert.Equal("超车赛", detail.raceLabel.text);
-        Assert.Equal("到达终点前惊险超车10次", detail.introLabel.text);
-        Assert.Equal("20次", detail.goldOption.text);
-        Assert.Equal("10次", detail.copperOption.text);
+        Assert.Equal("到达终点前惊险超车3次", detail.introLabel.text);
+        Assert.Equal("8次", detail.goldOption.text);
+        Assert.Equal("3次", detail.copperOption.text);
         Assert.Equal("15次", detail.bestGradeLabel.text);
         Assert.Equal("Yinbei", chapters.group.transform.Find("chapter0/1/Unlock/Cup").GetComponent<UISprite>().spriteName);
 
