@@ -39,6 +39,16 @@ public static class Boot
         return main;
     }
 
+    /// <summary>The title's start button pressed as a player does: the first press plays the intro, which
+    /// brings the button back, and the second enters.</summary>
+    public static void PressStart()
+    {
+        UIStart title = UIManager.GetUI<UIStart>();
+        Tap(title.btn_Start);
+        Xunit.Assert.True(RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
+        Tap(title.btn_Start);
+    }
+
     /// <summary>A tap on a widget: NGUI's OnClick message to its object, then a frame.</summary>
     public static void Tap(Component widget)
     {

@@ -3,14 +3,6 @@ using Xunit;
 
 public class BootTests
 {
-    static void PressStartTwice()
-    {
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
-    }
-
     [Fact]
     public void BootShowsTheTitleAndItsStartButtonEntersTheGame()
     {
@@ -25,7 +17,7 @@ public class BootTests
         Assert.False(UIManager.GetUI<UILoading>().InShowing());
         Assert.True(Save.GetGKData().firstEnter);
 
-        PressStartTwice();
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1001 && StoryManager.GetStoryObject(1).InEnter));
         Assert.False(UIManager.GetUI<UIMain>().InShowing());
         Assert.Empty(Engine.Exceptions);
@@ -38,7 +30,7 @@ public class BootTests
     static void LaterStartsShowTheHub()
     {
         Boot.Start(false);
-        PressStartTwice();
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
         Assert.Empty(Engine.Exceptions);
     }

@@ -135,10 +135,7 @@ public class CoreServiceTests
     {
         Boot.Start();
         Save.GetGKData().firstEnter = false;
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
         Engine.RunSeconds(0.5f);
     }

@@ -15,10 +15,7 @@ public class FrontEndTests
 
     internal static void PressStartTwice()
     {
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
     }
 
     /// <summary>A start on the save that <see cref="LaterSave"/> left, up to the hub.</summary>

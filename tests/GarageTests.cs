@@ -9,10 +9,7 @@ public class GarageTests
     {
         Boot.Start(freshSave);
         Save.GetGKData().firstEnter = false;
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         UIMain hub = UIManager.GetUI<UIMain>();
         Assert.True(Boot.RunUntil(() => hub.InShowing()));
         Engine.RunSeconds(1);

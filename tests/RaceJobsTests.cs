@@ -59,10 +59,7 @@ public class RaceJobsTests
     static UIGame EnterRace()
     {
         Boot.Start(false);
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
         Engine.RunSeconds(1);
 

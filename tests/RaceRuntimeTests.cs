@@ -21,10 +21,7 @@ public class RaceRuntimeTests
         GKManager.SetGKActive(levelId);
         if (save != null) save();
 
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
         Engine.RunSeconds(0.5f);
         UIManager.GetUI<UIMain>().NaviToChapters();

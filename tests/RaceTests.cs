@@ -59,10 +59,7 @@ public class RaceTests
     /// <summary>The title's start button twice, the hub, its Play button, the level on the chapter screen and Continue.</summary>
     static void ChooseLevel(int levelId)
     {
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         UIMain hub = UIManager.GetUI<UIMain>();
         Assert.True(Boot.RunUntil(() => hub.InShowing()));
         Engine.RunSeconds(0.5f);

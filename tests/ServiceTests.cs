@@ -17,10 +17,7 @@ public class ServiceTests
     {
         Boot.Start(freshSave);
         Save.GetGKData().firstEnter = false;
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
     }
 

@@ -13,10 +13,7 @@ public class StoreTests
     static void EnterHub()
     {
         Save.GetGKData().firstEnter = false;
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
         Engine.RunSeconds(1);
     }

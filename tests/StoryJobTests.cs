@@ -12,10 +12,7 @@ public class StoryJobTests
     static StoryObject StartOpeningRace()
     {
         Boot.Start();
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
         Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1001 && StoryManager.GetStoryObject(1).InEnter));
         return StoryManager.GetStoryObject(1);
     }

@@ -9,10 +9,7 @@ public class StoryTests
 {
     static void PressStartTwice()
     {
-        UIStart title = UIManager.GetUI<UIStart>();
-        Boot.Tap(title.btn_Start);
-        Assert.True(Boot.RunUntil(() => title.btn_Start.gameObject.activeInHierarchy));
-        Boot.Tap(title.btn_Start);
+        Boot.PressStart();
     }
 
     /// <summary>A fresh start, the title's button pressed twice: the opening race, up to its story.</summary>
