@@ -49,11 +49,37 @@ public static class Boot
         Tap(title.btn_Start);
     }
 
+    /// <summary>On a save past the opening race, the title's two presses lead to the hub.</summary>
+    internal static UIMain EnterHub()
+    {
+        Save.GetGKData().firstEnter = false;
+        PressStart();
+        UIMain hub = UIManager.GetUI<UIMain>();
+        Xunit.Assert.True(RunUntil(() => hub.InShowing()));
+        Engine.RunSeconds(1);
+        return hub;
+    }
+
     /// <summary>A tap on a widget: NGUI's OnClick message to its object, then a frame.</summary>
     public static void Tap(Component widget)
     {
         widget.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         Engine.Step();
+    }
+
+    /// <summary>Runs frames until the condition holds, the player tapping the talk on screen each second.</summary>
+    public static bool ReadUntil(Func<bool> condition, float seconds = 60f)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++)
+        {
+            if (condition()) return true;
+            if (i % 30 == 29 && DialogueManager.Instance.CurDialogueList.Count > 0)
+            {
+                EasyTouch.RaiseSimpleTap(new Gesture { pickObject = DialogueManager.Instance.CurDialogueList[0].DialogueObj });
+            }
+            Engine.Step();
+        }
+        return condition();
     }
 
     /// <summary>Runs frames until the condition holds (at most the given seconds of game time).</summary>

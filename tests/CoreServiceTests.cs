@@ -134,10 +134,7 @@ public class CoreServiceTests
     static void EnterHub()
     {
         Boot.Start();
-        Save.GetGKData().firstEnter = false;
-        Boot.PressStart();
-        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
-        Engine.RunSeconds(0.5f);
+        Boot.EnterHub();
     }
 
     [Fact]

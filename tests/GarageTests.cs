@@ -8,12 +8,7 @@ public class GarageTests
     internal static UIMain ToHub(bool freshSave = true)
     {
         Boot.Start(freshSave);
-        Save.GetGKData().firstEnter = false;
-        Boot.PressStart();
-        UIMain hub = UIManager.GetUI<UIMain>();
-        Assert.True(Boot.RunUntil(() => hub.InShowing()));
-        Engine.RunSeconds(1);
-        return hub;
+        return Boot.EnterHub();
     }
 
     /// <summary>Taps a hub button and waits for the screen it opens.</summary>

@@ -9,17 +9,6 @@ using Xunit;
 /// </summary>
 public class RewardJobTests
 {
-    /// <summary>A player past the opening race presses the title's start button twice and reaches the hub.</summary>
-    internal static UIMain EnterHub()
-    {
-        Save.GetGKData().firstEnter = false;
-        Boot.PressStart();
-        UIMain hub = UIManager.GetUI<UIMain>();
-        Assert.True(Boot.RunUntil(() => hub.InShowing()));
-        Engine.RunSeconds(1);
-        return hub;
-    }
-
     // G1: the hub pops the sign-in up; its button gives the first day's reward once, and the day is saved
     [Fact]
     public void SignInGivesTheDaysRewardOnceADay()
@@ -31,7 +20,7 @@ public class RewardJobTests
     static void SignInFirstDay()
     {
         Boot.Start();
-        EnterHub();
+        Boot.EnterHub();
         UILogin login = UIManager.GetUI<UILogin>();
         Assert.True(login.InShowing());
         Transform firstDay = login.signReward.group.GetChild(0);
@@ -54,7 +43,7 @@ public class RewardJobTests
     static void SignInSameDayAgain()
     {
         Boot.Start(false);
-        UIMain hub = EnterHub();
+        UIMain hub = Boot.EnterHub();
         UILogin login = UIManager.GetUI<UILogin>();
         Assert.False(login.InShowing());
         Assert.Equal(1500, Save.GetPackData().CoinCount);
@@ -83,7 +72,7 @@ public class RewardJobTests
         Boot.Start();
         Save.GetLoginData().signDays = 3;
         Save.GetPackData().vipLevel = 2;
-        EnterHub();
+        Boot.EnterHub();
         Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
         Assert.Equal(1000 + 2 * 1000, Save.GetPackData().CoinCount);
         Assert.Equal(4, Save.GetLoginData().signDays);
@@ -96,7 +85,7 @@ public class RewardJobTests
     static void SignInPlainDay()
     {
         Boot.Start(false);
-        EnterHub();
+        Boot.EnterHub();
         int items = Save.GetPackData().CommonProps["1001002"];
         Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
         Assert.Equal(items + 2, Save.GetPackData().CommonProps["1001002"]);
@@ -121,7 +110,7 @@ public class RewardJobTests
         {
             AchDispose.RefreshMacthAch(level, GKManager.GetGKObject(level).gkType);
         }
-        UIMain hub = EnterHub();
+        UIMain hub = Boot.EnterHub();
         PackData pack = Save.GetPackData();
 
         hub.ShowAchieve(); // the hub's Achievements button
@@ -169,7 +158,7 @@ public class RewardJobTests
     {
         Boot.Start();
         Save.GetGirlData().maxAchieves = 5; // girls raised to their top five times: the last achievement, 30 diamonds
-        UIMain hub = EnterHub();
+        UIMain hub = Boot.EnterHub();
         hub.ShowAchieve();
         Engine.RunSeconds(1);
         Assert.Equal("1", hub.achFValue.text);
@@ -224,7 +213,7 @@ public class RewardJobTests
         string drift = SlotOf(MissionType.Drift);
         for (int i = 0; i < 5; i++) AchDispose.DesCar((CarType)1, 1);
         AchDispose.DriftDis(4);
-        UIMain hub = EnterHub();
+        UIMain hub = Boot.EnterHub();
         Assert.Equal("1", hub.missFValue.text);
 
         hub.ShowMissionUI(); // the hub's Mission button

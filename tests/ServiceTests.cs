@@ -16,9 +16,7 @@ public class ServiceTests
     static void ToHub(bool freshSave)
     {
         Boot.Start(freshSave);
-        Save.GetGKData().firstEnter = false;
-        Boot.PressStart();
-        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
+        Boot.EnterHub();
     }
 
     static void TapTop(string button)

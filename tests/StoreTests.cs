@@ -9,15 +9,6 @@ using Xunit;
 /// </summary>
 public class StoreTests
 {
-    /// <summary>The title's start button, pressed twice on a save past the opening race: the hub.</summary>
-    static void EnterHub()
-    {
-        Save.GetGKData().firstEnter = false;
-        Boot.PressStart();
-        Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIMain>().InShowing()));
-        Engine.RunSeconds(1);
-    }
-
     /// <summary>The hub's Store button.</summary>
     static UIStore EnterStore()
     {
@@ -87,7 +78,7 @@ public class StoreTests
     static void BuyInTheStore()
     {
         Boot.Start();
-        EnterHub();
+        Boot.EnterHub();
         UIStore store = EnterStore();
         PackData pack = Save.GetPackData();
         pack.DiamondCount = 300;
@@ -134,7 +125,7 @@ public class StoreTests
     static void BoughtOnesStayOffTheList()
     {
         Boot.Start(false);
-        EnterHub();
+        Boot.EnterHub();
         UIStore store = EnterStore();
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 11 }, ListedIds(store));
         Assert.DoesNotContain(StoreSystem.analysis.stores, one => one.ID == 9 || one.ID == 10);
@@ -152,7 +143,7 @@ public class StoreTests
     static void Exchange()
     {
         Boot.Start();
-        EnterHub();
+        Boot.EnterHub();
         PackData pack = Save.GetPackData();
         UIExchange exchange = UIManager.GetUI<UIExchange>();
         UIQuickPayment quick = UIManager.GetUI<UIQuickPayment>();
@@ -212,7 +203,7 @@ public class StoreTests
         // a build for the AiPai channel
         Config.ChannelType = (int)ChannelType.AiPai;
         ChannelMgr.Instance.Init();
-        EnterHub();
+        Boot.EnterHub();
         PackData pack = Save.GetPackData();
         UIBagPopup bag = UIManager.GetUI<UIBagPopup>();
 
@@ -281,7 +272,7 @@ public class StoreTests
     static void SpendRealMoney()
     {
         Boot.Start();
-        EnterHub();
+        Boot.EnterHub();
         UIStore store = EnterStore();
         PackData pack = Save.GetPackData();
         UIButton diamonds60 = Listed(store, 4).GetComponent<UIStoreItem>().button;
@@ -314,7 +305,7 @@ public class StoreTests
     static void VipStaysWithTheSave()
     {
         Boot.Start(false);
-        EnterHub();
+        Boot.EnterHub();
         Assert.Equal(1, Save.GetPackData().vipLevel);
         Assert.Equal(1.5f, VipSystem.instance.bonusTimes);
         Assert.Empty(Engine.Exceptions);

@@ -17,25 +17,10 @@ public class StoryJobTests
         return StoryManager.GetStoryObject(1);
     }
 
-    /// <summary>Runs frames until the condition holds, the player tapping the talk on screen each second.</summary>
-    static bool PlayUntil(Func<bool> condition, float seconds = 60f)
-    {
-        for (int i = 0; i < seconds / Engine.FrameTime; i++)
-        {
-            if (condition()) return true;
-            if (i % 30 == 29 && DialogueManager.Instance.CurDialogueList.Count > 0)
-            {
-                EasyTouch.RaiseSimpleTap(new Gesture { pickObject = DialogueManager.Instance.CurDialogueList[0].DialogueObj });
-            }
-            Engine.Step();
-        }
-        return condition();
-    }
-
     /// <summary>The ask on screen, once its buttons listen.</summary>
     static AskUI WaitForAsk()
     {
-        Assert.True(PlayUntil(() => DialogueManager.Instance.CurAsk != null && DialogueManager.Instance.CurAsk.DialogueObj));
+        Assert.True(Boot.ReadUntil(() => DialogueManager.Instance.CurAsk != null && DialogueManager.Instance.CurAsk.DialogueObj));
         Engine.Step();
         return UIManager.GetUI<AskUI>();
     }
@@ -64,13 +49,13 @@ public class StoryJobTests
         Engine.RunSeconds(0.2f);
         Assert.True(Save.GetStoryData().GetStoryActive(2));
 
-        Assert.True(PlayUntil(() => FadeManager.m_Fade.activeSelf && FadeManager.m_Fade.GetComponent<UITexture>().color.a >= 0.99f));
+        Assert.True(Boot.ReadUntil(() => FadeManager.m_Fade.activeSelf && FadeManager.m_Fade.GetComponent<UITexture>().color.a >= 0.99f));
         Assert.Null(CGManager.GetCGObject("enemy"));
         Assert.NotEqual(CgPoint.GetPoint("CG_Camera").position, Camera.main.transform.position);
         Assert.Empty(Engine.Exceptions);
 
         // the end passes the story level and hands on to the next level's race
-        Assert.True(PlayUntil(() => !story.InEnter, 5f));
+        Assert.True(Boot.ReadUntil(() => !story.InEnter, 5f));
         Assert.Equal(1, Save.GetAchSaveData().FinishLevDict["1001"]);
         Assert.True(GKManager.GetGKObject(1002).active);
         Assert.False(FadeManager.m_Fade.activeSelf);
@@ -115,7 +100,7 @@ public class StoryJobTests
     {
         Boot.Start();
         StoryManager.ActiveStory(2); // as the opening story's first choice leaves it
-        UIMain hub = RewardJobTests.EnterHub();
+        UIMain hub = Boot.EnterHub();
         StoryObject tutorial = StoryManager.GetStoryObject(2);
         Assert.True(tutorial.InEnter);
         Assert.False(UIManager.GetUI<UILogin>().InShowing());
@@ -124,7 +109,7 @@ public class StoryJobTests
         Assert.False(store.isEnabled);
         Assert.False(play.isEnabled);
 
-        Assert.True(PlayUntil(() => Tutorial.instance.aHint.widget.gameObject == play.gameObject));
+        Assert.True(Boot.ReadUntil(() => Tutorial.instance.aHint.widget.gameObject == play.gameObject));
         Assert.True(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
         Assert.True(play.isEnabled);
         Assert.False(store.isEnabled);
@@ -147,7 +132,7 @@ public class StoryJobTests
     static void TutorialStaysClosed()
     {
         Boot.Start(false);
-        RewardJobTests.EnterHub();
+        Boot.EnterHub();
         Assert.Null(StoryManager.GetStoryObject(2));
         Assert.True(UIManager.GetUI<UILogin>().InShowing());
         Assert.Empty(Engine.Exceptions);

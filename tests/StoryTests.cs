@@ -21,21 +21,6 @@ public class StoryTests
         return StoryManager.GetStoryObject(1);
     }
 
-    /// <summary>Runs frames until the condition holds, tapping through each dialogue as a player reads it.</summary>
-    static bool ReadUntil(System.Func<bool> condition, float seconds = 30f)
-    {
-        for (int i = 0; i < seconds / Engine.FrameTime; i++)
-        {
-            if (condition()) return true;
-            if (i % 30 == 29 && DialogueManager.Instance.CurDialogueList.Count > 0)
-            {
-                EasyTouch.RaiseSimpleTap(new Gesture { pickObject = DialogueManager.Instance.CurDialogueList[0].DialogueObj });
-            }
-            Engine.Step();
-        }
-        return condition();
-    }
-
     static bool Near(Vector3 a, Vector3 b)
     {
         return Vector3.Distance(a, b) < 0.01f;
@@ -73,7 +58,7 @@ public class StoryTests
         Assert.True(Near(camera.position, CgPoint.GetPoint("CG_Camera").position));
 
         // the talk read to its end, then the ask: the first answer hands on to the garage tutorial
-        Assert.True(ReadUntil(AskShown));
+        Assert.True(Boot.ReadUntil(AskShown, 30f));
         Assert.Equal("好啊，带我看看", UIManager.GetUI<AskUI>().AskBtn[0].GetComponentInChildren<UILabel>().text);
         Engine.Step(); // shown: its buttons are wired in its Start
         Boot.Tap(UIManager.GetUI<AskUI>().AskBtn[0]);
@@ -102,7 +87,7 @@ public class StoryTests
 
         // its talk read, it points at the Play button; the tap on it ends the story
         UIButton play = UIManager.GetUI<UIMain>().transform.Find("Bottom/Play").GetComponent<UIButton>();
-        Assert.True(ReadUntil(() => Tutorial.instance.aHint.widget == play.GetComponent<UIWidget>()));
+        Assert.True(Boot.ReadUntil(() => Tutorial.instance.aHint.widget == play.GetComponent<UIWidget>(), 30f));
         Boot.Tap(play);
         Assert.True(Boot.RunUntil(() => !story.InEnter));
         Assert.True(Save.GetStoryData().GetStoryClose(2));
