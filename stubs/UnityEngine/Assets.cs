@@ -93,7 +93,7 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         byte[] m_Bytes;
         string m_Error;
@@ -167,9 +167,7 @@ namespace UnityEngine
             }
         }
 
-        public string url { get { return m_Url; } }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get { return m_Error; } }
         public byte[] bytes { get { return m_Bytes ?? new byte[0]; } }
         public string text { get { return m_Bytes == null ? "" : Encoding.UTF8.GetString(m_Bytes); } }
@@ -195,8 +193,6 @@ namespace UnityEngine
                 return new AssetBundle(Path.GetFileNameWithoutExtension(m_Url), main);
             }
         }
-
-        public void Dispose() { }
     }
 
     public class AssetBundle : Object

@@ -101,7 +101,6 @@ namespace UnityEngine
         public RigidbodyConstraints constraints { get; set; }
         public bool freezeRotation { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
     }
 
     public class Renderer : Component
@@ -125,12 +124,6 @@ namespace UnityEngine
         {
             get { return m_Materials; }
             set { m_Materials = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
         }
 
         public Material[] sharedMaterials
@@ -166,11 +159,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() { Play(true); }
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Play(bool withChildren) { }
     }
 
     public class AudioListener : Behaviour
@@ -186,11 +176,9 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
         public float volume { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = clip != null; }
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Pause() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -217,18 +205,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Set(name, value); }
         public void SetInteger(string name, int value) { Set(name, value); }
         public void SetTrigger(string name) { Set(name, true); }
-
-        public bool GetBool(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) && v is bool && (bool)v;
-        }
-
-        public int GetInteger(string name)
-        {
-            object v;
-            return m_Parameters.TryGetValue(name, out v) && v is int ? (int)v : 0;
-        }
 
         void Set(string name, object value)
         {

@@ -311,11 +311,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Exists(e => e.target == (object)target && e.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())

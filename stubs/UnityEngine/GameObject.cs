@@ -29,11 +29,6 @@ namespace UnityEngine
             if (inScene) EnterScene();
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type c in components) AddComponent(c);
-        }
-
         public Transform transform { get { return (Transform)ComponentList[0]; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
@@ -43,8 +38,6 @@ namespace UnityEngine
             get { return m_Tag; }
             set { m_Tag = value; }
         }
-
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -117,15 +110,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             }
             if (m_Placeholder && Placeholder.CanMake(type)) return AddComponent(type);
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in ComponentList)
-            {
-                if (c.GetType().Name == type && !c.m_Destroyed) return c;
-            }
             return null;
         }
 
@@ -215,17 +199,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (go.activeInHierarchy && go.m_Tag == tag) return go;
-            }
-            return null;
-        }
-
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             GameObject go = new GameObject(type.ToString());
@@ -246,11 +219,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.m_Parent) Messages.Send(t.gameObject, methodName, value);
         }
 
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -326,8 +294,6 @@ namespace UnityEngine
 
         internal override string ObjectName { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
@@ -337,7 +303,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }

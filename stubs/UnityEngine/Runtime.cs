@@ -12,11 +12,9 @@ namespace UnityEngine
 
         public static float deltaTime { get { return Engine.FrameTime * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -54,25 +52,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<int> s_MouseDown = new HashSet<int>();
 
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key) || s_Down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return s_MouseDown.Contains(button); }
-        public static bool GetMouseButton(int button) { return s_MouseDown.Contains(button); }
-        public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
 
         /// <summary>The key goes down in the next frame (and up after it).</summary>
         public static void PressKey(KeyCode key) { s_Down.Add(key); }
-
-        /// <summary>The key is held (or released) from the next frame on.</summary>
-        public static void HoldKey(KeyCode key, bool held)
-        {
-            if (held) s_Held.Add(key);
-            else s_Held.Remove(key);
-        }
 
         /// <summary>The mouse button (or a touch) goes down in the next frame.</summary>
         public static void PressMouseButton(int button) { s_MouseDown.Add(button); }
@@ -86,7 +73,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            s_Held.Clear();
         }
     }
 
@@ -128,7 +114,6 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
 
         public static NetworkReachability internetReachability
         {
@@ -174,7 +159,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 
         static void Write(string kind, object message)
         {
@@ -212,18 +196,6 @@ namespace UnityEngine
         }
 
         public static void SetString(string key, string value) { Values[key] = value; }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            int v;
-            return int.TryParse(GetString(key, null), out v) ? v : defaultValue;
-        }
-
-        public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void DeleteAll() { Values.Clear(); }
 

@@ -96,29 +96,6 @@ namespace UnityEngine
 
         public Transform FindChild(string name) { return Find(name); }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
-        public void SetAsLastSibling()
-        {
-            if (m_Parent == null) return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Add(this);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.parent = null;
-        }
-
         public Vector3 localPosition
         {
             get { return m_LocalPosition; }
@@ -182,8 +159,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
