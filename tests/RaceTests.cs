@@ -493,9 +493,12 @@ public class RaceTests
         // time: crashing, the clock runs out and the revive offer lapses; then it reaches the finish in time
         Assert.Equal(GKRewardLevel.notPass, RaceToEnd(Crashing()));
         GoOn(false);
+        float begin = Time.time;
         medal = RaceToEnd();
         Assert.NotEqual(GKRewardLevel.notPass, medal);
         Assert.Equal(ByTime(1005, GKManager.GetGKObject(1005).maxGrade), medal);
+        // its clock counts the race's seconds, 30 frames each
+        Assert.InRange(GKManager.GetGKObject(1005).maxGrade, Time.time - begin - 1, Time.time - begin + 1);
         GoOn(true);
 
         // drifting: the curves it drifts through

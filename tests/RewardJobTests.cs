@@ -236,8 +236,8 @@ public class RewardJobTests
         Assert.Equal(1500, Save.GetPackData().CoinCount);
         Assert.Empty(Engine.Exceptions);
 
-        // a day later
-        Save.GetMissionData().DateTime = Save.GetMissionData().DateTime.AddDays(-1);
+        // a day later: the stamp is 12:00 of today, two days back stand a whole refresh past at any hour
+        Save.GetMissionData().DateTime = Save.GetMissionData().DateTime.AddDays(-2);
         Save.SaveData();
     }
 

@@ -74,7 +74,7 @@ namespace UnityEngine
         internal IEnumerator m_Routine;
         internal readonly System.Collections.Generic.Stack<IEnumerator> m_Stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object m_Wait;
-        internal float m_WaitUntil;
+        internal double m_WaitUntil;
         internal int m_LastFrame = -1;
         internal bool m_Done;
     }

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_Scene = new List<GameObject>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<KeyValuePair<Object, double>> s_DestroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
         /// <summary>Exceptions that the game's callbacks threw; Unity logs them and goes on, and so does this loop.</summary>
@@ -30,7 +30,7 @@ namespace UnityEngine
         {
             public MonoBehaviour target;
             public string method;
-            public float time;
+            public double time;
             public float repeat;
         }
 
@@ -236,14 +236,14 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object obj, float delay)
         {
-            s_DestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            s_DestroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.exactTime + delay));
         }
 
         static void RunDestroyQueue()
         {
-            foreach (KeyValuePair<Object, float> pair in s_DestroyQueue.ToArray())
+            foreach (KeyValuePair<Object, double> pair in s_DestroyQueue.ToArray())
             {
-                if (pair.Value > Time.time + 1e-5f) continue;
+                if (pair.Value > Time.exactTime + 1e-5) continue;
                 s_DestroyQueue.Remove(pair);
                 DestroyNow(pair.Key);
             }
@@ -303,7 +303,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
         {
-            s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
+            s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.exactTime + time, repeat = repeat });
         }
 
         internal static void CancelInvoke(MonoBehaviour target, string method)
@@ -315,7 +315,7 @@ namespace UnityEngine
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
             {
-                if (!s_Invokes.Contains(e) || e.time > Time.time + 1e-5f) continue;
+                if (!s_Invokes.Contains(e) || e.time > Time.exactTime + 1e-5) continue;
                 if (e.target.m_Destroyed)
                 {
                     s_Invokes.Remove(e);
@@ -384,7 +384,7 @@ namespace UnityEngine
             object w = co.m_Wait;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w is WaitForSeconds) return Time.time + 1e-5f >= co.m_WaitUntil;
+            if (w is WaitForSeconds) return Time.exactTime + 1e-5 >= co.m_WaitUntil;
             if (w is Coroutine) return ((Coroutine)w).m_Done;
             if (w is WWW) return ((WWW)w).isDone;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
@@ -421,7 +421,7 @@ namespace UnityEngine
                     continue;
                 }
                 co.m_Wait = cur;
-                if (cur is WaitForSeconds) co.m_WaitUntil = Time.time + ((WaitForSeconds)cur).m_Seconds;
+                if (cur is WaitForSeconds) co.m_WaitUntil = Time.exactTime + ((WaitForSeconds)cur).m_Seconds;
                 return;
             }
         }

@@ -9,11 +9,15 @@ namespace UnityEngine
     public static class Time
     {
         static float s_TimeScale = 1f;
+        static double s_UnscaledTime;
+
+        // kept in double, so that a second of game time is 30 frames however long the game runs
+        internal static double exactTime { get; private set; }
 
         public static float deltaTime { get { return Engine.FrameTime * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
+        public static float time { get { return (float)exactTime; } }
+        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 
@@ -26,15 +30,15 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            time += deltaTime;
-            unscaledTime += Engine.FrameTime;
+            exactTime += (double)s_TimeScale / 30;
+            s_UnscaledTime += 1.0 / 30;
         }
 
         internal static void Reset()
         {
             s_TimeScale = 1f;
-            time = 0f;
-            unscaledTime = 0f;
+            exactTime = 0;
+            s_UnscaledTime = 0;
             frameCount = 0;
         }
     }
