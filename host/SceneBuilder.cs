@@ -198,14 +198,36 @@ public static class SceneBuilder
         OnClick(hub.Find("Bottom/Upgrade").gameObject, () => UIManager.GetUI<UIMain>().NaviToUpgrade());
         OnClick(hub.Find("Bottom/Girls").gameObject, () => UIManager.GetUI<UIMain>().NaviToGirlUI());
         OnClick(hub.Find("Bottom/Play").gameObject, () => UIManager.GetUI<UIMain>().NaviToChapters());
+        OnClick(hub.Find("Bottom/Store").gameObject, () => UIManager.GetUI<UIMain>().NaviToStore());
+        OnClick(hub.Find("Left/Achievements").gameObject, () => UIManager.GetUI<UIMain>().ShowAchieve());
+        OnClick(hub.Find("Left/Login").gameObject, () => UIManager.GetUI<UIMain>().ShowLoginBonus());
+        OnClick(hub.Find("Left/Mission").gameObject, () => UIManager.GetUI<UIMain>().ShowMissionUI());
         OnClick(chapters.transform.Find("Bottom/Continue").gameObject, () => UIManager.GetUI<UIChapters>().Continue());
-        OnClick(Prefab<UIReady>("UI/UIReady").transform.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
+        Transform ready = Prefab<UIReady>("UI/UIReady").transform;
+        OnClick(ready.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
+        OnClick(ready.Find("Right/UpgradeBtn").gameObject, () => UIManager.GetUI<UIReady>().EnterUpgradeUI());
         OnClick(Prefab<UICarPurchase>("UI/Car/UICarPurchase").sell.buyBtn, () => UIManager.GetUI<UICarPurchase>().sell.Purchase());
         CarUpgradePart upgrade = Prefab<UICarUpgrade>("UI/Car/UICarUpgrade").upgrade;
         OnClick(upgrade.btnOneLevel, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeOneLv());
         OnClick(upgrade.btnMax, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeToMax());
         OnClick(girls.transform.Find("GirlSwitch/Left").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnLeft());
         OnClick(girls.transform.Find("GirlSwitch/Right").gameObject, () => UIManager.GetUI<UIGirl>().switcher.OnRight());
+
+        // the taps of the settings, the exchange and the customer-service popups and of the top bar's exchange
+        Transform settings = Prefab<UISettings>("UI/UISettings").transform;
+        OnClick(settings.Find("Back/InnerBack/Btn_Help").gameObject, () => UIManager.GetUI<UISettings>().OnHelp());
+        OnClick(settings.Find("Back/InnerBack/Btn_About").gameObject, () => UIManager.GetUI<UISettings>().OnAbout());
+        OnClick(settings.Find("Close").gameObject, () => UIManager.GetUI<UISettings>().Close());
+        OnClick(exchange.transform.Find("Back/Close").gameObject, () => UIManager.GetUI<UIExchange>().Close());
+        OnClick(Prefab<UITop>("UI/UITop").transform.Find("Right/Exchange").gameObject, () => UIManager.GetUI<UITop>().OpenExchange());
+        OnClick(Prefab<UIKeFuPopup>("UI/Main/UIKeFuPopup").transform.Find("Btn_Get").gameObject, () => UIManager.GetUI<UIKeFuPopup>().GetGift());
+
+        // the taps of the race screen's pause and view buttons and of the revive offer's revive and skip
+        OnClick(race.transform.Find("AnchorRT/Pause").gameObject, () => UIManager.GetUI<UIGame>().ShowPauseMenu());
+        OnClick(race.transform.Find("AnchorRT/ChangeAspect").gameObject, () => UIManager.GetUI<UIGame>().ChangeAspect());
+        UIRevive revive = Prefab<UIRevive>("UI/Result/UIRevive");
+        OnClick(revive.bounceGroup.gameObject, () => UIManager.GetUI<UIRevive>().Revive());
+        OnClick(revive.transform.Find("Btn_Skip").gameObject, () => UIManager.GetUI<UIRevive>().Skip());
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
 

@@ -160,8 +160,7 @@ public class CoreServiceTests
         Save.GetCarData().Record(1, 5, true);
 
         // the achievements screen shows what they come to
-        UIManager.GetUI<UIMain>().ShowAchieve();
-        Engine.Step();
+        Boot.Tap(UIManager.GetUI<UIMain>().transform.Find("Left/Achievements"));
         Assert.Equal(499f, coins.Progress);
         Assert.False(Save.GetAchSaveData().GetAchInfo("2").IsFinished);
         Assert.Equal(2f, cars.Progress);
@@ -199,7 +198,7 @@ public class CoreServiceTests
         {
             int digit = Convert.ToInt32(code[place].ToString(), 16);
             popup.input.value = code.Substring(0, place) + GiftBagManager.ToFit0x((digit + 1) % 16, 1) + code.Substring(place + 1);
-            popup.GetGift();
+            Boot.Tap(popup.transform.Find("Btn_Get"));
             Assert.True(Boot.RunUntil(() => message.gameObject.activeInHierarchy, 1), "digit " + place);
             Assert.Equal(CsvTable<MainConfig>.GetRow((int)InfoPopType.WrongGiftCode).StrValue, message.contentLabel.text);
             WindowPop.instance.PopOut();
@@ -209,7 +208,7 @@ public class CoreServiceTests
 
         // the code itself passes, typed in small letters with a dash
         popup.input.value = code.Substring(0, 5).ToLower() + "-" + code.Substring(5);
-        popup.GetGift();
+        Boot.Tap(popup.transform.Find("Btn_Get"));
         Engine.RunSeconds(0.5f);
         Assert.Equal(new[] { 7 }, used);
         Assert.False(message.gameObject.activeInHierarchy);

@@ -342,7 +342,7 @@ public class RaceJobsTests
         int coins = Save.GetPackData().CoinCount;
 
         // paused, the car and the clock stand still
-        game.ShowPauseMenu();
+        Boot.Tap(game.transform.Find("AnchorRT/Pause"));
         Assert.True(menu.isEnabled && UIGame.isPause);
         float at = player.GetPosition(), past = game.past;
         Engine.RunSeconds(1);
@@ -357,7 +357,7 @@ public class RaceJobsTests
         Assert.True(game.past > past);
 
         // restarted from the start line, with a new countdown
-        game.ShowPauseMenu();
+        Boot.Tap(game.transform.Find("AnchorRT/Pause"));
         Boot.Tap(menu.btn_restart);
         Assert.Empty(Engine.Exceptions);
         Assert.True(Boot.RunUntil(() => game.InShowing() && game.readyGo.bStartTime));
@@ -368,7 +368,7 @@ public class RaceJobsTests
         Assert.True(Boot.RunUntil(() => player.GetPosition() > 20, 6));
 
         // quit: back to Ready, the race left without rewards
-        game.ShowPauseMenu();
+        Boot.Tap(game.transform.Find("AnchorRT/Pause"));
         Boot.Tap(menu.btn_quit);
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing(), 3));
         Assert.False(game.InShowing());
@@ -406,7 +406,7 @@ public class RaceJobsTests
         Assert.True(spent);
 
         // too few diamonds: the top-up opens, and its pack, paid, makes the revive affordable
-        revive.Revive();
+        Boot.Tap(revive.bounceGroup);
         UIQuickPayment topUp = UIManager.GetUI<UIQuickPayment>();
         Assert.True(topUp.InShowing());
         Assert.Equal(5, pack.DiamondCount);
@@ -417,8 +417,7 @@ public class RaceJobsTests
         Assert.True(diamonds >= 10);
 
         // the revive costs 10 diamonds and gives 10 s more, with nitro
-        revive.Revive();
-        Engine.Step();
+        Boot.Tap(revive.bounceGroup);
         Assert.False(revive.InShowing());
         Assert.Equal(diamonds - 10, pack.DiamondCount);
         Assert.Equal(1, Time.timeScale);
@@ -433,7 +432,7 @@ public class RaceJobsTests
         UIRevive revive = RaceToRevive();
 
         // skipped, the popup goes to the result: a failure
-        revive.Skip();
+        Boot.Tap(revive.transform.Find("Btn_Skip"));
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UISettleFail>().InShowing(), 5));
         Assert.Equal(0, GKManager.CurGKId());
         Assert.Equal(20, Save.GetPackData().DiamondCount);
@@ -556,7 +555,7 @@ public class RaceJobsTests
     {
         UIRevive revive = UIManager.GetUI<UIRevive>();
         Assert.True(Boot.RunUntil(() => revive.InShowing(), 60));
-        revive.Skip();
+        Boot.Tap(revive.transform.Find("Btn_Skip"));
         UISettleFail result = UIManager.GetUI<UISettleFail>();
         Assert.True(Boot.RunUntil(() => result.InShowing(), 5));
         return result;

@@ -126,8 +126,7 @@ public class RaceSetupTests
 
         // the upgrade screen, and its back returns here
         UICarUpgrade upgrade = UIManager.GetUI<UICarUpgrade>();
-        FrontEndTests.Press(KeyCode.LeftArrow);
-        FrontEndTests.Press(KeyCode.Return);
+        Boot.Tap(ready.transform.Find("Right/UpgradeBtn"));
         Assert.True(Boot.RunUntil(() => upgrade.InShowing() && !ready.InShowing()));
         Engine.Run(15);
         FrontEndTests.TapBack();

@@ -342,16 +342,16 @@ public class RaceTests
 
         // the view button switches between the two cameras
         CamerFollow follow = Camera.main.GetComponent<CamerFollow>();
-        game.ChangeAspect();
+        Boot.Tap(game.transform.Find("AnchorRT/ChangeAspect"));
         Assert.Equal(CamerDispose.CameraTwoData["Distance"], follow.distance);
-        game.ChangeAspect();
+        Boot.Tap(game.transform.Find("AnchorRT/ChangeAspect"));
         Assert.Equal(CamerDispose.CameraOneData["Distance"], follow.distance);
 
         // vibration off, kept in the save when the race is left from the pause menu
         Assert.True(Save.GetSettingsData().isVibOn);
         game.vibSwitch.SendMessage("OnClick");
         Assert.False(Save.GetSettingsData().isVibOn);
-        game.ShowPauseMenu();
+        Boot.Tap(game.transform.Find("AnchorRT/Pause"));
         Boot.Tap(game.pauseMenu.btn_quit);
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing()));
         Assert.False(JsonManager.StringToObject<Settings>(PlayerPrefs.GetString("Settings")).isVibOn);

@@ -48,7 +48,7 @@ public class RewardJobTests
         Assert.False(login.InShowing());
         Assert.Equal(1500, Save.GetPackData().CoinCount);
 
-        hub.ShowLoginBonus(); // the hub's Login button
+        Boot.Tap(hub.transform.Find("Left/Login"));
         Assert.True(login.InShowing());
         Assert.Equal("关 闭", login.btnContent.text);
         Boot.Tap(login.transform.Find("Btn_Get"));
@@ -113,7 +113,7 @@ public class RewardJobTests
         UIMain hub = Boot.EnterHub();
         PackData pack = Save.GetPackData();
 
-        hub.ShowAchieve(); // the hub's Achievements button
+        Boot.Tap(hub.transform.Find("Left/Achievements"));
         AchUIMgr achievements = UIManager.GetUI<AchUIMgr>();
         Engine.RunSeconds(1);
         Assert.True(achievements.InShowing());
@@ -159,7 +159,7 @@ public class RewardJobTests
         Boot.Start();
         Save.GetGirlData().maxAchieves = 5; // girls raised to their top five times: the last achievement, 30 diamonds
         UIMain hub = Boot.EnterHub();
-        hub.ShowAchieve();
+        Boot.Tap(hub.transform.Find("Left/Achievements"));
         Engine.RunSeconds(1);
         Assert.Equal("1", hub.achFValue.text);
         Boot.Tap(UIManager.GetUI<AchUIMgr>().DiamondBtn);
@@ -216,7 +216,7 @@ public class RewardJobTests
         UIMain hub = Boot.EnterHub();
         Assert.Equal("1", hub.missFValue.text);
 
-        hub.ShowMissionUI(); // the hub's Mission button
+        Boot.Tap(hub.transform.Find("Left/Mission"));
         MissionUIMgr ui = UIManager.GetUI<MissionUIMgr>();
         Engine.RunSeconds(1);
         Dictionary<string, MissionItem> items = new Dictionary<string, MissionItem>();

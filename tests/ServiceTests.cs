@@ -101,18 +101,18 @@ public class ServiceTests
 
         string code = GiftBagManager.MakeGiveBagKey(101);
         kefu.input.value = code;
-        kefu.GetGift();
+        Boot.Tap(kefu.transform.Find("Btn_Get"));
         Engine.RunSeconds(0.5f);
         Assert.True(UIManager.GetUI<UIBagPopup>().InShowing());
         Assert.Contains(101, Save.GetGiftBagData().giftBagList);
 
         kefu.input.value = code;
-        kefu.GetGift();
+        Boot.Tap(kefu.transform.Find("Btn_Get"));
         Engine.RunSeconds(0.5f);
         Assert.Equal("该礼品码已经领取过了", Bulletin.contentLabel.text);
 
         kefu.input.value = "0" + code.Substring(1, code.Length - 2) + "0";
-        kefu.GetGift();
+        Boot.Tap(kefu.transform.Find("Btn_Get"));
         Engine.RunSeconds(0.5f);
         Assert.Equal("礼品码错误，请重新输入", Bulletin.contentLabel.text);
         Assert.Empty(Engine.Exceptions);
@@ -145,12 +145,17 @@ public class ServiceTests
         Boot.Tap(ui.notify);
         Assert.False(settings.isNotifyOn);
 
-        ui.OnHelp();
+        Boot.Tap(ui.transform.Find("Back/InnerBack/Btn_Help"));
         Engine.RunSeconds(0.5f);
         Assert.StartsWith("左右滑动", Bulletin.contentLabel.text);
-        ui.OnAbout();
+        Boot.Tap(ui.transform.Find("Back/InnerBack/Btn_About"));
         Engine.RunSeconds(0.5f);
         Assert.EndsWith("版本：" + CurrentBundleVersion.version, Bulletin.contentLabel.text);
+
+        // the text closed, then the settings
+        Boot.Tap(Bulletin.closeBtn);
+        Boot.Tap(ui.transform.Find("Close"));
+        Assert.True(Boot.RunUntil(() => !ui.InShowing() && !Bulletin.InShowing(), 1));
         Save.SaveData();
         Assert.Empty(Engine.Exceptions);
     }

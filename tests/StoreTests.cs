@@ -13,7 +13,7 @@ public class StoreTests
     static UIStore EnterStore()
     {
         UIStore store = UIManager.GetUI<UIStore>();
-        UIManager.GetUI<UIMain>().NaviToStore();
+        Boot.Tap(UIManager.GetUI<UIMain>().transform.Find("Bottom/Store"));
         Assert.True(Boot.RunUntil(() => store.InShowing()));
         Engine.RunSeconds(1);
         return store;
@@ -183,6 +183,14 @@ public class StoreTests
         Boot.Tap(ok);
         Assert.Equal(60, pack.DiamondCount);
         Assert.False(quick.InShowing());
+
+        // the message of the purchase closed, then the exchange by its close button; the top bar's exchange
+        // button opens it again
+        Close(UIManager.GetUI<UISinglePopup>());
+        Boot.Tap(exchange.transform.Find("Back/Close"));
+        Assert.True(Boot.RunUntil(() => !exchange.InShowing()));
+        Boot.Tap(UIManager.GetUI<UITop>().transform.Find("Right/Exchange"));
+        Assert.True(exchange.InShowing());
         Assert.Empty(Engine.Exceptions);
 
         // the right item: the first of its currency that covers the lack, else the biggest
