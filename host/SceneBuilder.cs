@@ -26,6 +26,8 @@ public static class SceneBuilder
     {
         "TVController", "WindowPop", "Tutorial", "BulletinLoader", "InfoPopControl", "UIGameControl",
         "SlipEffect", "RobotZoom", "FlyEffect", "UIPreload", "UINotify",
+        // the mission toasts, which the race's results begin once the race screen is hidden
+        "MPControl",
     };
 
     /// <summary>The screens' prefabs, saved hidden: UIBase.Show shows only a hidden screen.</summary>
@@ -43,7 +45,7 @@ public static class SceneBuilder
     };
 
     /// <summary>Singletons of the race, that sit in the race screen's prefab.</summary>
-    static readonly string[] RaceSingletons = { "GirlVoiceControl", "BuffHintControl", "MPControl" };
+    static readonly string[] RaceSingletons = { "GirlVoiceControl", "BuffHintControl" };
 
     /// <summary>The component of a blank prefab, to give it the values the prefab would hold.</summary>
     static T Prefab<T>(string path) where T : Component
@@ -228,6 +230,9 @@ public static class SceneBuilder
         UIRevive revive = Prefab<UIRevive>("UI/Result/UIRevive");
         OnClick(revive.bounceGroup.gameObject, () => UIManager.GetUI<UIRevive>().Revive());
         OnClick(revive.transform.Find("Btn_Skip").gameObject, () => UIManager.GetUI<UIRevive>().Skip());
+
+        // the failed race's results offer the gift pack among their buttons
+        Prefab<UISettleFail>("UI/Result/UISettleFail").btns.transform.Find("QuickBuy").gameObject.AddComponent<QuickBuy>();
 
         GameObject racePrefab = (GameObject)Resources.Load("UI/UIGame");
 

@@ -550,6 +550,12 @@ public class RaceJobsTests
         Play(1005, nameof(FailGuide));
     }
 
+    [Fact]
+    public void C13_AFailedRacesResultOffersTheGiftPackWhoseCloseBeginsTheMissionToasts()
+    {
+        Play(1005, nameof(GiftOffer));
+    }
+
     /// <summary>Runs the race out of time and skips the revive: the fail screen.</summary>
     static UISettleFail Fail()
     {
@@ -588,6 +594,31 @@ public class RaceJobsTests
         Fail();
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UITrialPopup>().InShowing(), 2));
         Assert.False(guide.InShowing());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static void GiftOffer()
+    {
+        EnterRace();
+        UISettleFail result = Fail();
+        UIFailGuide guide = UIManager.GetUI<UIFailGuide>();
+        Assert.True(Boot.RunUntil(() => guide.InShowing() && result.btns.activeSelf, 2));
+        Boot.Tap(guide.close);
+
+        // a mission toast to show (nothing in the game hands the race's missions to the toasts yet)
+        MPControl.instance.WillPresent(new List<ShowMissionData> { new ShowMissionData { Des = "摧毁{0}辆车", Progress = 1, Condition = 5, ImgId = 1 } });
+        MissionProgress toast = MPControl.instance.parent.GetComponentsInChildren<MissionProgress>(true)[0];
+        Engine.RunSeconds(1);
+        Assert.False(toast.gameObject.activeSelf);
+
+        // the gift pack among the result's buttons: its offer, whose close begins the toasts
+        Boot.Tap(Assert.Single(result.btns.GetComponentsInChildren<QuickBuy>(true)));
+        UIGiftPay offer = UIManager.GetUI<UIGiftPay>();
+        Assert.True(offer.InShowing());
+        Assert.Equal("10", offer.moneyLab.text);
+        Boot.Tap(offer.closeBtn);
+        Assert.False(offer.InShowing());
+        Assert.True(Boot.RunUntil(() => toast.gameObject.activeSelf, 1));
         Assert.Empty(Engine.Exceptions);
     }
 

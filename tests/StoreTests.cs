@@ -228,8 +228,7 @@ public class StoreTests
         Close(UIManager.GetUI<UIBulletin>());
         Close(bag);
 
-        // the gift-pay offer comes on a race's settlement, where the race screen's mission toasts are up
-        UnityEngine.Object.Instantiate(Resources.Load("MPControl"));
+        // the gift-pay offer comes on a failed race's result; here by a button of its own
         GameObject quickBuy = new GameObject("QuickBuy");
         quickBuy.AddComponent<QuickBuy>();
         Boot.Tap(quickBuy.transform);
