@@ -143,6 +143,11 @@ public static class SceneBuilder
         UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
         exchange.items = Children<ExchangeItem>(exchange, "Items/Item", 6);
 
+        // the top bar's groups: the hub's own buttons, and the other screens' back button
+        UITop top = Prefab<UITop>("UI/UITop");
+        top.main = top.transform.Find("Main").gameObject;
+        top.other = top.transform.Find("Normal").gameObject;
+
         // the hub's buttons, each taking taps through its box collider
         Transform hub = Prefab<UIMain>("UI/UIMain").transform;
         foreach (string path in new[] { "Left/Achievements", "Left/Login", "Left/Mission", "Bottom/BuyCar", "Bottom/Upgrade", "Bottom/Girls", "Bottom/Store", "Bottom/Play" })

@@ -199,8 +199,12 @@ public class FrontEndTests
         UIMain main = StartInTheHub();
         UIChapters chapters = UIManager.GetUI<UIChapters>();
         UIReady ready = UIManager.GetUI<UIReady>();
+        // the top bar's back button is not in the hub, only on the other screens
+        GameObject back = UIManager.GetUI<UITop>().transform.Find("Normal/Btn_Back").gameObject;
+        Assert.False(back.activeInHierarchy);
         Press(KeyCode.Return);
         Assert.True(Boot.RunUntil(() => chapters.InShowing() && !main.InShowing()));
+        Assert.True(back.activeInHierarchy);
         Engine.Run(15);
         Press(KeyCode.Return);
         Assert.True(Boot.RunUntil(() => ready.InShowing() && !chapters.InShowing()));
@@ -210,6 +214,7 @@ public class FrontEndTests
         Assert.True(Boot.RunUntil(() => chapters.InShowing() && !ready.InShowing()));
         TapBack();
         Assert.True(Boot.RunUntil(() => main.InShowing() && !chapters.InShowing()));
+        Assert.False(back.activeInHierarchy);
 
         // the remote's back outside a race asks first; No stays, Yes quits
         UIQuitDialog dialog = UIManager.GetUI<UIQuitDialog>();
