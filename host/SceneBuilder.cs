@@ -118,7 +118,14 @@ public static class SceneBuilder
         AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
         // the ask screen's two choice buttons, under the labels that show the choices
         ask.AskBtn = Children<UIButton>(ask, "BackGround/Ask_", 2, 1);
-        Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
+        // the talk screens: the line's label first under their background (Monologue writes the line into
+        // the first label there), ahead of the speaker's name
+        foreach (string path in new[] { "UI/Plot/DialogueUI", "UI/Plot/DialogueUI_Short" })
+        {
+            Transform background = Prefab<DialogueUI>(path).transform.Find("BackGround");
+            background.Find("Line").GetComponent<UILabel>();
+            background.Find("Name").GetComponent<UILabel>();
+        }
 
         // the showroom's halls, with the models of their backgrounds
         UI3D showroom = ((GameObject)Object.Instantiate(Resources.Load("UI3D"))).GetComponent<UI3D>();

@@ -25,6 +25,15 @@ public class StoryJobTests
         return UIManager.GetUI<AskUI>();
     }
 
+    /// <summary>The talk screen shows that line under that speaker's name.</summary>
+    static bool Says(string name, string line)
+    {
+        DialogueUI talk = UIManager.GetUI<DialogueUI>();
+        return talk != null && talk.gameObject.activeInHierarchy
+            && talk.transform.Find("BackGround/Line").GetComponent<UILabel>().text == line
+            && talk.transform.Find("BackGround/Name").GetComponent<UILabel>().text == name;
+    }
+
     // G4: the opening race's story: the camera goes to its CG point, the rival car runs its path, the
     // talks go on by taps, the first choice activates the next story (the tutorial), the rival is removed,
     // the screen fades out and the story ends with the level passed
@@ -39,6 +48,7 @@ public class StoryJobTests
         StoryObject story = StartOpeningRace();
         Engine.Step();
         Assert.True(CgDispose.SkipBtn.activeSelf);
+        Assert.True(Boot.ReadUntil(() => Says("警长", "注意！一辆可疑的赛车正在城区飞驰！")));
 
         AskUI ask = WaitForAsk();
         Assert.Equal(CgPoint.GetPoint("CG_Camera").position, Camera.main.transform.position);
@@ -108,6 +118,7 @@ public class StoryJobTests
         UIButton play = hub.transform.Find("Bottom/Play").GetComponent<UIButton>();
         Assert.False(store.isEnabled);
         Assert.False(play.isEnabled);
+        Assert.True(Boot.RunUntil(() => Says("莉莉", "这里是车库，可以购买、改装赛车，还能招募领航员。")));
 
         Assert.True(Boot.ReadUntil(() => Tutorial.instance.aHint.widget.gameObject == play.gameObject));
         Assert.True(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
