@@ -101,6 +101,10 @@ public static class SceneBuilder
         // the race's countdown, a picture for each of 3, 2, 1 and go
         Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "Num3", "Num2", "Num1", "Go" };
 
+        // the tutorial's arrow hint sits on its own object, where its tip (UITip) finds it
+        Tutorial tutorial = Prefab<Tutorial>("Tutorial");
+        tutorial.aHint = tutorial.GetComponent<ArrowHint>();
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));

@@ -120,8 +120,12 @@ public class StoryJobTests
         Assert.False(play.isEnabled);
         Assert.True(Boot.RunUntil(() => Says("莉莉", "这里是车库，可以购买、改装赛车，还能招募领航员。")));
 
+        // the arrow at Play, with the tip beside it
         Assert.True(Boot.ReadUntil(() => Tutorial.instance.aHint.widget.gameObject == play.gameObject));
         Assert.True(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
+        UITipMono tip = Tutorial.instance.aHint.GetComponent<UITipMono>();
+        Assert.True(tip.TipTrans.gameObject.activeSelf);
+        Assert.Equal("点击这里开始比赛", tip.TipLabel.text);
         Assert.True(play.isEnabled);
         Assert.False(store.isEnabled);
 
@@ -132,6 +136,7 @@ public class StoryJobTests
         Assert.True(Boot.RunUntil(() => !tutorial.InEnter, 1f));
         Assert.True(Save.GetStoryData().GetStoryClose(2));
         Assert.False(Tutorial.instance.aHint.arrow.gameObject.activeSelf);
+        Assert.False(tip.TipTrans.gameObject.activeSelf);
         Assert.True(store.isEnabled);
         Assert.True(play.isEnabled);
         Assert.Empty(Engine.Exceptions);
