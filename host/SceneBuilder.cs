@@ -150,6 +150,10 @@ public static class SceneBuilder
         UIGirl girls = Prefab<UIGirl>("UI/Girls/UIGirl");
         girls.properties = Children<UIGirlProperty>(girls, "Properties/Property", GirlDataLoader.EnhanceCount);
 
+        // the Ready screen's girl, with a row for each of her three bonuses
+        GirlHeadPart readyGirl = Prefab<UIReady>("UI/UIReady").headPart;
+        readyGirl.properties = Children<UILabel>(readyGirl, "Properties/Property", GirlDataLoader.EnhanceCount);
+
         // the exchange screen's offers, one for each coin or diamond pack of the store
         UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
         exchange.items = Children<ExchangeItem>(exchange, "Items/Item", 6);

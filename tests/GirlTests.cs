@@ -156,6 +156,8 @@ public class GirlTests
         girls.Record(1001, 2, new[] { 2, 2, 2 }, false);
         girls.selected = 1001;
         UIReady ready = GarageTests.ToReady(hub, 1002);
+        Assert.Equal(new[] { "金币收益+15%", "道具箱出氮气几率+8%", "超车加速+15%，持续1秒" },
+            System.Array.ConvertAll(ready.headPart.properties, p => p.text));
 
         Boot.Tap(ready.transform.Find("Right/BeginRaceBtn"));
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIGame>().InShowing()));
