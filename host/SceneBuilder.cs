@@ -245,5 +245,14 @@ public static class SceneBuilder
 
         // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
         race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
+
+        // the girl's bubble, hidden until she speaks: her line pops in, stays 2 s and floats off
+        race.handChange.voiceGirl.group.SetActive(false);
+        race.handChange.voiceGirl.msgEffect.showTime = 2f;
+        race.handChange.voiceGirl.msgEffect.tps = new[]
+        {
+            new TweenParams { step = ExtendStep.In, duration = 0.3f },
+            new TweenParams { step = ExtendStep.Move, duration = 0.5f },
+        };
     }
 }

@@ -161,6 +161,9 @@ public class GirlTests
 
         Boot.Tap(ready.transform.Find("Right/BeginRaceBtn"));
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIGame>().InShowing()));
+        // her bubble is hidden until she speaks
+        GirlVoicePop bubble = GirlVoiceControl.instance.pop;
+        Assert.False(bubble.group.activeSelf);
 
         // her level-2 bonuses: coins +15%, nitro from chests +8%, overtake boost +15% for 1 s more
         GirlAtbs bonuses = GirlDispose.Instance.girlAtbs;
@@ -169,12 +172,14 @@ public class GirlTests
         Assert.Equal(0.15f, bonuses.OverTake.OverTakeSpeed, 3);
         Assert.Equal(1, bonuses.OverTake.OverTakeTime);
 
-        // the nitro of the start makes her speak
-        GirlVoicePop bubble = GirlVoiceControl.instance.pop;
+        // the nitro of the start makes her speak; her bubble shows a few seconds, then the next line can come
         Assert.True(Boot.RunUntil(() => bubble.msg.text == "氮气加速！", 10));
+        Assert.True(Boot.RunUntil(() => bubble.group.activeSelf, 1));
+        Assert.True(Boot.RunUntil(() => !bubble.group.activeSelf, 5));
 
-        // a pass starts the overtake boost, which lasts its 2 s and her 1 s more
+        // a pass starts the overtake boost, which lasts its 2 s and her 1 s more, and she speaks of it
         EventManager.TriggerEvent(EventKey.OverTake, false, 1);
+        Assert.Equal("漂亮的超车！", bubble.msg.text);
         BuffBase boost = BuffManager.MyBuffList.Find(b => b.BuffId == Config.OverTakeBuff);
         Assert.NotNull(boost);
         Engine.RunSeconds(2.5f);
