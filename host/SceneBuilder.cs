@@ -254,5 +254,21 @@ public static class SceneBuilder
             new TweenParams { step = ExtendStep.In, duration = 0.3f },
             new TweenParams { step = ExtendStep.Move, duration = 0.5f },
         };
+
+        // the buff hints: an icon for each buff that shows one (nitro, shield, magnet), in three slots in a row
+        BuffHintControl hints = Prefab<BuffHintControl>("BuffHintControl");
+        hints.datas = new[]
+        {
+            new BuffHintData { id = 6, img = "Icon_Nitrogen" },
+            new BuffHintData { id = 1006, img = "Icon_Nitrogen" },
+            new BuffHintData { id = 7, img = "Icon_Shield" },
+            new BuffHintData { id = 1003, img = "Icon_Shield" },
+            new BuffHintData { id = 1005, img = "Icon_Magnet" },
+        };
+        Transform[] slots = Children<Transform>(hints.roomParent, "Room", 3);
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i].localPosition = new Vector3(i * 80, 0, 0);
+        }
     }
 }

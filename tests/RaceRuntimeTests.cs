@@ -238,11 +238,17 @@ public class RaceRuntimeTests
         // the shield item: hits do not slow the car while it lasts
         PressItem(1001003);
         Assert.True(Shield.m_IsShield);
+        // its hint: the shield's icon in a slot of the hints' row, gone when the shield ends
+        BuffCD hint = BuffHintControl.instance.GetComponentsInChildren<BuffCD>().First(h => h.id == 1003);
+        Assert.Equal("Icon_Shield", hint.GetComponent<UISprite>().spriteName);
+        Assert.Equal(BuffHintControl.instance.roomParent.GetChild(hint.room).localPosition, hint.transform.localPosition);
+        Assert.True(hint.gameObject.activeSelf);
         Assert.False(HitSlowsThePlayer(player));
         Engine.RunSeconds(CsvTable<Buff>.GetRow(1003).BuffTime - 2f);
         Assert.True(Shield.m_IsShield);
         Engine.RunSeconds(1.5f);
         Assert.False(Shield.m_IsShield);
+        Assert.False(hint.gameObject.activeSelf);
         Assert.True(HitSlowsThePlayer(player));
 
         // the sprint item (HotWheels): the car turns into its robot, which hits do not slow, and back
