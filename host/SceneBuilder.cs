@@ -246,6 +246,10 @@ public static class SceneBuilder
         // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
         race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
 
+        // the item buttons' and the speed's two places, bottom left and bottom right, that the hand switches
+        race.handChange.anchorL.localPosition = new Vector3(-420, -220, 0);
+        race.handChange.anchorR.localPosition = new Vector3(420, -220, 0);
+
         // the girl's bubble, hidden until she speaks: her line pops in, stays 2 s and floats off
         race.handChange.voiceGirl.group.SetActive(false);
         race.handChange.voiceGirl.msgEffect.showTime = 2f;

@@ -165,6 +165,12 @@ public class GirlTests
         GirlVoicePop bubble = GirlVoiceControl.instance.pop;
         Assert.False(bubble.group.activeSelf);
 
+        // the right-hand layout (the settings' first): the item button bottom right, the speed bottom left
+        HandChange hands = UIManager.GetUI<UIGame>().handChange;
+        Assert.Equal(hands.anchorR.position, hands.items[2].transform.position);
+        Assert.Equal(hands.anchorL.position, hands.speedGroup.position);
+        Assert.True(hands.items[2].transform.position.x > hands.speedGroup.position.x);
+
         // her level-2 bonuses: coins +15%, nitro from chests +8%, overtake boost +15% for 1 s more
         GirlAtbs bonuses = GirlDispose.Instance.girlAtbs;
         Assert.Equal(15, bonuses.CoinAdd);
