@@ -103,6 +103,10 @@ public static class SceneBuilder
         // the race's countdown, a picture for each of 3, 2, 1 and go
         Prefab<UIGameControl>("UIGameControl").readyGo.pics = new[] { "Num3", "Num2", "Num1", "Go" };
 
+        // the tutorial's arrow hint sits on its own object, where its tip (UITip) finds it
+        Tutorial tutorial = Prefab<Tutorial>("Tutorial");
+        tutorial.aHint = tutorial.GetComponent<ArrowHint>();
+
         foreach (string name in Singletons)
         {
             GameObject go = (GameObject)Object.Instantiate(Resources.Load(name));
@@ -120,7 +124,14 @@ public static class SceneBuilder
         AskUI ask = Prefab<AskUI>("UI/Plot/Ask");
         // the ask screen's two choice buttons, under the labels that show the choices
         ask.AskBtn = Children<UIButton>(ask, "BackGround/Ask_", 2, 1);
-        Prefab<DialogueUI>("UI/Plot/DialogueUI_Short");
+        // the talk screens: the line's label first under their background (Monologue writes the line into
+        // the first label there), ahead of the speaker's name
+        foreach (string path in new[] { "UI/Plot/DialogueUI", "UI/Plot/DialogueUI_Short" })
+        {
+            Transform background = Prefab<DialogueUI>(path).transform.Find("BackGround");
+            background.Find("Line").GetComponent<UILabel>();
+            background.Find("Name").GetComponent<UILabel>();
+        }
 
         // the showroom's halls, with the models of their backgrounds
         UI3D showroom = ((GameObject)Object.Instantiate(Resources.Load("UI3D"))).GetComponent<UI3D>();
@@ -141,9 +152,18 @@ public static class SceneBuilder
         UIGirl girls = Prefab<UIGirl>("UI/Girls/UIGirl");
         girls.properties = Children<UIGirlProperty>(girls, "Properties/Property", GirlDataLoader.EnhanceCount);
 
+        // the Ready screen's girl, with a row for each of her three bonuses
+        GirlHeadPart readyGirl = Prefab<UIReady>("UI/UIReady").headPart;
+        readyGirl.properties = Children<UILabel>(readyGirl, "Properties/Property", GirlDataLoader.EnhanceCount);
+
         // the exchange screen's offers, one for each coin or diamond pack of the store
         UIExchange exchange = Prefab<UIExchange>("UI/Store/UIExchange");
         exchange.items = Children<ExchangeItem>(exchange, "Items/Item", 6);
+
+        // the top bar's groups: the hub's own buttons, and the other screens' back button
+        UITop top = Prefab<UITop>("UI/UITop");
+        top.main = top.transform.Find("Main").gameObject;
+        top.other = top.transform.Find("Normal").gameObject;
 
         // the hub's buttons, each taking taps through its box collider
         Transform hub = Prefab<UIMain>("UI/UIMain").transform;
@@ -252,5 +272,34 @@ public static class SceneBuilder
 
         // the item buttons' layout places the girl's speech bubble, the one her voice speaks through
         race.handChange.voiceGirl = Prefab<GirlVoiceControl>("GirlVoiceControl").pop;
+
+        // the item buttons' and the speed's two places, bottom left and bottom right, that the hand switches
+        race.handChange.anchorL.localPosition = new Vector3(-420, -220, 0);
+        race.handChange.anchorR.localPosition = new Vector3(420, -220, 0);
+
+        // the girl's bubble, hidden until she speaks: her line pops in, stays 2 s and floats off
+        race.handChange.voiceGirl.group.SetActive(false);
+        race.handChange.voiceGirl.msgEffect.showTime = 2f;
+        race.handChange.voiceGirl.msgEffect.tps = new[]
+        {
+            new TweenParams { step = ExtendStep.In, duration = 0.3f },
+            new TweenParams { step = ExtendStep.Move, duration = 0.5f },
+        };
+
+        // the buff hints: an icon for each buff that shows one (nitro, shield, magnet), in three slots in a row
+        BuffHintControl hints = Prefab<BuffHintControl>("BuffHintControl");
+        hints.datas = new[]
+        {
+            new BuffHintData { id = 6, img = "Icon_Nitrogen" },
+            new BuffHintData { id = 1006, img = "Icon_Nitrogen" },
+            new BuffHintData { id = 7, img = "Icon_Shield" },
+            new BuffHintData { id = 1003, img = "Icon_Shield" },
+            new BuffHintData { id = 1005, img = "Icon_Magnet" },
+        };
+        Transform[] slots = Children<Transform>(hints.roomParent, "Room", 3);
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i].localPosition = new Vector3(i * 80, 0, 0);
+        }
     }
 }
