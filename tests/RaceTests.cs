@@ -476,9 +476,9 @@ public class RaceTests
         Assert.Equal(ByCount(1002, GKManager.GetGKObject(1002).maxGrade), medal);
         GoOn(true);
 
-        // gather: the keys it picks up
+        // gather: the keys it picks up, every one on the road: gold
         medal = RaceToEnd(() => PickUp(1007));
-        Assert.NotEqual(GKRewardLevel.notPass, medal);
+        Assert.Equal(GKRewardLevel.gold, medal);
         Assert.Equal(ByCount(1003, GKManager.GetGKObject(1003).maxGrade), medal);
         GoOn(true);
 
