@@ -59,9 +59,9 @@ public class RewardJobTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    // G1: with VIP (level 2, bonus x2) a VIP day's reward is doubled, a day without the VIP mark is not
+    // G1: with VIP (bonus x1.5) a VIP day's reward is raised by half, a day without the VIP mark is not
     [Fact]
-    public void SignInDoublesOnlyVipDaysForAVip()
+    public void SignInRaisesOnlyVipDaysForAVip()
     {
         NewProcess.Run(typeof(RewardJobTests), nameof(SignInVipDay));
         NewProcess.Run(typeof(RewardJobTests), nameof(SignInPlainDay));
@@ -71,10 +71,10 @@ public class RewardJobTests
     {
         Boot.Start();
         Save.GetLoginData().signDays = 3;
-        Save.GetPackData().vipLevel = 2;
+        Save.GetPackData().vipLevel = 1;
         Boot.EnterHub();
         Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Get"));
-        Assert.Equal(1000 + 2 * 1000, Save.GetPackData().CoinCount);
+        Assert.Equal(1000 + 1500, Save.GetPackData().CoinCount);
         Assert.Equal(4, Save.GetLoginData().signDays);
 
         // a day later

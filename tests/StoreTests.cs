@@ -297,6 +297,12 @@ public class StoreTests
         UIBulletin bulletin = UIManager.GetUI<UIBulletin>();
         Assert.True(bulletin.InShowing());
         Assert.Equal(Config.VipPopupContent, bulletin.contentLabel.text);
+
+        // 68 yuan more: still VIP 1, the one level there is
+        Pay.AnswerNextPaid();
+        Boot.Tap(Listed(store, 6).GetComponent<UIStoreItem>().button);
+        Assert.Equal(1, pack.vipLevel);
+        Assert.Equal(1.5f, VipSystem.instance.bonusTimes);
         Assert.Empty(Engine.Exceptions);
 
         Save.SaveData();
@@ -308,6 +314,12 @@ public class StoreTests
         Boot.EnterHub();
         Assert.Equal(1, Save.GetPackData().vipLevel);
         Assert.Equal(1.5f, VipSystem.instance.bonusTimes);
+
+        // the sign-in screen's VIP help promises that one level and no other
+        Boot.Tap(UIManager.GetUI<UILogin>().transform.Find("Btn_Help"));
+        UIBulletin help = UIManager.GetUI<UIBulletin>();
+        Assert.True(Boot.RunUntil(() => help.InShowing()));
+        Assert.Equal("累计充值10元成为VIP，签到奖励1.5倍。", help.contentLabel.text);
         Assert.Empty(Engine.Exceptions);
     }
 }
