@@ -129,10 +129,10 @@ public static class SceneBuilder
             new HallInfo { type = HallType.Normal, modelId = 71 },
         };
 
-        // the chapter screen's story choice, with its one faction, and its medal hint's chests, one for each
+        // the chapter screen's story choice, with its two factions, and its medal hint's chests, one for each
         // reward of a medal
         UIChapters chapters = Prefab<UIChapters>("UI/Chapter/UIChapters");
-        chapters.choose.sets = new[] { new FactionSet { faction = FactionType.Autobots } };
+        chapters.choose.sets = new[] { new FactionSet { faction = FactionType.Autobots }, new FactionSet { faction = FactionType.Destron } };
         chapters.cupHint.chests = Children<UISprite>(chapters.cupHint, "Chest", 4);
 
         // the girl screen's property rows, one for each of the three bonuses of a girl

@@ -19,12 +19,6 @@ public class RaceTests
     /// </summary>
     static void StartWithLevelsOpen(params int[] levels)
     {
-        StartWithLevels(levels, new int[0]);
-    }
-
-    /// <summary>The same, some of the open levels passed before (with a copper cup).</summary>
-    static void StartWithLevels(int[] open, int[] passed)
-    {
         string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", dir);
@@ -32,13 +26,9 @@ public class RaceTests
         GKData gk = new GKData();
         gk.Init();
         gk.firstEnter = false;
-        foreach (int id in open)
+        foreach (int id in levels)
         {
             gk.GetSaveData(id).active = true;
-        }
-        foreach (int id in passed)
-        {
-            gk.GetSaveData(id).gkRLevel = GKRewardLevel.copper;
         }
         StorySave story = new StorySave();
         story.Init();
@@ -510,8 +500,7 @@ public class RaceTests
 
     static void ChapterTwoLevels()
     {
-        // the qualifying was passed before: its first pass unlocks the other faction's story (job C13)
-        StartWithLevels(new[] { 1001, 1002, 1003, 1004, 1005, 1006, 2001, 2002, 2003, 2004, 2005 }, new[] { 2005 });
+        StartWithLevelsOpen(1001, 1002, 1003, 1004, 1005, 1006, 2001, 2002, 2003, 2004, 2005);
         ListenForMedals();
         EnterRace(2001);
 
@@ -554,6 +543,30 @@ public class RaceTests
         List<NPCObject> rivals = AllNpcs().Where(n => n.IsActor).OrderByDescending(n => n.GetPosition()).ToList();
         Assert.Equal(new[] { "2", "3", "4" }, rivals.Select(r => r.NpcModel.GetComponentsInChildren<TextMesh>(true)
             .Single(t => t.transform.parent != null && t.transform.parent.name.StartsWith("labMsg")).text));
+
+        // its first pass unlocks the other faction's story (job C13): told, and its level opened
+        UILabel notice = UnityEngine.Object.FindObjectOfType<UINotify>().transform.Find("Content").GetComponent<UILabel>();
+        Assert.True(Boot.RunUntil(() => notice.text == "已解锁狂派剧情!", 10));
+        Assert.True(GKManager.GetGKObject(3001).active);
+
+        // back on the chapter screen the player chooses that story, its level, and races it
+        UISettleSuccess success = UIManager.GetUI<UISettleSuccess>();
+        Assert.True(Boot.RunUntil(() => success.backBtn.gameObject.activeInHierarchy, 20));
+        Boot.Tap(success.backBtn);
+        UIChapters chapters = UIManager.GetUI<UIChapters>();
+        Assert.True(Boot.RunUntil(() => chapters.InShowing()));
+        Engine.RunSeconds(0.5f);
+        Boot.Tap(chapters.choose.btn);
+        Assert.Equal("狂派来袭", chapters.chapterNameLabel.text);
+        Assert.Equal("1-1", chapters.detail.seqLabel.text);
+        Boot.Tap(chapters.transform.Find("Bottom/Continue"));
+        UIReady ready = UIManager.GetUI<UIReady>();
+        Assert.True(Boot.RunUntil(() => ready.InShowing()));
+        Engine.RunSeconds(0.5f);
+        ready.Game();
+        Assert.True(Boot.RunUntil(Racing, 30));
+        Assert.Equal(3001, GKManager.CurGKId());
+        Assert.NotEqual(GKRewardLevel.notPass, RaceToEnd());
         Assert.Empty(Engine.Exceptions);
     }
 

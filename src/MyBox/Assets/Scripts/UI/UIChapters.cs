@@ -97,6 +97,7 @@ public class UIChapters : UIBase
 
 		LoadOnce(0, 1);
 		RefleshFaction(0, 1);
+		choose.choosed += ChangeFaction;
 
 		UIEventListener.Get(left).onClick += Prev;
 		UIEventListener.Get(right).onClick += Next;
@@ -527,6 +528,22 @@ public class UIChapters : UIBase
 
 	private int openedChapter;
 	private int openedLevel;
+
+	/// <summary>
+	/// 切换阵营:显示该阵营的章节和关卡
+	/// </summary>
+	private void ChangeFaction(FactionType f)
+	{
+		progress.Change(f);
+		chapters = loader.Get(f).chapters;
+		totalChapters = chapters.Count;
+		cupCounts = new int[totalChapters];
+		openedChapter = openedLevel = 0;
+		RefleshFaction(0, totalChapters);
+		navi.Reflesh(totalChapters);
+		progress.Init(openedChapter, openedLevel);
+		DirectShow(openedChapter, openedLevel);
+	}
 
 	private List<ChapterInfo> chapters;
 

@@ -39,6 +39,8 @@ public class StoryChoose
 
     public void Init(FactionType save)
     {
+        btnImg = btn.GetComponent<UISprite>();
+        EventDelegate.Add(btn.onClick, Choose);
         cur = sets[index].faction;
     }
 
