@@ -213,15 +213,13 @@ public class FrontEndTests
 
         // the remote's back outside a race asks first; No stays, Yes quits
         UIQuitDialog dialog = UIManager.GetUI<UIQuitDialog>();
-        TVController.PressBack();
-        Engine.Run(15);
+        Press(KeyCode.Escape);
         Assert.True(dialog.InShowing());
         Boot.Tap(dialog.transform.Find("No"));
         Assert.False(dialog.InShowing());
         Assert.False(Engine.HasQuit);
 
-        TVController.PressBack();
-        Engine.Run(15);
+        Press(KeyCode.Escape);
         Boot.Tap(dialog.transform.Find("Yes"));
         Assert.True(Engine.HasQuit);
         Assert.Empty(Engine.Exceptions);

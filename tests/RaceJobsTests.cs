@@ -341,8 +341,8 @@ public class RaceJobsTests
         PauseMenu menu = UIManager.GetUI<PauseMenu>();
         int coins = Save.GetPackData().CoinCount;
 
-        // paused, the car and the clock stand still
-        game.ShowPauseMenu();
+        // paused by the remote's back, the car and the clock stand still
+        FrontEndTests.Press(KeyCode.Escape);
         Assert.True(menu.isEnabled && UIGame.isPause);
         float at = player.GetPosition(), past = game.past;
         Engine.RunSeconds(1);

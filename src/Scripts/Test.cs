@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 按键操作(遥控器/键盘): 方向键和确定键交给TVController
+/// 按键操作(遥控器/键盘): 方向键、确定键和返回键交给TVController
 /// </summary>
 public class Test : MonoBehaviour
 {
@@ -54,6 +54,10 @@ public class Test : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Return))
         {
             TVController.PressOK();
+        }
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            TVController.PressBack();
         }
     }
 }
