@@ -207,9 +207,14 @@ public class StoreTests
         PackData pack = Save.GetPackData();
         UIBagPopup bag = UIManager.GetUI<UIBagPopup>();
 
-        // the luxury pack's banner, paid: its fixed contents, the Bumblebee and 100 diamonds; the banner leaves
-        Pay.AnswerNextPaid();
+        // the luxury pack's banner, unpaid: nothing given; a second tap asks again
         string log = TapAndLog(Banner("Activity_SuperPack"));
+        AssertBilled(log, "JD405 unpaid");
+        Assert.False(Save.GetCarData().IsOwn(3));
+
+        // paid: its fixed contents, the Bumblebee and 100 diamonds; the banner leaves
+        Pay.AnswerNextPaid();
+        log = TapAndLog(Banner("Activity_SuperPack"));
         AssertBilled(log, "JD405 paid");
         Assert.True(Boot.RunUntil(() => bag.InShowing()));
         Assert.True(Save.GetCarData().IsOwn(3));

@@ -496,7 +496,7 @@ public class UIStore : UIBase {
 
     void PurchasedCallback(bool pSucceed, object[] pArgs)
     {
-		if (dealSuccess != null && pSucceed)
+		if (dealSuccess != null)
 		{
 			dealSuccess(pSucceed, item.ID);
 		}
