@@ -202,6 +202,7 @@ public class RewardJobTests
     public void DailyMissionsProgressInRacesAndRenewAfterTheRefreshTime()
     {
         NewProcess.Run(typeof(RewardJobTests), nameof(ClaimMission));
+        NewProcess.Run(typeof(RewardJobTests), nameof(ClaimedOnTheNextStart));
         NewProcess.Run(typeof(RewardJobTests), nameof(MissionsOfTheNextDay));
     }
 
@@ -235,6 +236,15 @@ public class RewardJobTests
         Boot.Tap(ui.GetRewardBtn);
         Assert.Equal(1500, Save.GetPackData().CoinCount);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    static void ClaimedOnTheNextStart()
+    {
+        // the claim was saved with the mission marked: claimed, paid once
+        Boot.Start(false);
+        Assert.True(Save.GetMissionData().FinishDict[SlotOf(MissionType.DestroyCar)].finish);
+        Assert.Equal("0", Boot.EnterHub().missFValue.text);
+        Assert.Equal(1500, Save.GetPackData().CoinCount);
 
         // a day later: the stamp is 12:00 of today, two days back stand a whole refresh past at any hour
         Save.GetMissionData().DateTime = Save.GetMissionData().DateTime.AddDays(-2);

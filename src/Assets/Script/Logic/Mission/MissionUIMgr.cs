@@ -110,7 +110,6 @@ public class MissionUIMgr : UIBase
         AudioManager.Instance.PlayAudio( 221 );
 
         SaveRewardData( GetPropData.Type, GetPropData.PropId, GetPropData.PropCount );
-        Save.SaveData();
 
         MissionItem finishMission = MissionDispose.MissionItemList[0];
         finishMission.FinishMission();
@@ -122,6 +121,7 @@ public class MissionUIMgr : UIBase
         SetGetBtnIsActive();
         Save.GetMissionData().FinishDict[finishMission.ItemId.ToString()].finish = true;
         Save.GetMissionData().FinishDict[finishMission.ItemId.ToString()].show = false;
+        Save.SaveData();
         UIManager.GetUI<UIMain>().SetFinishMissionCount( MissionDispose.GetFinishMissionCount() );
     }
     public void SaveRewardData( PropType pType, int pId, int pCount )
