@@ -68,12 +68,16 @@ public class RaceSetupTests
         Assert.False(chapters.left.activeSelf);
         Assert.True(chapters.right.activeSelf);
 
-        // Continue on a race level: the preparation screen
+        // Continue on a race level, chosen before paging to chapter 2: the preparation screen, for the chosen one
         PressLevel(chapters, "chapter0/1");
+        Boot.Tap(chapters.right.transform);
+        Engine.Run(60);
         UIReady ready = UIManager.GetUI<UIReady>();
         FrontEndTests.Press(KeyCode.Return);
         Assert.True(Boot.RunUntil(() => ready.InShowing() && !chapters.InShowing()));
         Assert.Equal(1002, RaceLevel.instance.id);
+        Assert.Equal(0, RaceLevel.instance.chapter);
+        Assert.Equal(0, Save.GetChapterData().playingChapter);
         Assert.Equal("1-2", ready.levelLabel.text);
         Engine.Run(15);
         FrontEndTests.TapBack();

@@ -783,10 +783,10 @@ public class UIChapters : UIBase
 			isEnterReady = true;
 
 			ChapterSave cs = Save.GetChapterData();
-			cs.playingChapter = curView;
+			cs.playingChapter = selectedLevel.chapterIndex;
 			cs.playingLevel = selectedLevel.index;
 
-			RaceLevel.instance.Record(detail, selectedLevel, curView);
+			RaceLevel.instance.Record(detail, selectedLevel, selectedLevel.chapterIndex);
 
 			if (UILevelDetail.isRace)
 			{
