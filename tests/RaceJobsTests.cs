@@ -520,7 +520,7 @@ public class RaceJobsTests
         Assert.True(Save.GetGirlData().unlock.Check(1002));
         Assert.True(GKManager.GetGKObject(1005).active);
 
-        // the three chests open on a tap; then the buttons show
+        // the three chests open on a tap, the coin's adds to the total shown; then the buttons show
         UIOpenChest chests = ResultControl.instance.openChest;
         Assert.False(result.btns.activeSelf);
         for (int i = 0; i < 3; i++)
@@ -530,6 +530,7 @@ public class RaceJobsTests
             Assert.EndsWith("_open", chests.unused[i].sprite.spriteName);
         }
         Assert.False(chests.unused[3].gameObject.activeSelf);
+        Assert.Equal((collected + 120 + bonus + 1).ToString(), result.coinSettle.totalLabel.text);
         Assert.True(Boot.RunUntil(() => result.btns.activeSelf, 2));
 
         // on: Ready for the next level

@@ -28,5 +28,6 @@ public class UICoinSettlement : MonoBehaviour
     public void Add(int chestCoins)
     {
         total += chestCoins;
+        totalLabel.text = total.ToString();
     }
 }
