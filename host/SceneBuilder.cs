@@ -43,7 +43,7 @@ public static class SceneBuilder
     };
 
     /// <summary>Singletons of the race, that sit in the race screen's prefab.</summary>
-    static readonly string[] RaceSingletons = { "GirlVoiceControl", "BuffHintControl", "MPControl" };
+    static readonly string[] RaceSingletons = { "GirlVoiceControl", "BuffHintControl" };
 
     /// <summary>The component of a blank prefab, to give it the values the prefab would hold.</summary>
     static T Prefab<T>(string path) where T : Component
@@ -218,6 +218,9 @@ public static class SceneBuilder
         {
             ((GameObject)Resources.Load(name)).transform.parent = racePrefab.transform;
         }
+
+        // the race's mission toasts show over the results, when the race screen is hidden: they sit in the results' prefab
+        ((GameObject)Resources.Load("MPControl")).transform.parent = ((GameObject)Resources.Load("ResultControl")).transform;
 
         // the pause menu pops in as a whole
         PauseMenu pause = Prefab<PauseMenu>("UI/Game/PauseMenu");

@@ -533,10 +533,19 @@ public class RaceJobsTests
         Assert.Equal((collected + 120 + bonus + 1).ToString(), result.coinSettle.totalLabel.text);
         Assert.True(Boot.RunUntil(() => result.btns.activeSelf, 2));
 
-        // on: Ready for the next level
+        // then the race's mission progress: the day's drift mission, done in this race
+        MissionProgress drift = MPControl.instance.parent.GetComponentsInChildren<MissionProgress>(true)[0];
+        Assert.True(Boot.RunUntil(() => drift.gameObject.activeSelf, 2));
+        Assert.Equal("漂移10次", drift.introLabel.text);
+        Assert.Equal("10/10", drift.progressLabel.text);
+
+        // on: Ready for the next level, whose race starts with no mission progress of this one
         Boot.Tap(result.nextLevelBtn);
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing() && !result.InShowing(), 3));
         Assert.Equal(1005, RaceLevel.instance.id);
+        UIManager.GetUI<UIReady>().Game();
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1005, 10));
+        Assert.Empty(MissionManager.Instance.ShowMissionList);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -68,6 +68,7 @@ public class GKManager : ManagerBase
     public static void EnterGK(int pGKId)
     {
         Instance.m_GKIsPause = false;
+        MissionManager.Instance.ShowMissionList.Clear();
 
         Instance.m_CurGKObject = GetGKObject(pGKId);
         Instance.m_CurGKObject.EnterGK();
@@ -83,6 +84,8 @@ public class GKManager : ManagerBase
         if (pRewardLevel != GKRewardLevel.notPass)
             AchDispose.RefreshMacthAch(Instance.m_CurGKObject.gkId, Instance.m_CurGKObject.gkType);
         PlayerDrift.SendDrift();
+        MissionDispose.RefreshAllMission();
+        MPControl.instance.WillPresent(MissionManager.Instance.ShowMissionList);
         Instance.m_CurGKObject.SetMaxLevel(pRewardLevel);
         if (pIsMaxLevel)
         {
