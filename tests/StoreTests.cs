@@ -174,9 +174,12 @@ public class StoreTests
         Assert.Equal("60", quick.count.text);
         UIButton ok = quick.transform.Find("Ok").GetComponent<UIButton>();
 
+        // unpaid: the top-up closes; the exchange asks it again, paid
         string log = TapAndLog(ok);
         AssertBilled(log, "JD401 unpaid");
         Assert.Equal(0, pack.DiamondCount);
+        Assert.False(quick.InShowing());
+        Boot.Tap(coins1000);
         Assert.True(quick.InShowing());
 
         Pay.AnswerNextPaid();

@@ -496,7 +496,7 @@ public class UIStore : UIBase {
 
     void PurchasedCallback(bool pSucceed, object[] pArgs)
     {
-		if (dealSuccess != null)
+		if (dealSuccess != null && (pSucceed || item.CostType == (int)MoneyType.RMB))
 		{
 			dealSuccess(pSucceed, item.ID);
 		}
