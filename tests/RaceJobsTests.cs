@@ -341,8 +341,8 @@ public class RaceJobsTests
         PauseMenu menu = UIManager.GetUI<PauseMenu>();
         int coins = Save.GetPackData().CoinCount;
 
-        // paused, the car and the clock stand still
-        Boot.Tap(game.transform.Find("AnchorRT/Pause"));
+        // paused by the remote's back, the car and the clock stand still
+        FrontEndTests.Press(KeyCode.Escape);
         Assert.True(menu.isEnabled && UIGame.isPause);
         float at = player.GetPosition(), past = game.past;
         Engine.RunSeconds(1);
@@ -519,7 +519,7 @@ public class RaceJobsTests
         Assert.True(Save.GetGirlData().unlock.Check(1002));
         Assert.True(GKManager.GetGKObject(1005).active);
 
-        // the three chests open on a tap; then the buttons show
+        // the three chests open on a tap, the coin's adds to the total shown; then the buttons show
         UIOpenChest chests = ResultControl.instance.openChest;
         Assert.False(result.btns.activeSelf);
         for (int i = 0; i < 3; i++)
@@ -529,12 +529,22 @@ public class RaceJobsTests
             Assert.EndsWith("_open", chests.unused[i].sprite.spriteName);
         }
         Assert.False(chests.unused[3].gameObject.activeSelf);
+        Assert.Equal((collected + 120 + bonus + 1).ToString(), result.coinSettle.totalLabel.text);
         Assert.True(Boot.RunUntil(() => result.btns.activeSelf, 2));
 
-        // on: Ready for the next level
+        // then the race's mission progress: the day's drift mission, done in this race
+        MissionProgress drift = MPControl.instance.parent.GetComponentsInChildren<MissionProgress>(true)[0];
+        Assert.True(Boot.RunUntil(() => drift.gameObject.activeSelf, 2));
+        Assert.Equal("漂移10次", drift.introLabel.text);
+        Assert.Equal("10/10", drift.progressLabel.text);
+
+        // on: Ready for the next level, whose race starts with no mission progress of this one
         Boot.Tap(result.nextLevelBtn);
         Assert.True(Boot.RunUntil(() => UIManager.GetUI<UIReady>().InShowing() && !result.InShowing(), 3));
         Assert.Equal(1005, RaceLevel.instance.id);
+        UIManager.GetUI<UIReady>().Game();
+        Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1005, 10));
+        Assert.Empty(MissionManager.Instance.ShowMissionList);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -600,18 +610,18 @@ public class RaceJobsTests
     static void GiftOffer()
     {
         EnterRace();
+        AchDispose.DriftDis(10); // the race's drifts: the day's drift mission done, a toast for the results
         UISettleFail result = Fail();
         UIFailGuide guide = UIManager.GetUI<UIFailGuide>();
         Assert.True(Boot.RunUntil(() => guide.InShowing() && result.btns.activeSelf, 2));
         Boot.Tap(guide.close);
 
-        // a mission toast to show (nothing in the game hands the race's missions to the toasts yet)
-        MPControl.instance.WillPresent(new List<ShowMissionData> { new ShowMissionData { Des = "摧毁{0}辆车", Progress = 1, Condition = 5, ImgId = 1 } });
+        // the guide's close begins the toasts, which show and go
         MissionProgress toast = MPControl.instance.parent.GetComponentsInChildren<MissionProgress>(true)[0];
-        Engine.RunSeconds(1);
-        Assert.False(toast.gameObject.activeSelf);
+        Assert.True(Boot.RunUntil(() => toast.gameObject.activeSelf, 1));
+        Assert.True(Boot.RunUntil(() => !toast.gameObject.activeSelf, 10));
 
-        // the gift pack among the result's buttons: its offer, whose close begins the toasts
+        // the gift pack among the result's buttons: its offer, whose close begins the toasts again
         Boot.Tap(Assert.Single(result.btns.GetComponentsInChildren<QuickBuy>(true)));
         UIGiftPay offer = UIManager.GetUI<UIGiftPay>();
         Assert.True(offer.InShowing());
