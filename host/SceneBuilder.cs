@@ -153,7 +153,8 @@ public static class SceneBuilder
         girls.properties = Children<UIGirlProperty>(girls, "Properties/Property", GirlDataLoader.EnhanceCount);
 
         // the Ready screen's girl, with a row for each of her three bonuses
-        GirlHeadPart readyGirl = Prefab<UIReady>("UI/UIReady").headPart;
+        UIReady ready = Prefab<UIReady>("UI/UIReady");
+        GirlHeadPart readyGirl = ready.headPart;
         readyGirl.properties = Children<UILabel>(readyGirl, "Properties/Property", GirlDataLoader.EnhanceCount);
 
         // the exchange screen's offers, one for each coin or diamond pack of the store
@@ -225,9 +226,8 @@ public static class SceneBuilder
         OnClick(hub.Find("Left/Login").gameObject, () => UIManager.GetUI<UIMain>().ShowLoginBonus());
         OnClick(hub.Find("Left/Mission").gameObject, () => UIManager.GetUI<UIMain>().ShowMissionUI());
         OnClick(chapters.transform.Find("Bottom/Continue").gameObject, () => UIManager.GetUI<UIChapters>().Continue());
-        Transform ready = Prefab<UIReady>("UI/UIReady").transform;
-        OnClick(ready.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
-        OnClick(ready.Find("Right/UpgradeBtn").gameObject, () => UIManager.GetUI<UIReady>().EnterUpgradeUI());
+        OnClick(ready.transform.Find("Right/BeginRaceBtn").gameObject, () => UIManager.GetUI<UIReady>().Game());
+        OnClick(ready.transform.Find("Right/UpgradeBtn").gameObject, () => UIManager.GetUI<UIReady>().EnterUpgradeUI());
         OnClick(Prefab<UICarPurchase>("UI/Car/UICarPurchase").sell.buyBtn, () => UIManager.GetUI<UICarPurchase>().sell.Purchase());
         CarUpgradePart upgrade = Prefab<UICarUpgrade>("UI/Car/UICarUpgrade").upgrade;
         OnClick(upgrade.btnOneLevel, () => UIManager.GetUI<UICarUpgrade>().upgrade.UpgradeOneLv());
@@ -241,7 +241,7 @@ public static class SceneBuilder
         OnClick(settings.Find("Back/InnerBack/Btn_About").gameObject, () => UIManager.GetUI<UISettings>().OnAbout());
         OnClick(settings.Find("Close").gameObject, () => UIManager.GetUI<UISettings>().Close());
         OnClick(exchange.transform.Find("Back/Close").gameObject, () => UIManager.GetUI<UIExchange>().Close());
-        OnClick(Prefab<UITop>("UI/UITop").transform.Find("Right/Exchange").gameObject, () => UIManager.GetUI<UITop>().OpenExchange());
+        OnClick(top.transform.Find("Right/Exchange").gameObject, () => UIManager.GetUI<UITop>().OpenExchange());
         OnClick(Prefab<UIKeFuPopup>("UI/Main/UIKeFuPopup").transform.Find("Btn_Get").gameObject, () => UIManager.GetUI<UIKeFuPopup>().GetGift());
 
         // the taps of the race screen's pause and view buttons and of the revive offer's revive and skip
