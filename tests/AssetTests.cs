@@ -59,4 +59,42 @@ public class AssetTests
             Directory.Delete(dir, true);
         }
     }
+    // a path unloaded while it loads and asked for again reaches the new request
+    [Fact]
+    public void AnAssetAskedForAgainAfterItsUnloadReachesTheNewRequest()
+    {
+        NewProcess.Run(typeof(AssetTests), nameof(LoadAgainAfterUnload));
+    }
+
+    static void LoadAgainAfterUnload()
+    {
+        List<string> answers = new List<string>();
+        AssetManager.LoadAsync(null, "Config/Track.xml", (r, args) => answers.Add("first"), AssetGroup.AutoFree);
+        AssetManager.UnLoad("Config/Track.xml");
+        AssetManager.LoadAsync(null, "Config/Track.xml", (r, args) => answers.Add("again"), AssetGroup.AutoFree);
+        Engine.Run(30);
+
+        Assert.Contains("again", answers);
+        Assert.StartsWith("<", AssetCache.GetInstance().GetText("Config/Track.xml"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // a batch whose last asset is unloaded before its turn still reports its end
+    [Fact]
+    public void ABatchWhoseLastAssetIsUnloadedStillEnds()
+    {
+        NewProcess.Run(typeof(AssetTests), nameof(BatchWithItsLastAssetUnloaded));
+    }
+
+    static void BatchWithItsLastAssetUnloaded()
+    {
+        List<float> progress = new List<float>();
+        AssetManager.LoadBatchAsync(new List<string> { "Config/Track.xml", "GongGao/GongGao.xml" }, AssetGroup.AutoFree,
+            (p, args) => progress.Add(p));
+        AssetManager.UnLoad("GongGao/GongGao.xml");
+        Engine.Run(30);
+
+        Assert.Equal(1f, progress[progress.Count - 1]);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

@@ -157,9 +157,10 @@ public class AssetLoading : MonoBehaviour
                 AssetObject _assetObject = _loadBatchData.waitingLoadList[0];
                 _loadBatchData.waitingLoadList.RemoveAt(0);
                     
-                //不需要加载，继续下一个
+                //不需要加载，通知进度后继续下一个
                 if (!CanLoad(_assetObject.assetPath))
                 {
+                    _loadBatchData.NoticeCallBack(_index / _maxCount);
                     continue;
                 }
                 //开始下载资源

@@ -79,6 +79,10 @@ public class AssetManager
 	{
 		return GetInstance().mAssetManagerMC.AssetInWaiting(pAssetPath);
 	}
+	public static bool AssetInWaiting(AssetObject pAssetObject)
+	{
+		return GetInstance().mAssetManagerMC.AssetInWaiting(pAssetObject);
+	}
 	public static void PringMsg()
 	{
 		GetInstance().mAssetManagerMC.PringMsg ();

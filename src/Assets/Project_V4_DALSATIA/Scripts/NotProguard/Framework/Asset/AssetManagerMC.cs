@@ -232,6 +232,14 @@ class AssetManagerMC
 		{
 			return mWaitLoadAssetDict.ContainsKey(pAssetPath);
 		}
+		/// <summary>
+		/// 该资源对象仍是其路径在等待的那一个（卸载后再次请求的是新的对象）
+		/// </summary>
+		public bool AssetInWaiting(AssetObject pAssetObject)
+		{
+			AssetObject tAssetObject;
+			return mWaitLoadAssetDict.TryGetValue(pAssetObject.assetPath, out tAssetObject) && (tAssetObject == pAssetObject);
+		}
 		public void PringMsg()
 		{
 			GUILayout.Label ("WaitingLoadAssetCount = " + mWaitLoadAssetDict.Count);

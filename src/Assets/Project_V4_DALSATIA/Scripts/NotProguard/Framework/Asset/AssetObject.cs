@@ -103,9 +103,9 @@ public class AssetObject
 	/// </summary>
 	public void FinishLoadAsync()
 	{
-        if (!AssetManager.AssetInWaiting(mAssetPath))
+        if (!AssetManager.AssetInWaiting(this))
         {
-            if ((mAssetWWW != null) && (mAssetType == AssetType.PREFAB))
+            if (AssetCanUse() && ((mAssetType == AssetType.PREFAB) || (mAssetType == AssetType.MAT) || (mAssetType == AssetType.AUDIO)))
             {
                 mAssetWWW.assetBundle.Unload(true);
             }
@@ -158,7 +158,7 @@ public class AssetObject
         {
             if (mAssetWWW != null)
             {
-                if ((mAssetType == AssetType.PREFAB) || (mAssetType == AssetType.MAT))
+                if ((mAssetType == AssetType.PREFAB) || (mAssetType == AssetType.MAT) || (mAssetType == AssetType.AUDIO))
                 {
                     mAssetWWW.assetBundle.Unload(false);
                 }
