@@ -127,6 +127,7 @@ public class RewardJobTests
         Assert.Equal(1000 + 500, pack.CoinCount);
         Assert.True(Save.GetAchSaveData().AchInfoDict["1"].IsGeted);
         Assert.Equal("2", hub.achFValue.text);
+        Assert.EndsWith("3/12", achievements.ProLabel.text); // a claimed achievement stays complete
 
         Boot.Tap(achievements.CoinBtn);
         Assert.Equal(1500 + 500, pack.CoinCount);
@@ -144,6 +145,7 @@ public class RewardJobTests
         }
         Assert.Equal(2000, pack.CoinCount);
         Assert.Equal(30, pack.DiamondCount);
+        Assert.EndsWith("3/12", achievements.ProLabel.text);
         Assert.Empty(Engine.Exceptions);
     }
 

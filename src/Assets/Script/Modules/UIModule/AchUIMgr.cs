@@ -334,7 +334,7 @@ public class AchUIMgr : UIBase
 
         foreach (var item in Save.GetAchSaveData().AchInfoDict)
         {
-            if (item.Value.IsFinished && !item.Value.IsGeted)
+            if (item.Value.IsFinished)
             {
                 finish++;
             }
