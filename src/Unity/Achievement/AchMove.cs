@@ -35,7 +35,7 @@ public class AchMove : MonoBehaviour
 
 	public void AchIdToPos(int pAchId)
 	{
-		m_TargetPosY = pAchId * 130 - 20;
+		m_TargetPosY = Mathf.Min(pAchId * 130 - 20, m_MaxPosY);
 		m_TargetPos = new Vector3(transform.localPosition.x, m_TargetPosY, transform.localPosition.z);
 		m_TargetOffest = new Vector2(0, -m_TargetPosY - m_CenPosY);
 		StartCoroutine(PanelMove());
@@ -61,7 +61,7 @@ public class AchMove : MonoBehaviour
 			{
 				_pos = new Vector3(_pos.x, m_MaxPosY, _pos.z);
 			}
-			transform.localPosition = m_TargetPos;
+			transform.localPosition = _pos;
 			m_UIPanel.clipOffset = Vector2.MoveTowards(m_UIPanel.clipOffset, m_TargetOffest, Time.deltaTime * m_MoveSpeed);
 
 			SpringPanel _springPanel = GetComponent<SpringPanel>();
@@ -77,13 +77,15 @@ public class AchMove : MonoBehaviour
     {
         if (transform.localPosition.y > m_MaxPosY)
         {
-            gameObject.GetComponent<SpringPanel>().enabled = false;
+            SpringPanel _springPanel = GetComponent<SpringPanel>();
+            if (_springPanel) _springPanel.enabled = false;
             transform.localPosition = Vector3.MoveTowards(transform.localPosition, m_MaxPos, Time.deltaTime * m_MoveSpeed);
             m_UIPanel.clipOffset = Vector2.MoveTowards(m_UIPanel.clipOffset, m_MaxOffest, Time.deltaTime * m_MoveSpeed);
         }
         if (transform.localPosition.y < m_MinPosY)
         {
-            gameObject.GetComponent<SpringPanel>().enabled = false;
+            SpringPanel _springPanel = GetComponent<SpringPanel>();
+            if (_springPanel) _springPanel.enabled = false;
             transform.localPosition = new Vector3(transform.localPosition.x, 110, transform.localPosition.z);
             m_UIPanel.clipOffset = new Vector2(0, 0);
         }
