@@ -19,6 +19,11 @@ public class CupManager : MonoBehaviour
     public void Load(int[] cups, int startChapterIndex)
     {
         int wholeCups = 0;
+        owned = 0;
+        if (save != null)
+        {
+            save.gainOneCup -= GainOneCup;
+        }
         save = Save.GetChapterData();
         maxCups = new List<int>(cups.Length);
 
@@ -33,13 +38,23 @@ public class CupManager : MonoBehaviour
 
         RefleshOwnCount();
 
-        save.gainOneCup += (chapterIndex)=>
-            {
-                owned++;
-                RefleshOwnCount();
-                int ownChapterCups = save.GetGoldenCupsIn(chapterIndex);
-                curLabel.text = ownChapterCups.ToString();
-            };
+        save.gainOneCup += GainOneCup;
+    }
+
+    private void GainOneCup(int chapterIndex)
+    {
+        owned++;
+        RefleshOwnCount();
+        int ownChapterCups = save.GetGoldenCupsIn(chapterIndex);
+        curLabel.text = ownChapterCups.ToString();
+    }
+
+    void OnDestroy()
+    {
+        if (save != null)
+        {
+            save.gainOneCup -= GainOneCup;
+        }
     }
 
     private static void RefleshOwnCount()
