@@ -18,7 +18,12 @@ public class test : MonoBehaviour {
             }
 		    i++;
 	    }
+        if(max_index<0)
+        {
+            return;
+        }
         verts[max_index]+=new Vector3(verts[max_index].x,verts[max_index].y,max_hight*2);
+        mesh.vertices=verts;
 	    mesh.RecalculateNormals();
 	}
 }
