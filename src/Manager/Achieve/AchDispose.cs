@@ -9,6 +9,7 @@ public class AchDispose
 		if (!Save.GetAchSaveData().DesCarDict.ContainsKey(pType.ToString()))
 		{
             Save.GetAchSaveData().DesCarDict[pType.ToString()] = pCount;
+            Save.GetAchSaveData().DesCarDict[CarType.AllCar.ToString()] += pCount;
 		}
 		else
 		{

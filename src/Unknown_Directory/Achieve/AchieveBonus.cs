@@ -19,5 +19,6 @@ public class AchieveBonus {
 	public void Update(string type , int count) {
 		img.spriteName = type;
 		countLabel.text = count.ToString();
+		this.count = count;
 	}
 }

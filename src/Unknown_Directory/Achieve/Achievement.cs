@@ -17,7 +17,7 @@ public class Achievement : MonoBehaviour {
 	public GameObject finishBtn;
 
 	void Awake() {
-		
+		bonus = new AchieveBonus(bonusGroup.GetComponentInChildren<UISprite>() , bonusGroup.GetComponentInChildren<UILabel>());
 	}
 
 	void Start() {
@@ -51,6 +51,7 @@ public class Achievement : MonoBehaviour {
 
 	public void Show(AchievementData data) {
 		Show(data.id , data.description , data.curProgress , data.max);
+		bonus.Update(data.bonusType , data.bonusCount);
 		SetVisible(true);
 	}
 

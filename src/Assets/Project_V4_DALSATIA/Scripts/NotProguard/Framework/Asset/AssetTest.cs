@@ -15,6 +15,7 @@ public class AssetTest : MonoBehaviour
         mCubeObject = GameObject.CreatePrimitive(PrimitiveType.Cube);
         mCubeObject.transform.transform.position = new Vector3(-1.5f, 1.0f, -5.7f);
         mCubeObject.transform.transform.Rotate(65.0f, 1.0f, 0);
+        mCubeObject.AddComponent<AudioSource>();
     }
     void Update()
     {
@@ -134,6 +135,7 @@ public class AssetTest : MonoBehaviour
 		if (pAssetResout == null)
 		{
 			Debug.LogError("asset resout is null");
+			return;
 		}
 		if ((mCubeObject.renderer != null) && (mCubeObject.renderer.material != null))
 		{
