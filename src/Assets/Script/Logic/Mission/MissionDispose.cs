@@ -10,6 +10,7 @@ public class MissionDispose
         if ( !Save.GetMissionData().DesCarDict.ContainsKey( pType.ToString() ) )
         {
             Save.GetMissionData().DesCarDict[pType.ToString()] = pCount;
+            Save.GetMissionData().DesCarDict[CarType.AllCar.ToString()] += pCount;
         }
         else
         {
