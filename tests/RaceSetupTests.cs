@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,66 @@ public class RaceSetupTests
         Assert.False(chapters.InShowing());
         Assert.False(ready.InShowing());
         Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1001));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A copy of the game's data whose files the test changes, and the setting that points the game at it.</summary>
+    internal static string CopyData()
+    {
+        string from = Application.dataPath;
+        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + System.Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string rel = Path.GetRelativePath(from, file);
+            if (!rel.StartsWith("StreamingAssets") && !rel.StartsWith("Resources")) continue;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, rel)));
+            File.Copy(file, Path.Combine(dir, rel));
+        }
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        return dir;
+    }
+
+    internal static void DropData(string dir)
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void LevelRowsThatGoBackToAFactionKeepEachFactionsChapters()
+    {
+        // the other faction's level between the chapters of the first
+        string dir = CopyData();
+        try
+        {
+            string file = Path.Combine(dir, "StreamingAssets", "Csv", "Level.csv");
+            string[] rows = File.ReadAllLines(file);
+            string other = rows[rows.Length - 1];
+            System.Array.Copy(rows, 7, rows, 8, rows.Length - 8);
+            rows[7] = other;
+            File.WriteAllLines(file, rows);
+            NewProcess.Run(typeof(RaceSetupTests), nameof(ChooseEachFaction));
+        }
+        finally
+        {
+            DropData(dir);
+        }
+    }
+
+    static void ChooseEachFaction()
+    {
+        Boot.Start();
+        Save.GetGKData().firstEnter = false;
+        UIChapters chapters = GarageTests.Open<UIChapters>(Boot.EnterHub(), "Bottom/Play");
+        Assert.Equal("城市飞驰", chapters.chapterNameLabel.text);
+        Assert.True(chapters.right.activeSelf);
+        Boot.Tap(chapters.choose.btn);
+        Assert.Equal("狂派来袭", chapters.chapterNameLabel.text);
+        Boot.Tap(chapters.choose.btn);
+        Assert.Equal("城市飞驰", chapters.chapterNameLabel.text);
+        Boot.Tap(chapters.right.transform);
+        Engine.Run(60);
+        Assert.Equal("荒野狂飙", chapters.chapterNameLabel.text);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -126,6 +126,10 @@ public class LevelLoader
 
                 if (curFact != null)
                 {
+                    if (!factions.Contains(curFact))
+                    {
+                        factions.Add(curFact);
+                    }
                     Faction find = factions.Find(c => c.type == modifyFaction);
 
                     if (find != null)
@@ -134,7 +138,6 @@ public class LevelLoader
                     }
                     else
                     {
-                        factions.Add(curFact);
                         curFact = new Faction((FactionType)factoinIndex);
                     }
                 }
@@ -177,7 +180,10 @@ public class LevelLoader
                 RecordUnlock(pair.Value.UnlockFuncs, curFact.type, chapterIndex, levelIndex, ref search.func);
             }
         }
-        factions.Add(curFact);
+        if (!factions.Contains(curFact))
+        {
+            factions.Add(curFact);
+        }
     }
 
     //kid关卡的id f阵营 c章节 l关卡 
