@@ -970,7 +970,7 @@ public class TVController : MonoBehaviour
 	void MoveLeft()
 	{
 		int count = tvButton[curRow].count;
-		if(count < -1)
+		if(count < 1)
 		{
 			return ;
 		}
@@ -986,7 +986,7 @@ public class TVController : MonoBehaviour
 	void MoveRight()
 	{
 		int count = tvButton[curRow].count;
-		if(count < -1)
+		if(count < 1)
 		{
 			return ;
 		}

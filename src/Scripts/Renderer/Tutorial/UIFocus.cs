@@ -26,7 +26,7 @@ public class UIFocusNode{
     }
     public void Remove(UIEventListener listener) {
         for (int i = 0; i < cols.Length; i++) {
-            if (cols[i].name == listener.name) {
+            if (cols[i] != null && cols[i].name == listener.name) {
                 cols[i] = null;
             }
         }
