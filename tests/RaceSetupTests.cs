@@ -83,6 +83,9 @@ public class RaceSetupTests
         Engine.Run(15);
         FrontEndTests.TapBack();
         Assert.True(Boot.RunUntil(() => chapters.InShowing() && !ready.InShowing()));
+        // back from chapter 2, where no level is open, the view is on the newest level again
+        Assert.Equal(0f, chapters.dragObj.localPosition.x);
+        Assert.Equal("1-3", detail.seqLabel.text);
 
         // Continue on a story level: straight into its race
         PressLevel(chapters, "chapter0/0");

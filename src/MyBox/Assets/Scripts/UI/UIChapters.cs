@@ -378,7 +378,7 @@ public class UIChapters : UIBase
 
 		if (!progress.temp.isFinished)
 		{
-			if (curView > progress.temp.newLevel)
+			if (curView > progress.temp.curChapter)
 			{
 				DirectShow(progress.temp.curChapter, progress.temp.newLevel);
 			}
