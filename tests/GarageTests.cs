@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -258,9 +260,13 @@ public class GarageTests
         Assert.NotEqual(before, car.eulerAngles.y, 1);
         EasyTouch.RaiseDragEnd(new Gesture { pickObject = car.gameObject });
 
+        // a page dot a car: all three in the hub, the two owned in the upgrade
+        Func<int> dots = () => carousel.navi.dotGroup.GetComponentsInChildren<UISprite>(true).Count(d => d.gameObject.activeSelf && d.spriteName == "DianNvlang_up");
+        Assert.Equal(3, dots());
         UICarUpgrade upgrade = Open<UICarUpgrade>(hub, "Bottom/Upgrade");
         Assert.Equal(2, cars.selected);
         Assert.Equal("Car_Blue(Clone)", carousel.carShow.car.name);
+        Assert.Equal(2, dots());
 
         Boot.Tap(carousel.btnLayout.left);
         Engine.RunSeconds(2);
@@ -268,6 +274,7 @@ public class GarageTests
         Assert.True(Boot.RunUntil(() => hub.InShowing()));
         Engine.RunSeconds(1);
         Assert.Equal(1, cars.selected);
+        Assert.Equal(3, dots());
 
         // a car not owned is shown but not selected
         Boot.Tap(carousel.btnLayout.right);

@@ -62,7 +62,7 @@ public class DelayPageDotNavi : PageDotNavi
 
     public void Adjust(int count)
     {
-        if (count < max)
+        if (count <= max)
         {
             for (int i = 0; i < max; i++)
             {
