@@ -330,6 +330,17 @@ public class RaceTests
         TVController.ReleaseRightArrow();
         Assert.True(body.localPosition.x > lane + 2);
 
+        // the left key held, as the key script reads it; a lock of the input (a story waiting for a rival) lets
+        // go of it, and the car keeps its lane while locked
+        Input.PressKey(KeyCode.LeftArrow);
+        Drive(0.2f, null, () => Input.PressKey(KeyCode.LeftArrow));
+        Test.lockInput = true;
+        Drive(0.2f, null, () => Input.PressKey(KeyCode.LeftArrow));
+        float locked = body.localPosition.x;
+        Drive(0.5f);
+        Assert.Equal(locked, body.localPosition.x);
+        Test.lockInput = false;
+
         // the view button switches between the two cameras
         CamerFollow follow = Camera.main.GetComponent<CamerFollow>();
         Boot.Tap(game.transform.Find("AnchorRT/ChangeAspect"));

@@ -17,6 +17,16 @@ public class Test : MonoBehaviour
     {
         if (lockInput)
         {
+            // 锁住时松开按住的左右键
+            if (m_LeftHeld)
+            {
+                TVController.ReleaseLeftArrow();
+            }
+            if (m_RightHeld)
+            {
+                TVController.ReleaseRightArrow();
+            }
+            m_LeftHeld = m_RightHeld = false;
             return;
         }
 
