@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -151,6 +152,64 @@ public class StoryJobTests
         Boot.EnterHub();
         Assert.Null(StoryManager.GetStoryObject(2));
         Assert.True(UIManager.GetUI<UILogin>().InShowing());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A tutorial story bound to the chapter screen, of UI steps (a path, or "@back": the top bar's back).</summary>
+    static string ChapterTutorial(params string[] paths)
+    {
+        string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<definitions>\n  <save>0</save>\n  <lockUI>UIChapters</lockUI>\n";
+        foreach (string path in paths)
+        {
+            xml += "  <action type=\"3\">\n    <path>" + path + "</path>\n    <arrowDir>3</arrowDir>\n    <offset>0,0</offset>\n"
+                + "    <clickedOnce>1</clickedOnce>\n    <clickEnable>" + (path == "@back" ? 1 : 0) + "</clickEnable>\n    <msg>" + path + "</msg>\n  </action>\n";
+        }
+        return xml + "</definitions>\n";
+    }
+
+    // G5: two tutorials on the chapter screen point at the top bar's back button: the first, then the second
+    // after a step of its own, each at that button
+    [Fact]
+    public void EachTutorialStepAtTheBackButtonPointsAtIt()
+    {
+        string dir = RaceSetupTests.CopyData();
+        try
+        {
+            File.WriteAllText(Path.Combine(dir, "StreamingAssets", "Story", "Story_4.xml"), ChapterTutorial("@back"));
+            File.WriteAllText(Path.Combine(dir, "StreamingAssets", "Story", "Story_5.xml"), ChapterTutorial("Bottom/Continue", "@back"));
+            File.AppendAllText(Path.Combine(dir, "StreamingAssets", "Csv", "Story.csv"), "4|Story/Story_4.xml|\n5|Story/Story_5.xml|\n");
+            NewProcess.Run(typeof(StoryJobTests), nameof(TwoTutorialsAtTheBackButton));
+        }
+        finally
+        {
+            RaceSetupTests.DropData(dir);
+        }
+    }
+
+    static void TwoTutorialsAtTheBackButton()
+    {
+        Boot.Start();
+        StoryManager.ActiveStory(4);
+        StoryManager.ActiveStory(5);
+        UIMain hub = Boot.EnterHub();
+        Transform back = UIManager.GetUI<UITop>().transform.Find("Normal/Btn_Back");
+        ArrowHint hint = Tutorial.instance.aHint;
+
+        GarageTests.Open<UIChapters>(hub, "Bottom/Play");
+        Assert.True(StoryManager.GetStoryObject(4).InEnter);
+        Assert.Same(back.gameObject, hint.widget.gameObject);
+        Boot.Tap(back);
+        Assert.True(Boot.RunUntil(() => hub.InShowing() && !StoryManager.GetStoryObject(4).InEnter));
+        Engine.RunSeconds(1);
+
+        UIChapters chapters = GarageTests.Open<UIChapters>(hub, "Bottom/Play");
+        Assert.True(StoryManager.GetStoryObject(5).InEnter);
+        Assert.Same(chapters.transform.Find("Bottom/Continue").gameObject, hint.widget.gameObject);
+        Input.PressMouseButton(0);
+        Engine.RunSeconds(1);
+        Assert.Same(back.gameObject, hint.widget.gameObject);
+        Boot.Tap(back);
+        Assert.True(Boot.RunUntil(() => hub.InShowing() && !StoryManager.GetStoryObject(5).InEnter));
         Assert.Empty(Engine.Exceptions);
     }
 }

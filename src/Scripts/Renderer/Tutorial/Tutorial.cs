@@ -124,8 +124,8 @@ public class Tutorial : MonoBehaviour {
         aHint.isVisible = true;
         if (data.path.Contains("@back")) {
             Transform topTrans = UIChange.top.transform;
+            data.path = "Normal/Btn_Back";
             if (topBack == null) {
-                data.path = "Normal/Btn_Back";
                 topBack = topTrans.FindChild(data.path);
                 UIButton btn = topBack.GetComponent<UIButton>();
                 btn.SetState(UIButtonColor.State.Normal, false);
