@@ -387,7 +387,7 @@ public class Config
 
             PointAudio = CsvDispose.StringToInt(GetValue(index++), 0);
 
-            ZhiYinDis = CsvDispose.StringToInt(GetValue(index++), 0);
+            ZhiYinDis = CsvDispose.StringToFloat(GetValue(index++), 0);
 
             StartPropJson = GetValue(index++);
 

@@ -84,7 +84,7 @@ public class MissionBase
         if (string.IsNullOrEmpty(condition))
         {
             UnityEngine.Debug.Log("Condition is null!");
-            return;
+            condition = "0";
         }
         string[] con = condition.Split(':');
         if (con.Length != 1)
