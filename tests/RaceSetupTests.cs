@@ -102,12 +102,14 @@ public class RaceSetupTests
     {
         string from = Application.dataPath;
         string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + System.Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        foreach (string part in new[] { "StreamingAssets", "Resources" })
         {
-            string rel = Path.GetRelativePath(from, file);
-            if (!rel.StartsWith("StreamingAssets") && !rel.StartsWith("Resources")) continue;
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, rel)));
-            File.Copy(file, Path.Combine(dir, rel));
+            foreach (string file in Directory.GetFiles(Path.Combine(from, part), "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
         }
         System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         return dir;
