@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,9 @@ public class RaceSetupTests
         Engine.Run(15);
         FrontEndTests.TapBack();
         Assert.True(Boot.RunUntil(() => chapters.InShowing() && !ready.InShowing()));
+        // back from chapter 2, where no level is open, the view is on the newest level again
+        Assert.Equal(0f, chapters.dragObj.localPosition.x);
+        Assert.Equal("1-3", detail.seqLabel.text);
 
         // Continue on a story level: straight into its race
         PressLevel(chapters, "chapter0/0");
@@ -90,6 +94,68 @@ public class RaceSetupTests
         Assert.False(chapters.InShowing());
         Assert.False(ready.InShowing());
         Assert.True(Boot.RunUntil(() => GKManager.CurGKId() == 1001));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>A copy of the game's data whose files the test changes, and the setting that points the game at it.</summary>
+    internal static string CopyData()
+    {
+        string from = Application.dataPath;
+        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + System.Guid.NewGuid().ToString("N"));
+        foreach (string part in new[] { "StreamingAssets", "Resources" })
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(from, part), "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+        }
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        return dir;
+    }
+
+    internal static void DropData(string dir)
+    {
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+        Directory.Delete(dir, true);
+    }
+
+    [Fact]
+    public void LevelRowsThatGoBackToAFactionKeepEachFactionsChapters()
+    {
+        // the other faction's level between the chapters of the first
+        string dir = CopyData();
+        try
+        {
+            string file = Path.Combine(dir, "StreamingAssets", "Csv", "Level.csv");
+            string[] rows = File.ReadAllLines(file);
+            string other = rows[rows.Length - 1];
+            System.Array.Copy(rows, 7, rows, 8, rows.Length - 8);
+            rows[7] = other;
+            File.WriteAllLines(file, rows);
+            NewProcess.Run(typeof(RaceSetupTests), nameof(ChooseEachFaction));
+        }
+        finally
+        {
+            DropData(dir);
+        }
+    }
+
+    static void ChooseEachFaction()
+    {
+        Boot.Start();
+        Save.GetGKData().firstEnter = false;
+        UIChapters chapters = GarageTests.Open<UIChapters>(Boot.EnterHub(), "Bottom/Play");
+        Assert.Equal("城市飞驰", chapters.chapterNameLabel.text);
+        Assert.True(chapters.right.activeSelf);
+        Boot.Tap(chapters.choose.btn);
+        Assert.Equal("狂派来袭", chapters.chapterNameLabel.text);
+        Boot.Tap(chapters.choose.btn);
+        Assert.Equal("城市飞驰", chapters.chapterNameLabel.text);
+        Boot.Tap(chapters.right.transform);
+        Engine.Run(60);
+        Assert.Equal("荒野狂飙", chapters.chapterNameLabel.text);
         Assert.Empty(Engine.Exceptions);
     }
 
