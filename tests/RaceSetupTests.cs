@@ -33,11 +33,17 @@ public class RaceSetupTests
         UILevelDetail detail = chapters.detail;
         UILabel notice = Object.FindObjectOfType<UINotify>().transform.Find("Content").GetComponent<UILabel>();
 
-        // the newest open level is chosen; a locked one says so and leaves the choice
+        // the newest open level is chosen; a locked one says so and leaves the choice; the notice pops in at
+        // its own place on screen, also with the UI root away from the world's origin
         Assert.Equal("1-3", detail.seqLabel.text);
+        Transform root = GameObject.Find("UI Root").transform;
+        root.position = new Vector3(500, 300, 0);
         PressLevel(chapters, "chapter0/3");
         Assert.Equal("关卡未解锁", notice.text);
         Assert.Equal("1-3", detail.seqLabel.text);
+        Engine.Run(20);
+        Assert.Equal(Vector3.zero, notice.transform.parent.localPosition);
+        root.position = Vector3.zero;
 
         // an open level shows its goals, its best and its medal
         PressLevel(chapters, "chapter0/1");

@@ -143,6 +143,7 @@ class HYNUIlocalize : MonoBehaviour
     void Start()
     {
         mStarted = true;
+        OnLocalize();
     }
     
     void OnLocalize() { Debug.Log("OnLocalize = " + key);value = MIVIVEXLocalization.Get(key); }

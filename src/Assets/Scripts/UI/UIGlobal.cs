@@ -252,7 +252,7 @@ class UINotify : MonoBehaviour
 		{
 			mTarget = 1f;
             text.text = tooltipText;
-			mPos = mTrans.position;
+			mPos = mTrans.localPosition;
 
 			Transform parent = text.transform;
 			Vector3 pos = parent.localPosition;

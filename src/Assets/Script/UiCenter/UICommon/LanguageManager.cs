@@ -55,7 +55,7 @@ public class LanguageManager
     public string GetText(string text)
     {
         DebugLog("GetText = " + text);
-        string result = text.Normalize();
+        string result = string.IsNullOrEmpty(text) ? text : text.Normalize();
 
         if (string.IsNullOrEmpty(text) || dic == null || dic.Count <= 0)
         {

@@ -13,6 +13,7 @@ public abstract class UIEffectBase
     public UIEffectBase(float duration)
     {
         this.duration = duration;
+        tween = new TweenVar(0f, 1f, duration);
     }
 
     public abstract void Update();
@@ -39,7 +40,7 @@ public class Move : UIEffectBase
 
     public override void Update()
     {
-        time += Time.time;
+        time += Time.deltaTime;
         interpolation = tween.Update(time);
         pos = Vector3.Lerp(first, end, interpolation);
     }

@@ -27,7 +27,7 @@ public class UIFlipIn : MonoBehaviour
 
     void Start()
     {
-        alphaTween = HOTween.To(sprite, duration, new TweenParms().AutoKill(false).Prop("Color", new Color(1, 1, 1, 1)));
+        alphaTween = HOTween.To(sprite, duration, new TweenParms().AutoKill(false).Prop("color", new Color(1, 1, 1, 1)));
         alphaTween.Pause();
 
         Vector3 end = start + direction * distance;

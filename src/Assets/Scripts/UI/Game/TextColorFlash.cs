@@ -8,7 +8,7 @@ public class TextColorFlash
     float t;
     Color src;
     Color des;
-    int dir;
+    int dir = 1;
 
     public TextColorFlash(UILabel[] labels, float flashCycle, Color targetColor)
     {

@@ -100,6 +100,7 @@ public class StoreArrowCtrl : MonoBehaviour
 				left();
 			}
 		}
+		m_TargetValue = Mathf.Clamp01(m_TargetValue);
 		m_IsMove = true;
 	}
 

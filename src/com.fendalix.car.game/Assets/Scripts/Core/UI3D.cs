@@ -59,7 +59,8 @@ class UI3D : MonoBehaviour {
     }
     public void Change(HallType type) {
         if (curBg.type != type) {
-            curBg.obj.SetActive(false);
+            if (curBg.obj != null)
+                curBg.obj.SetActive(false);
             curBg = GetHall(type);
             if (curBg.obj != null) {
                 curBg.obj.SetActive(true);
@@ -146,7 +147,7 @@ class UI3D : MonoBehaviour {
     }
 
     public static void Show(bool value) {
-        if (curBg != null) {
+        if (curBg != null && curBg.obj != null) {
             curBg.obj.SetActive(value);
         }
     }

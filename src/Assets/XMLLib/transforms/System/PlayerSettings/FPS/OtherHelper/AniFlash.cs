@@ -54,8 +54,10 @@ public class AniFlash : MonoBehaviour
         m_FlashTime = pFlashTime;
         m_MaxLen = pMaxLen;
         m_Speed = pSpeed;
+        m_StartTime = Time.time;
 
         m_InFlash = true;
+        this.enabled = true;
     }
 
 
