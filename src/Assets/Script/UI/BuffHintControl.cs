@@ -94,7 +94,9 @@ public class BuffHintControl : MonoBehaviour {
         if (id_cd == null) {
             id_cd = AddHint(buffID);
         }
-        id_cd.Change(past, max);
+        if (id_cd != null) {
+            id_cd.Change(past, max);
+        }
     }
 
     BuffCD AddHint(int id) {
@@ -103,6 +105,12 @@ public class BuffHintControl : MonoBehaviour {
         if (tempData != null) {
             int freeRoomIndex;
             FindfreeRoom(out freeRoomIndex);
+            if (freeRoomIndex < 0) {
+                // 没有空位: 不显示这个提示
+                hint.Clear();
+                recycler.Enqueue(hint);
+                return null;
+            }
             hint.Show(id, freeRoomIndex, 
                 tempData.img, rooms[freeRoomIndex]);
             cds.Add(hint);

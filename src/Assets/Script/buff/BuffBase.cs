@@ -61,8 +61,8 @@ public class BuffBase
 	
 	public void Init(int buffId,float buffTime)
 	{
-		CreateBuffTimer();
 		BuffId = buffId;
+		CreateBuffTimer();
 		m_BuffTime = buffTime;
 		EffectId = CsvTable<Buff>.GetRow (BuffId).EffectId;
 		

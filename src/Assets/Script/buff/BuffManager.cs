@@ -168,6 +168,7 @@ public class BuffManager:ManagerBase
 			{
 				if(MyBuffList[i].BuffId == CsvTable<Buff>.GetRow (pBuffId).AddBuffObj[j])
 				{
+					m_Index = i;
 					mBuffRelation = BuffRelation.Add;
 					break;
 				}
@@ -220,13 +221,13 @@ public class BuffManager:ManagerBase
 		if(CsvTable<Buff>.GetRow (pBuffId).AddType == 0)//计算结果是时间相加
 		{
 
-			GameObject obj = MyBuffList[MyBuffList.Count-1].BuffTimerObj;
+			GameObject obj = MyBuffList[m_Index].BuffTimerObj;
 			obj.GetComponent<BuffTimer>().StopAllCoroutines();
 			BuffBase buff = BuffBase.CreateBuff(pBuffId,obj.GetComponent<BuffTimer>().mbuffTime + CsvTable<Buff>.GetRow (pBuffId).BuffTime);
 
 			UnityEngine.Object.Destroy (obj);
-			if(MyBuffList[MyBuffList.Count-1].EffectObj) UnityEngine.Object.Destroy (MyBuffList[MyBuffList.Count-1].EffectObj);
-			MyBuffList[MyBuffList.Count-1].BuffEnd();	
+			if(MyBuffList[m_Index].EffectObj) UnityEngine.Object.Destroy (MyBuffList[m_Index].EffectObj);
+			MyBuffList[m_Index].BuffEnd();	
 			int index = MyBuffList.Count - 1;
 
 			if(MyBuffList.Count < index)
@@ -242,9 +243,9 @@ public class BuffManager:ManagerBase
 			BuffBase buff = BuffBase.CreateBuff(pBuffId, CsvTable<Buff>.GetRow (pBuffId).BuffTime);
 			for(int i = 0;i < buff.AttributeData.Count;i++)
 			{
-				for(int j = MyBuffList[MyBuffList.Count-1].AttributeData.Count,k = 0;k < j;k++)
+				for(int j = MyBuffList[m_Index].AttributeData.Count,k = 0;k < j;k++)
 				{
-					if(buff.AttributeId[i] == MyBuffList[MyBuffList.Count-1].AttributeId[k])
+					if(buff.AttributeId[i] == MyBuffList[m_Index].AttributeId[k])
 					{
 						
 						if(buff.AttributeId[i] == 101 || buff.AttributeId[i] == 109)

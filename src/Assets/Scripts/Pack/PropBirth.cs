@@ -137,7 +137,7 @@ public class PropBirth : MonoBehaviour
     {
         for (int i = 0; i < m_TakeFixBirth.m_TakeFixBirthList.Count; i++)
         {
-            if (m_FixParent.transform)
+            if (m_FixParent)
             {
                 m_TakeFixBirth.m_TakeFixBirthList[i].parent = m_FixParent.transform;
             }

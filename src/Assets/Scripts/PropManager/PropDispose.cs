@@ -131,14 +131,14 @@ public class PropDispose
             _direct = -1;
 		Transform _groupTransform = pArgs.Parent;
         int j = 1;
-		int p = pArgs.PropCount / k;
+		int p = Mathf.Max(pArgs.PropCount / k, 1);
         float pX = 0;
         for (int i = 0; i < pArgs.PropCount; i++)
         {
-            if (i < pArgs.PropCount / k * j)
+            if (i < p * j)
             {
 				BirthGameOject(_groupTransform,pX,i,pArgs);
-                if (i != 0 && (i + 1) % p == 0)
+                if ((i + 1) % p == 0)
                 {
                     j++;
                     pX += 3f * _direct;
@@ -319,6 +319,7 @@ public class PropDispose
         if(_point == null)
         {
         	GameObject.Destroy(pObj);
+        	CoinObjDict.Remove(pObj);
         	Debug.Log("Point is null");
 
             return;

@@ -44,7 +44,7 @@ public class PropNormalBirth : PropBirthBase {
 	public void DoPropNormalBirth(float pRoadLen,PropNormalBirthInfo pBirthInfo)
 	{
 		
-        if (pBirthInfo.PropDis < 0)
+        if (pBirthInfo.PropDis <= 0)
             return;
 
         if(pBirthInfo.CurCount < pBirthInfo.PropCount || pBirthInfo.PropCount == -1)

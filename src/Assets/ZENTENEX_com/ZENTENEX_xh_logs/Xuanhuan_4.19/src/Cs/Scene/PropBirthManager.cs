@@ -178,7 +178,7 @@ public class PropBirthManager : MonoBehaviour
             int[] numProb = new int[2] { pBirthInfo.PropProb, 100 - pBirthInfo.PropProb };
             int probLen = GetProbabilityInt(numProb);
             pBirthInfo.StartPos += pBirthInfo.PropDis;
-            if (probLen == pBirthInfo.PropProb)
+            if (probLen == 0)
             {
                 //开始出生.
                 int propNumCount = GetProbabilityDict(pBirthInfo.PropNumProb);//获取出生数
@@ -245,7 +245,7 @@ public class PropBirthManager : MonoBehaviour
             int[] numProb = new int[2] { pBirthInfo.PropProb, 100 - pBirthInfo.PropProb };
             int probLen = GetProbabilityInt(numProb);
             pBirthInfo.StartPos += pBirthInfo.PropDis;
-            if (probLen == pBirthInfo.PropProb)
+            if (probLen == 0)
             {
                 float propLen = m_EveryObjectLen + pBirthInfo.PropDis;
                 if (propLen < pRoadLen)
@@ -309,7 +309,7 @@ public class PropBirthManager : MonoBehaviour
     }
 
     //通用方法
-    //按数组中各项的概率随机取出其中一项.
+    //按数组中各项的概率随机取出其中一项的索引.
     private int GetProbabilityInt(int[] probs)
     {
         int sum = 0;
@@ -320,11 +320,11 @@ public class PropBirthManager : MonoBehaviour
         for (int i = 0; i < probs.Length; ++i)
         {
             if (randomPoint < probs[i])
-                return probs[i];
+                return i;
             else
                 randomPoint -= probs[i];
         }
-        return probs[probs.Length - 1];
+        return probs.Length - 1;
     }
     //与上面相同，不过按Dictionary中Value的概率返回对应的Key.
     private int GetProbabilityDict(Dictionary<int, int> pDict)
@@ -398,17 +398,17 @@ public class PropBirthManager : MonoBehaviour
         int k2 = 1;
 
         //每块的数量
-        int m = pArgs.PropCount / k;
+        int m = Mathf.Max(pArgs.PropCount / k, 1);
 
         float posX = 0;
 
         for (int i = 0; i < pArgs.PropCount; i++)
         {
-            if (i < pArgs.PropCount / k * k2)
+            if (i < m * k2)
             {
                 BirthGameOject(groupTransform, posX, i, pArgs);
 
-                if (i != 0 && (i + 1) % m == 0)
+                if ((i + 1) % m == 0)
                 {
                     k2++;
                     posX += 3f * direct;

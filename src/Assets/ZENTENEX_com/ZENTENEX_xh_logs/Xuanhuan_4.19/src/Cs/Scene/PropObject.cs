@@ -84,11 +84,10 @@ public class PropObject : MonoBehaviour
                 }
             }
             int coinEffect = CsvTable<Prop>.GetRow(PropId).Sound;
-            if (coinEffect == 0)
+            if (coinEffect != 0)
             {
-                return;
+                AudioManager.Instance.PlayAudio(coinEffect);
             }
-            AudioManager.Instance.PlayAudio(coinEffect);
             PackManager.Coin += Prop;
 
 
