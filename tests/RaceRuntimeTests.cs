@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -290,6 +292,166 @@ public class RaceRuntimeTests
         Engine.RunSeconds(1.5f);
         Assert.False(MagnetBuff.isAttract);
         Assert.True(field == null, "the magnet's field is gone");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>
+    /// Runs the step on a copy of the game's data in which one file has that text changed, as the maker of a
+    /// level or a table may write it.
+    /// </summary>
+    static void RunWithData(string file, string from, string to, string step)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "race-data-" + Guid.NewGuid().ToString("N"));
+        foreach (string folder in new[] { "StreamingAssets", "Resources" })
+        {
+            foreach (string path in Directory.GetFiles(Path.Combine(Application.dataPath, folder), "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(dir, Path.GetRelativePath(Application.dataPath, path));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(path, copy);
+            }
+        }
+        string changed = Path.Combine(dir, "StreamingAssets", file);
+        string text = File.ReadAllText(changed);
+        Assert.Contains(from, text);
+        File.WriteAllText(changed, text.Replace(from, to));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        try
+        {
+            NewProcess.Run(typeof(RaceRuntimeTests), step);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void ANormalPropWithoutSpacingIsLeftOffTheRoad()
+    {
+        RunWithData("Task/1002.xml", "<propDis>250</propDis>", "<propDis>0</propDis>", nameof(PropWithoutSpacing));
+    }
+
+    static void PropWithoutSpacing()
+    {
+        EnterRace(1002);
+        Engine.RunSeconds(1);
+        PropObject[] props = UnityEngine.Object.FindObjectsOfType<PropObject>();
+        Assert.DoesNotContain(props, p => p.PropId == 1004);
+        Assert.Contains(props, p => p.PropId == 1003);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EveryPileOfCoinsIsLaidWholeInALineOrAZigzag()
+    {
+        RunWithData("Task/1002.xml", "<propNumProb>3:50;5:50</propNumProb>", "<propNumProb>3:50;6:50</propNumProb>", nameof(CoinPiles));
+    }
+
+    static void CoinPiles()
+    {
+        PlayerObject player = EnterRace(1002);
+        float at = player.GetPosition();
+        DriveUntil(player, () => player.GetPosition() > at + 600);
+        Engine.RunSeconds(1);
+
+        // the piles' coins, each with the coins 2 m from it (the next of its pile; piles lie 80 m apart)
+        List<List<Transform>> piles = new List<List<Transform>>();
+        foreach (Transform group in PropDispose.RoadObjDict.Values)
+        {
+            foreach (PropObject coin in group.GetComponentsInChildren<PropObject>(true).Where(p => p.PropId == 1003))
+            {
+                List<Transform> pile = piles.FirstOrDefault(l => l.Any(c => Vector3.Distance(c.position, coin.transform.position) < 10f));
+                if (pile == null) piles.Add(pile = new List<Transform>());
+                pile.Add(coin.transform);
+            }
+        }
+        Func<List<Transform>, bool> zigzag = pile => pile.Any(c => Mathf.Abs(Vector3.Dot(pile[0].position - c.position, pile[0].right)) > 2f);
+        Assert.All(piles, pile => Assert.Contains(pile.Count, new[] { 3, 6 }));
+        Assert.Contains(piles, pile => pile.Count == 3 && zigzag(pile));
+        Assert.Contains(piles, pile => pile.Count == 6 && zigzag(pile));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACoinWithoutASoundPulledByTheMagnetCountsToo()
+    {
+        RunWithData("Csv/Prop.csv", "|41|0|220|", "|41|0|0|", nameof(SilentCoin));
+    }
+
+    static void SilentCoin()
+    {
+        PlayerObject player = EnterRace(1002);
+        PropObject coin = null;
+        DriveUntil(player, () =>
+        {
+            coin = UnityEngine.Object.FindObjectsOfType<PropObject>().FirstOrDefault(p => p.PropHandleType == (int)PropHandleEvent.Candy
+                && p.gameObject.activeInHierarchy && Vector3.Distance(p.transform.position, player.CarBody.transform.position) < 10f);
+            return coin != null;
+        });
+        Assert.Equal(0, CsvTable<Prop>.GetRow(coin.PropId).Sound);
+        BuffManager.Instance.UseBuff(1005);
+        int coins = PackManager.Coin;
+        coin.gameObject.SendMessage("OnTriggerEnter", player.CarBody.transform.Find("magnet").GetComponent<Collider>());
+        Assert.True(Boot.RunUntil(() => PackManager.Coin != coins, 2));
+        Assert.Equal(coins + coin.Prop, PackManager.Coin);
+        Assert.Equal(coin.Prop.ToString(), UIManager.GetUI<UIGame>().coinsLabel.text);
+        Engine.Step();
+        Assert.True(coin == null || !coin.gameObject.activeSelf, "the coin is taken off the road");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AFourthHintedBuffWorksWithoutAHintUntilARoomFrees()
+    {
+        NewProcess.Run(typeof(RaceRuntimeTests), nameof(FourHintedBuffs));
+    }
+
+    static void FourHintedBuffs()
+    {
+        EnterRace(1002);
+
+        // the start boost, the shield item and a chest's shield take the three rooms of the hints' row
+        Assert.Contains(BuffManager.MyBuffList, b => b.BuffId == 1006);
+        PressItem(1001003);
+        BuffManager.Instance.UseBuff(7);
+        Func<int[]> shown = () => BuffHintControl.instance.GetComponentsInChildren<BuffCD>()
+            .Where(h => h != BuffHintControl.instance.cdPrefab).Select(h => h.id).OrderBy(id => id).ToArray();
+        Assert.Equal(new[] { 7, 1003, 1006 }, shown());
+
+        // a chest's magnet meanwhile works, without a hint
+        BuffManager.Instance.UseBuff(1005);
+        Assert.True(MagnetBuff.isAttract);
+        Assert.Equal(new[] { 7, 1003, 1006 }, shown());
+
+        // once the start boost is over, the next hinted buff takes its room
+        Assert.True(Boot.RunUntil(() => !BuffManager.MyBuffList.Exists(b => b.BuffId == 1006), 4));
+        BuffManager.Instance.UseBuff(6);
+        Assert.Equal(new[] { 6, 7, 1003 }, shown());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AStackingBoostExtendsItsOwnBuffAndLeavesTheOthers()
+    {
+        RunWithData("Csv/Buff.csv", "1002|2|1|102:8;103:4|0|2||1002|", "1002|2|1|102:8;103:4|0|2|||", nameof(StackedBoost));
+    }
+
+    static void StackedBoost()
+    {
+        EnterRace(1002);
+
+        // the overtake boost, then the shield item, then the boost again: it stacks onto the boost
+        BuffManager.Instance.UseBuff(1002);
+        PressItem(1001003);
+        BuffManager.Instance.UseBuff(1002);
+        Assert.True(Shield.m_IsShield);
+        Assert.Single(BuffManager.MyBuffList, b => b.BuffId == 1002);
+        Assert.Single(BuffManager.MyBuffList, b => b.BuffId == 1003);
+        Engine.RunSeconds(CsvTable<Buff>.GetRow(1002).BuffTime + 1f);
+        Assert.Contains(BuffManager.MyBuffList, b => b.BuffId == 1002);
+        Assert.True(Shield.m_IsShield);
         Assert.Empty(Engine.Exceptions);
     }
 }
