@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +21,41 @@ public class StoryTests
         PressStartTwice();
         Assert.True(Boot.RunUntil(() => StoryManager.GetStoryObject(1).InEnter));
         return StoryManager.GetStoryObject(1);
+    }
+
+    /// <summary>Plays on a copy of the game's data with, in each named file, a piece replaced (file, piece,
+    /// replacement, ...): the starts inside read the copy.</summary>
+    static void OnChangedData(Action play, params string[] changes)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + Guid.NewGuid().ToString("N"));
+        foreach (string folder in new[] { "StreamingAssets", "Resources" })
+        {
+            string source = Path.Combine(Application.dataPath, folder);
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(dir, folder, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+        }
+        for (int i = 0; i < changes.Length; i += 3)
+        {
+            string file = Path.Combine(dir, "StreamingAssets", changes[i]);
+            string text = File.ReadAllText(file);
+            int at = text.IndexOf(changes[i + 1]);
+            Assert.True(at >= 0, changes[i + 1]);
+            File.WriteAllText(file, text.Substring(0, at) + changes[i + 2] + text.Substring(at + changes[i + 1].Length));
+        }
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        try
+        {
+            play();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+            Directory.Delete(dir, true);
+        }
     }
 
     static bool Near(Vector3 a, Vector3 b)
@@ -122,5 +159,86 @@ public class StoryTests
         Assert.Null(CGManager.GetCGObject("hero"));
         Assert.False(GKManager.GKInPause());
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // a rival coming near, or a countdown ending, in the moment between the story's last action and its end
+    // finds no action left, and the story ends all the same
+    [Fact]
+    public void NoticesBetweenTheLastActionAndTheStoryEndAreLetBe()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(NoticesAsTheStoryEnds));
+    }
+
+    static void NoticesAsTheStoryEnds()
+    {
+        StoryObject story = EnterTheOpeningStory();
+        Assert.True(Boot.ReadUntil(AskShown, 30f));
+        Engine.Step();
+        Boot.Tap(UIManager.GetUI<AskUI>().AskBtn[0]);
+
+        // its last action hides the skip button; the story ends a moment later
+        Assert.True(Boot.RunUntil(() => !CgDispose.SkipBtn.activeSelf));
+        Assert.True(story.InEnter);
+        StoryManager.NoticeNearNpc(1);
+        GKManager.EndCountDown();
+        Assert.True(Boot.RunUntil(() => !story.InEnter));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // a CG object whose effect names more than its three parts (effect, bone level, hidden) loads with its
+    // effect on that bone, and the story starts
+    [Fact]
+    public void CgObjectEffectWithMorePartsLoads()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(CgEffectWithMoreParts));
+    }
+
+    static void CgEffectWithMoreParts()
+    {
+        OnChangedData(() =>
+        {
+            EnterTheOpeningStory();
+            Transform bone = CGManager.GetCGTransform("hero").GetChild(0);
+            Assert.Contains(bone.GetComponentsInChildren<Transform>(true), t => t.name.StartsWith("Fx_Story"));
+            Assert.Empty(Engine.Exceptions);
+        }, "Task/1001.xml", "<birthPoint>CG_Hero</birthPoint>", "<birthPoint>CG_Hero</birthPoint><cgObjFx>1301,1,0,0</cgObjFx>");
+    }
+
+    // the narration in the short frame shows its lines and goes on by taps to the ask
+    [Fact]
+    public void ShortNarrationShowsItsLines()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(ShortNarration));
+    }
+
+    static void ShortNarration()
+    {
+        OnChangedData(() =>
+        {
+            EnterTheOpeningStory();
+            Assert.True(Boot.RunUntil(() => UIManager.GetUI<UICarIntro>().GetComponent<AsideUI>() != null
+                && UIManager.GetUI<UICarIntro>().transform.Find("Value").GetComponent<UILabel>().text == "深夜的城市，街道上空无一人……"));
+            Assert.True(Boot.ReadUntil(AskShown, 30f));
+            Assert.Empty(Engine.Exceptions);
+        }, "Story/Story_1.xml", "<style>1</style>", "<style>2</style>");
+    }
+
+    // an ask with its one speaker on the right shows that portrait alone
+    [Fact]
+    public void AskWithItsSpeakerOnTheRightHidesTheLeftPortrait()
+    {
+        NewProcess.Run(typeof(StoryTests), nameof(AskOnTheRight));
+    }
+
+    static void AskOnTheRight()
+    {
+        OnChangedData(() =>
+        {
+            EnterTheOpeningStory();
+            Assert.True(Boot.ReadUntil(AskShown, 30f));
+            Assert.False(DialogueManager.Instance.HeadDict[PhotoPos.Left].HeadTrans.gameObject.activeSelf);
+            Assert.True(DialogueManager.Instance.HeadDict[PhotoPos.Right].HeadTrans.gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }, "Story/Story_1.xml", "<headPoint>0</headPoint>\n    <style>", "<headPoint>1</headPoint>\n    <style>");
     }
 }

@@ -318,7 +318,7 @@ public class CgObject
             m_CameraPathAnimator = _MovePath.GetComponentInChildren<CameraPathAnimator>();
             if (m_CameraPathAnimator==null)
             {
-                GameObject _SourceObj = ToolDispose.FirstChildLevel(_MovePath.gameObject, 1);
+                GameObject _SourceObj = _CameraPath.gameObject;
                 if (_SourceObj != null)
                 {
                     m_CameraPathAnimator = _SourceObj.AddComponent<CameraPathAnimator>();
@@ -557,7 +557,7 @@ public class CgObject
             return;
         }
         int[] _RealValueArray = new int[3];
-        for (int i = 0; i < _PertsArray.Length; i++)
+        for (int i = 0; i < _RealValueArray.Length; i++)
         {
             _RealValueArray[i] = int.Parse(_PertsArray[i]);
         }

@@ -26,7 +26,7 @@ public class CgCamera
             m_CameraPathAnimator = _MovePath.GetComponentInChildren<CameraPathAnimator>();
             if (m_CameraPathAnimator == null)
             {
-                GameObject _SourceObj = ToolDispose.FirstChildLevel(_MovePath.gameObject, 1);
+                GameObject _SourceObj = _CameraPath.gameObject;
                 if (_SourceObj != null)
                 {
                     m_CameraPathAnimator = _SourceObj.AddComponent<CameraPathAnimator>();

@@ -73,6 +73,11 @@ public class Aside : DialogueBase
             UIManager.Instance.DoLoadUI("UI/Car/UICarIntro", true);
             DialogueObj = UIManager.GetUI<UICarIntro>().gameObject;
             m_Trans = DialogueObj.transform.GetChild("Value");
+            m_Label = m_Trans.GetComponent<UILabel>();
+            if (!m_Label)
+            {
+                m_Label = m_Trans.gameObject.AddComponent<UILabel>();
+            }
             DialogueObj.GetComponent<UICarIntro>().enabled = false;
 
             AsideUI pAsideUI= DialogueObj.AddComponent<AsideUI>();
@@ -109,7 +114,7 @@ public class Aside : DialogueBase
 
 			ScaleZoom(m_Trans, Vector3.one, Vector3.zero);
 
-            if (!talkItem.finger)
+            if (!talkItem.finger && m_UIClick != null)
             {
                 m_UIClick.SetUIVec(m_Label);
                 m_UIClick.Play();
@@ -130,7 +135,7 @@ public class Aside : DialogueBase
 		}
 		else
 		{
-            if (!talkItem.finger)
+            if (!talkItem.finger && m_UIClick != null)
             {
                 m_UIClick.KillTweener();
             }
@@ -160,7 +165,7 @@ public class Aside : DialogueBase
 			ScaleZoom(m_Trans, Vector3.one, Vector3.zero);
 
 
-            if (!talkItem.finger)
+            if (!talkItem.finger && m_UIClick != null)
             {
                 m_UIClick.SetUIVec(m_Label);
                 m_UIClick.Play();
@@ -172,7 +177,7 @@ public class Aside : DialogueBase
 		else
 		{
 			
-			if (!talkItem.finger)
+			if (!talkItem.finger && m_UIClick != null)
 			{
 				m_UIClick.KillTweener();
 			}

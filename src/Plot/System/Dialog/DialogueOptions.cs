@@ -122,7 +122,7 @@ public class DialogueOptions : DialogueBase
                 }
                 else
                 {
-                    pLeftGo.SetActive(true);
+                    pLeftGo.SetActive(false);
                 }
 
             }

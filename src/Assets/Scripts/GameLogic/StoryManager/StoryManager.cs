@@ -484,7 +484,7 @@ public class StoryObject
 	
 	public void NearNpc(int pNpcId)
 	{
-		if(!m_IsActive)
+		if(!m_IsActive || m_CurIndex >= m_ActList.Count)
 		{
 			return;
 		}
@@ -498,7 +498,7 @@ public class StoryObject
 
 	public void EndCountDown()
 	{
-		if(!m_IsActive)
+		if(!m_IsActive || m_CurIndex >= m_ActList.Count)
 		{
 			return;
 		}
