@@ -115,7 +115,9 @@ public class UIOption : MonoBehaviour
     {
         for (int i = 0; i < widgets.Count; i++)
         {
+            widgets[i].GetComponent<Option>().onClick -= OnClickOption;
             pool.Despawn(widgets[i]);
         }
+        widgets.Clear();
     }
 }

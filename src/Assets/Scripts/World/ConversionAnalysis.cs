@@ -47,6 +47,6 @@ public class ConversionAnalysis
 	{
 		TextAsset text = Resources.Load(fileInResources, typeof(TextAsset)) as TextAsset;
 		string str = text.text;
-		sentenses = str.Split(new char[] { '\n' });
+		sentenses = str.Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 	}
 }

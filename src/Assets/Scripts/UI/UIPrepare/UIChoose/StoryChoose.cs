@@ -41,7 +41,8 @@ public class StoryChoose
     {
         btnImg = btn.GetComponent<UISprite>();
         EventDelegate.Add(btn.onClick, Choose);
-        cur = sets[index].faction;
+        Load(save);
+        Update();
     }
 
     private void Choose()
