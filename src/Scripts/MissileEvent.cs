@@ -8,6 +8,7 @@ public class MissileEvent : MonoBehaviour
     Transform m_MatTrans;
     Tweener m_Teweener;
     GameObject m_TimerObj;
+    NPCObject m_ShotNpc;
     static int CurObjectId;
     float m_Time = 0.2f;
     string m_Shader = "Transparent/Diffuse";
@@ -50,6 +51,9 @@ public class MissileEvent : MonoBehaviour
 
     void Shoot(NPCObject pNPCObject)
     {
+        //先复原这颗导弹上一个击中的NPC
+        if (m_TimerObj) Complete(m_ShotNpc);
+        m_ShotNpc = pNPCObject;
         pNPCObject.MissileOverTake = true;
         ReplaceShader(pNPCObject.NpcModel);
         pNPCObject.ReduceCurSpeed(0);
@@ -112,6 +116,7 @@ public class MissileEvent : MonoBehaviour
 
     void FinishBirthFx(AssetResout pAssetResout, params object[] pArgs)
     {
+        if (!m_MatTrans) return;
         GameObject Tail = pAssetResout.CreateGameObject();
         if (Tail != null)
         {

@@ -76,6 +76,7 @@ public class SpNPC
 
     void FinishBirthFx(AssetResout pAssetResout, params object[] pArgs)
     {
+        if (!m_MatTrans) return;
         GameObject Tail = pAssetResout.CreateGameObject();
         if (Tail != null)
         {

@@ -45,6 +45,7 @@ public class RoadPointData
         m_LinePointList = new List<Vector3>();
 
         GameObject.Destroy(m_RoadRoot);
+        m_CurRoadPoint = null;
         m_RoadRoot = new GameObject("RoadRoot");
         m_RoadPointList.Add(m_RoadRoot.transform);
 

@@ -146,6 +146,7 @@ public class NPCManager : ManagerBase
             npc.Release();
         }
         Instance.m_NPCObjectDict.Clear();
+        Instance.m_WaitLoadModelList.Clear();
         Instance.m_NpcIndex = 0;
         foreach (List<NPCObject> npcList in Instance.m_NpcPoolDict.Values)
         {
@@ -177,6 +178,7 @@ public class NPCManager : ManagerBase
         }
         npcObject.Release();
         Instance.m_NPCObjectDict.Remove(pNpcId);
+        Instance.m_ActorNpcList.Remove(npcObject);
     }
 
     public static void NpcUpdate()

@@ -217,7 +217,7 @@ public class NPCObject {
         RankingView();
 
         ResetCurMaxSpeed();
-        if (IsPolice)
+        if (IsPolice && !m_IsPuase)
         { 
             AudioManager.Instance.PlayAudio(222);
         }

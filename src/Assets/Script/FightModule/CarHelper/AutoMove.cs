@@ -63,8 +63,9 @@ public class AutoMove : MonoBehaviour
 
     void MoveNextPoint()
     {
-        if (m_Index >= m_Points.Length - 1)
+        if (m_Index >= m_Points.Length)
         {
+            m_InMove = false;
             return;
         }
 
@@ -80,6 +81,11 @@ public class AutoMove : MonoBehaviour
         float dot = Vector3.Dot(transform.forward, m_MoveDirection);
 
         float ang = Mathf.Acos(dot / (transform.forward.sqrMagnitude * m_MoveDirection.sqrMagnitude)) * Mathf.Rad2Deg;
+
+        if (Vector3.Cross(transform.forward, m_MoveDirection).y < 0)
+        {
+            ang = -ang;
+        }
 
         m_TaragetAngle = transform.rotation.eulerAngles.y + ang;
 

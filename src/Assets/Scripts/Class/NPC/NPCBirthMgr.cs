@@ -180,7 +180,7 @@ public class NPCBirthMgr : ManagerBase
             NPCObject npcObject = NPCManager.CreateNPC(ActorNpc.npcId, true);
             if (npcObject == null)
             {
-                return;
+                continue;
             }
             npcObject.IsActor = true;
             npcObject.SetToLen(ActorNpc.npcPoint, 0);

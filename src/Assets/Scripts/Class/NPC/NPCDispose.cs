@@ -74,7 +74,7 @@ public class NPCDispose
         List<int> cacheIndex = new List<int>();
         for (int i = 0; i < pValueList.Count; i++)
         {
-            if (i != pLastIndex)
+            if (i != pLastIndex || pValueList.Count == 1)
             {
                 cacheIndex.Add(i);
             }

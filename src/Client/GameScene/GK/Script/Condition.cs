@@ -381,6 +381,7 @@ public class EludeCtion : Condition
     public override void AfterRevive()
     {
         m_HitCount = 0;
+        m_HitNpc = true;
         TimeManager.AddTimeBack(ResetHitNpc, 0, 1.5f, 1);
     }
 

@@ -98,6 +98,7 @@ public class PlayerObject {
 		m_CarMove.Puase(true);
 
 		Transform pCarTrans = m_CarModel.transform;
+		m_CheckForwardList.Clear();
 		m_CheckForwardList.Add(ToolDispose.GetChild(pCarTrans,"CheckForwardL"));
 		m_CheckForwardList.Add(ToolDispose.GetChild(pCarTrans,"CheckForwardR"));
 		
@@ -113,15 +114,12 @@ public class PlayerObject {
 
 		if(GKManager.CurGKObject().gkType != default(GKType)){
 			GameObject pAudioObj = AudioManager.Instance.Accelerator;
-			if(!pAudioObj){
-				return;
+			if(pAudioObj){
+				m_AudioObj = pAudioObj.GetComponent<AudioObj>();
 			}
-			
-			m_AudioObj = pAudioObj.GetComponent<AudioObj>();
-			if(!m_AudioObj){
-				return;
+			if(m_AudioObj){
+				m_AudioObj.PlayAudio();
 			}
-			m_AudioObj.PlayAudio();
 		}
 		
 		Transform pChatObj = ToolDispose.FirstChildLevel(m_CarModel,1).transform.FindChild("Pivot");
@@ -584,7 +582,7 @@ public class PlayerObject {
 		}
 		
 		if(pCurModel == null)return;
-		pOtherModel.SetActive(false);
+		if(pOtherModel != null)pOtherModel.SetActive(false);
 		pCurModel.SetActive(true);
 	}
 	
