@@ -326,6 +326,44 @@ public class RaceJobsTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void C10_AMissileThatHitsOneRivalAndThenTheOtherRestoresEachToItsOwnLook()
+    {
+        Play(2005, nameof(MissileThroughBothRivals));
+    }
+
+    static void MissileThroughBothRivals()
+    {
+        UIGame game = EnterRace();
+        PlayerObject player = PlayerManager.GetPlayer();
+
+        // fired right behind a rival with the next one near, the missile hits the first and goes on to the next
+        List<NPCObject> rivals = null;
+        Assert.True(Boot.RunUntil(() =>
+        {
+            rivals = Cars(true).FindAll(r => r.GetPosition() > player.GetPosition());
+            rivals.Sort((a, b) => a.GetPosition().CompareTo(b.GetPosition()));
+            return !game.handChange.items[0].isCd && rivals.Count >= 2 && rivals[0].GetPosition() < player.GetPosition() + 6
+                && rivals[1].GetPosition() < player.GetPosition() + 35;
+        }, 30));
+        rivals.RemoveRange(2, rivals.Count - 2);
+        Press(game.handChange.items[0]);
+        MissileEvent missile = null;
+        Assert.True(Boot.RunUntil(() => (missile = UnityEngine.Object.FindObjectOfType<MissileEvent>()) != null, 1));
+        foreach (NPCObject rival in rivals)
+        {
+            Assert.True(Boot.RunUntil(() => Vector3.Distance(missile.transform.position, rival.NpcModel.transform.position) < 3, 1.5f));
+            missile.SendMessage("OnCollisionEnter", new Collision(rival.MeshModel.GetComponent<BoxCollider>()));
+        }
+
+        // the first wears its own material again, the second flashes for its 3 s and then does too
+        Assert.False(rivals[0].MissileOverTake);
+        Assert.True(rivals[1].MissileOverTake);
+        Assert.True(Boot.RunUntil(() => !rivals[1].MissileOverTake, 3.5f));
+        Assert.All(rivals, r => Assert.Same(r.NpcMat, r.NpcModel.transform.Find("Mesh").renderer.material));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // ---- C11 pause ----
 
     [Fact]
