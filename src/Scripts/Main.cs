@@ -198,7 +198,7 @@ public class Main : MonoBehaviour
         GameObject AcceLeration = AudioManager.Instance.Accelerator;
         if (!AcceLeration) return;
         AudioObj audio = AcceLeration.GetComponent<AudioObj>();
-        if (!AcceLeration) return;
+        if (!audio) return;
         if (pIsPuase)
             audio.PauseAudio();
         else
