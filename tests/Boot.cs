@@ -92,4 +92,28 @@ public static class Boot
         }
         return condition();
     }
+
+    /// <summary>A copy of the game's data whose files the test changes, and the setting that points the game at it.</summary>
+    internal static string CopyData()
+    {
+        string from = Application.dataPath;
+        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + Guid.NewGuid().ToString("N"));
+        foreach (string part in new[] { "StreamingAssets", "Resources" })
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(from, part), "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+        }
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        return dir;
+    }
+
+    internal static void DropData(string dir)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
+        Directory.Delete(dir, true);
+    }
 }

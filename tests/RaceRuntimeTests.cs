@@ -301,29 +301,18 @@ public class RaceRuntimeTests
     /// </summary>
     static void RunWithData(string file, string from, string to, string step)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "race-data-" + Guid.NewGuid().ToString("N"));
-        foreach (string folder in new[] { "StreamingAssets", "Resources" })
-        {
-            foreach (string path in Directory.GetFiles(Path.Combine(Application.dataPath, folder), "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(dir, Path.GetRelativePath(Application.dataPath, path));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(path, copy);
-            }
-        }
+        string dir = Boot.CopyData();
         string changed = Path.Combine(dir, "StreamingAssets", file);
         string text = File.ReadAllText(changed);
         Assert.Contains(from, text);
         File.WriteAllText(changed, text.Replace(from, to));
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         try
         {
             NewProcess.Run(typeof(RaceRuntimeTests), step);
         }
         finally
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-            Directory.Delete(dir, true);
+            Boot.DropData(dir);
         }
     }
 

@@ -103,35 +103,11 @@ public class RaceSetupTests
         Assert.Empty(Engine.Exceptions);
     }
 
-    /// <summary>A copy of the game's data whose files the test changes, and the setting that points the game at it.</summary>
-    internal static string CopyData()
-    {
-        string from = Application.dataPath;
-        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + System.Guid.NewGuid().ToString("N"));
-        foreach (string part in new[] { "StreamingAssets", "Resources" })
-        {
-            foreach (string file in Directory.GetFiles(Path.Combine(from, part), "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(dir, Path.GetRelativePath(from, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-        }
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-        return dir;
-    }
-
-    internal static void DropData(string dir)
-    {
-        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-        Directory.Delete(dir, true);
-    }
-
     [Fact]
     public void LevelRowsThatGoBackToAFactionKeepEachFactionsChapters()
     {
         // the other faction's level between the chapters of the first
-        string dir = CopyData();
+        string dir = Boot.CopyData();
         try
         {
             string file = Path.Combine(dir, "StreamingAssets", "Csv", "Level.csv");
@@ -144,7 +120,7 @@ public class RaceSetupTests
         }
         finally
         {
-            DropData(dir);
+            Boot.DropData(dir);
         }
     }
 

@@ -172,7 +172,7 @@ public class StoryJobTests
     [Fact]
     public void EachTutorialStepAtTheBackButtonPointsAtIt()
     {
-        string dir = RaceSetupTests.CopyData();
+        string dir = Boot.CopyData();
         try
         {
             File.WriteAllText(Path.Combine(dir, "StreamingAssets", "Story", "Story_4.xml"), ChapterTutorial("@back"));
@@ -182,7 +182,7 @@ public class StoryJobTests
         }
         finally
         {
-            RaceSetupTests.DropData(dir);
+            Boot.DropData(dir);
         }
     }
 

@@ -27,17 +27,7 @@ public class StoryTests
     /// replacement, ...): the starts inside read the copy.</summary>
     static void OnChangedData(Action play, params string[] changes)
     {
-        string dir = Path.Combine(Path.GetTempPath(), "ttbc3d-tests", "data-" + Guid.NewGuid().ToString("N"));
-        foreach (string folder in new[] { "StreamingAssets", "Resources" })
-        {
-            string source = Path.Combine(Application.dataPath, folder);
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(dir, folder, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-        }
+        string dir = Boot.CopyData();
         for (int i = 0; i < changes.Length; i += 3)
         {
             string file = Path.Combine(dir, "StreamingAssets", changes[i]);
@@ -46,15 +36,13 @@ public class StoryTests
             Assert.True(at >= 0, changes[i + 1]);
             File.WriteAllText(file, text.Substring(0, at) + changes[i + 2] + text.Substring(at + changes[i + 1].Length));
         }
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         try
         {
             play();
         }
         finally
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
-            Directory.Delete(dir, true);
+            Boot.DropData(dir);
         }
     }
 
