@@ -69,6 +69,47 @@ public class GirlTests
     }
 
     [Fact]
+    public void E1_ALockedGirlsNameIsHidden()
+    {
+        NewProcess.Run(typeof(GirlTests), nameof(LockedGirlName));
+    }
+
+    static void LockedGirlName()
+    {
+        UIMain hub = GarageTests.ToHub();
+        UIGirl screen = GarageTests.Open<UIGirl>(hub, "Bottom/Girls");
+        Boot.Tap(screen.transform.Find("GirlSwitch/Right"));
+        Engine.RunSeconds(2);
+        Assert.True(screen.lockSign.activeSelf);
+        Assert.Equal("****", screen.nameLabel.text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void E1_AGirlsPropertiesKeepTheirOwnLevels()
+    {
+        NewProcess.Run(typeof(GirlTests), nameof(UnevenProperties));
+    }
+
+    static void UnevenProperties()
+    {
+        UIMain hub = GarageTests.ToHub();
+        GirlSave girls = Save.GetGirlData();
+        girls.Own(1001);
+        girls.Record(1001, 2, new[] { 2, 1, 2 }, false);
+        girls.selected = 1001;
+        Save.GetPackData().Earn(MoneyType.Coin, 1600);
+        UIGirl screen = GarageTests.Open<UIGirl>(hub, "Bottom/Girls");
+        Assert.Equal(new[] { 2, 1, 2 }, System.Array.ConvertAll(screen.properties, p => p.lv));
+
+        // the next level raises each of them by one
+        Boot.Tap(screen.btnUpgrade);
+        Assert.Equal(3, girls.FindOwn(1001).lv);
+        Assert.Equal(new[] { 3, 2, 3 }, girls.FindOwn(1001).propertyLvs);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void E1_AGirlLevelForRealMoneyIsGainedOnlyWhenPaid()
     {
         NewProcess.Run(typeof(GirlTests), nameof(UpgradeForRealMoney));

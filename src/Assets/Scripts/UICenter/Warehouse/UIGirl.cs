@@ -161,7 +161,7 @@ public class UIGirl : UIBase
         UI3D.instance.Change(HallType.Warehouse);
 
         Bill.instance.success = BillSuccess;
-        switcher.begin += () =>
+        switcher.begin = () =>
         {
             isSuccessSliped = false;
             SlipEffect.instance.PingPong();
@@ -230,7 +230,7 @@ public class UIGirl : UIBase
             }
         }
 
-        nameLabel.text = LanguageManager.Instance.GetText(curGirl.data.Name);
+        nameLabel.text = LanguageManager.Instance.GetText(name);
         lvLabel.text = level.ToString();
         GirlEnhance curLv = curGirl.levels[level - 1];
 
@@ -246,7 +246,7 @@ public class UIGirl : UIBase
 
         for (int i = 0; i < properties.Length; i++)
         {
-            properties[i].Load(curGirl.maxes[i], level, propertyMsgs[i]);
+            properties[i].Load(curGirl.maxes[i], owned ? own.propertyLvs[i] : level, propertyMsgs[i]);
         }
 
         if (owned)
