@@ -173,6 +173,8 @@ public class GarageTests
         Assert.True(popup.gameObject.activeInHierarchy);
         Assert.Equal(MoneyType.Diamond, popup.cost.type);
         Assert.Equal(50, popup.cost.count);
+        // from the level just reached: top speed 65 of 80
+        Assert.Equal("65", popup.speed.transform.Find("Cur").GetComponent<UILabel>().text);
 
         Boot.Tap(popup.transform.Find("Btn_Yes"));
         Assert.True(TopUpShown());

@@ -172,7 +172,6 @@ public class UICarUpgrade : UIBase
         int maxLv = loader.GetMaxLevel(id);
         bool isMax = newLv >= maxLv;
 
-        CarLevelData cur;
         if (isSelected)
         {
             cur = next;
