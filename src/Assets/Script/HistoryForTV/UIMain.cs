@@ -217,6 +217,11 @@ class UIMain : UIBase
         {
             return;
         }
+        if (login == null)
+        {
+            loginUI = UIManager.GetUI<UILogin>();
+            login = loginUI.gameObject;
+        }
         WindowPop.instance.PopIn(login);
     }
 
