@@ -67,11 +67,12 @@ public class VipSystem
             bool vipCondition = pack.rmb >= vips[index].VipCost;
             if (vipCondition)
             {
-                if (!pack.isVip) 
+                bool wasVip = pack.isVip;
+                Save.GetPackData().vipLevel = vips[index].VipLevel;
+                m_bonusTimes = vips[index].VipBonusTimes;
+                UIManager.GetUI<UILogin>().OpenVip(true);
+                if (!wasVip) 
                 {
-                    Save.GetPackData().vipLevel = vips[index].VipLevel;
-                    m_bonusTimes = vips[index].VipBonusTimes;
-                    UIManager.GetUI<UILogin>().OpenVip(true);
                     InfoPopControl.instance.Pop(InfoPopType.VIPPopupContent);
                 }
                 if (index < vips.Count)
