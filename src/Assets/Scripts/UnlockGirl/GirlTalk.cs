@@ -24,6 +24,11 @@ public class GirlTalk : MonoBehaviour {
         InvokeRepeating("Talk",pStartTime, 3);
     }
 
+    private void Talk()
+    {
+        Talk(null);
+    }
+
     private void Talk(GameObject obj)
     {
         if (click)
