@@ -58,6 +58,7 @@ public class GirlSwitch : MonoBehaviour
 		inColor =
 		outColor = Color.white;
 		navi.Load(dic.Count, 0);
+		navi.Reflesh(ids.Length);
 		var cam = NGUITools.FindCameraForLayer(gameObject.layer);
 		var pixelRect = cam.pixelRect;
 		float x = (pixelRect.xMin + pixelRect.xMax) * 0.5f;
@@ -200,10 +201,7 @@ public class GirlSwitch : MonoBehaviour
 		ids.CopyTo(newIds, 0);
 		newIds[newIds.Length - 1] = id;
 		ids = newIds;
-		if (index > 0)
-		{
-			index--;
-		}
+		navi.Reflesh(ids.Length);
 	}
 	void Update()
 	{
