@@ -29,6 +29,7 @@ public class LensSet {
 				right = ToolDispose.GetChild(car , "RightLight").gameObject
 			};
 			light.On(true);
+			lights.Add(id, light);
 		}
 	}
 

@@ -80,7 +80,10 @@ public class UIQuickPayment : UIPopup
         {
             ToolLog.LogError( LogUser.All, this.id == id ? "快捷支付成功" : "快捷支付失败");
             if (result != null)
+            {
+                result(true);
                 result = null;
+            }
             WindowPop.instance.PopOut();
             if (this.paySuccess != null)
             {
