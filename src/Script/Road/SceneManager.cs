@@ -1,7 +1,6 @@
 using System;
 using Holoville.HOTween.Plugins;
 using UnityEngine;
-using ProjectTools;
 
 using SceneLoadCompleted = System.Action<UnityEngine.GameObject>;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Holoville.HOTween.Plugins;
 using UnityEngine;
-using ProjectTools;
 
 public class SceneObject
 {

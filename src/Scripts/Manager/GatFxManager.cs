@@ -1,4 +1,3 @@
-using Common.ResourceManagement;
 using UnityEngine;
 public class GatFxManager
 {

@@ -1,4 +1,3 @@
-using CcControl;
 using UnityEngine;
 
 public class MissionProgress : MonoBehaviour

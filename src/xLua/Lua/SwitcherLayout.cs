@@ -1,5 +1,4 @@
 using UnityEngine;
-using CcControl;
 
 [System.Serializable]
 public class SwitcherLayout

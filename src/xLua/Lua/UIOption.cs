@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using PathologicalGames;
 using System.Collections.Generic;
-using CcControl;
 
 
 public class Option : MonoBehaviour

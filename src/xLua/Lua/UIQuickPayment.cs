@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using CcControl;
 
 public class UIQuickPayment : UIPopup
 {

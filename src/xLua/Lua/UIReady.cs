@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CcControl;
 using UnityEngine;
 
 public class UIReady : UIBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CcControl;
 
 public class UISettings : UIBase
 {

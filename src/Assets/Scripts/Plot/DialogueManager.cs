@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Common.ResourceManagement;
-
 public class DialogueManager : ManagerBase 
 {
     public static DialogueManager Instance = new DialogueManager();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Common.ResourceManagement;
 
 public class UIClick
 {

@@ -1,4 +1,3 @@
-using Common.ResourceManagement;
 using Holoville.HOTween;
 using System.Collections.Generic;
 using UnityEngine;
