@@ -68,7 +68,7 @@ public class AniFlash : MonoBehaviour
 
         m_CurScle = m_BaseScale + m_CurLen;
 
-        transform.transform.localScale = new Vector3(m_CurScle, m_CurScle, m_CurScle);
+        transform.localScale = new Vector3(m_CurScle, m_CurScle, m_CurScle);
 
 
         if (m_CurLen >= m_MaxLen)
@@ -91,7 +91,7 @@ public class AniFlash : MonoBehaviour
         }
 
 
-        transform.transform.localScale = new Vector3(m_CurScle, m_CurScle, m_CurScle);
+        transform.localScale = new Vector3(m_CurScle, m_CurScle, m_CurScle);
 
 
         if (m_CurLen <= -m_MaxLen)

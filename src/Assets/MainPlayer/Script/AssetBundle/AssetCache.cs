@@ -90,9 +90,7 @@ public class AssetCache
             return null;
         }
 
-        GameObject _gameObject = Object.Instantiate( _obj ) as GameObject;
-
-        return _gameObject;
+        return Object.Instantiate( _obj ) as GameObject;
     }
 
     /***

@@ -30,8 +30,7 @@ class AssetManagerMC
 	{
 		mBatchDict = null;
 		mWaitLoadAssetDict = new Dictionary<string, AssetObject>();
-		string name = "AssetHeart";
-		GameObject tObject = new GameObject (name);
+		GameObject tObject = new GameObject ("AssetHeart");
 		mAssetLoading = tObject.AddComponent<AssetLoading> ();
 		mAssetLoading.Init ();
 	}

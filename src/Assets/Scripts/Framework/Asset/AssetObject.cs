@@ -124,15 +124,15 @@ public class AssetObject
 		}
 		else if(mAssetType == AssetType.TEXT)
 		{
-			string mText;
+			string tText;
 			
 			if(assetPath.EndsWith(".csv")) {
-				mText = mAssetWWW.text;
+				tText = mAssetWWW.text;
 			}else{
-				mText = AssetDispose.GetTextWithoutBOM(mAssetWWW.bytes);
+				tText = AssetDispose.GetTextWithoutBOM(mAssetWWW.bytes);
 			}
 			
-			AssetCache.GetInstance().AddAssetText(mAssetPath,mText,mAssetGroup);
+			AssetCache.GetInstance().AddAssetText(mAssetPath,tText,mAssetGroup);
 
 		}
         else if (mAssetType == AssetType.MAT)

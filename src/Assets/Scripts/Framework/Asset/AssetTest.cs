@@ -13,8 +13,8 @@ public class AssetTest : MonoBehaviour
         mAssetPathList = new List<string>();
         mGameObjectList = new List<GameObject>();
         mCubeObject = GameObject.CreatePrimitive(PrimitiveType.Cube);
-        mCubeObject.transform.transform.position = new Vector3(-1.5f, 1.0f, -5.7f);
-        mCubeObject.transform.transform.Rotate(65.0f, 1.0f, 0);
+        mCubeObject.transform.position = new Vector3(-1.5f, 1.0f, -5.7f);
+        mCubeObject.transform.Rotate(65.0f, 1.0f, 0);
         mCubeObject.AddComponent<AudioSource>();
     }
     void Update()
