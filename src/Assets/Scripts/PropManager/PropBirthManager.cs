@@ -423,7 +423,7 @@ public class PropBirthManager : MonoBehaviour
     ///**********************加载物体方法和处理**************
     private void BirthGameOject(Transform pGroupTransform, float pX, int i, BirthGameObjectInfo pBirthInfo)
     {
-        AssetManager.LoadAsync(this, pBirthInfo.PropAssetPath, OnFinishBirthGameOject, -2, pGroupTransform, pBirthInfo.StartPos, pX, i, pBirthInfo);
+        AssetManager.LoadAsync(this, pBirthInfo.PropAssetPath, OnFinishBirthGameOject, AssetGroup.AutoFree, pGroupTransform, pBirthInfo.StartPos, pX, i, pBirthInfo);
     }
 
     private void OnFinishBirthGameOject(AssetResout pAssetResout, params object[] pArgs)
@@ -458,7 +458,7 @@ public class PropBirthManager : MonoBehaviour
             tempObj.GetComponent<PropObject>().PropHandleType = ((BirthGameObjectInfo)pArgs[4]).HandleType;
             tempObj.GetComponent<PropObject>().value = ((BirthGameObjectInfo)pArgs[4]).PropValue;
             tempObj.GetComponent<PropObject>().PropId = ((BirthGameObjectInfo)pArgs[4]).PropId;
-            if (tempObj.GetComponent<PropObject>().PropHandleType == 1)
+            if (tempObj.GetComponent<PropObject>().PropHandleType == (int)PropHandleEvent.Candy)
                 tempObj.layer = 16; // Effect Layer
         }
 
@@ -493,7 +493,7 @@ public class PropBirthManager : MonoBehaviour
         if (fxId != 0)
         {
             string fxName = CsvTable<Effect>.GetRow(fxId).AssetPath;
-            AssetManager.LoadAsync(this, fxName, FinishBirthFx, 2, tempObj.transform);
+            AssetManager.LoadAsync(this, fxName, FinishBirthFx, AssetGroup.SceneElement, tempObj.transform);
         }
     }
 

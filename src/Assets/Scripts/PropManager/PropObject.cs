@@ -32,7 +32,7 @@ public class PropObject : MonoBehaviour
 
     void OnCollisionEnter(Collision pCollision)
     {
-        if (PropHandleType == 1)
+        if (PropHandleType == (int)PropHandleEvent.Candy)
         {
             if (!MagnetBuff.isAttract)
             {
@@ -119,7 +119,7 @@ public class PropObject : MonoBehaviour
 
     public void SetPropValue()
     {
-        if (PropHandleType == 2)
+        if (PropHandleType == (int)PropHandleEvent.Chest)
         {
             string[] temdatas = value.Split(';');
             for (int i = 0; i < temdatas.Length; i++)
@@ -170,11 +170,11 @@ public class PropObject : MonoBehaviour
         int sum = 0;
         foreach (KeyValuePair<int, int> kvp in pDict)
         {
-            if (kvp.Key == 6)
+            if (kvp.Key == (int)BuffType.Nitrogen)
             {
                 sum += kvp.Value + GirlDispose.Instance.girlAtbs.NitrogenProb;
             }
-            else if (kvp.Key == 7)
+            else if (kvp.Key == (int)BuffType.Shield)
             {
                 sum += kvp.Value + GirlDispose.Instance.girlAtbs.ShieldProb;
             }
@@ -188,11 +188,11 @@ public class PropObject : MonoBehaviour
         foreach (KeyValuePair<int, int> kvp in pDict)
         {
             int weight = kvp.Value;
-            if (kvp.Key == 6)
+            if (kvp.Key == (int)BuffType.Nitrogen)
             {
                 weight += GirlDispose.Instance.girlAtbs.NitrogenProb;
             }
-            else if (kvp.Key == 7)
+            else if (kvp.Key == (int)BuffType.Shield)
             {
                 weight += GirlDispose.Instance.girlAtbs.ShieldProb;
             }

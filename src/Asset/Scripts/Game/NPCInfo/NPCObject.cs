@@ -84,7 +84,7 @@ public class NPCObject {
     public void LoadNpcModel()
     {
         string assetName = CsvTable<Model>.GetRow(NpcRow.ModelID).AssetPath;
-        AssetManager.LoadAsync(this, assetName, FinishLoadNpc, 2);
+        AssetManager.LoadAsync(this, assetName, FinishLoadNpc, AssetGroup.SceneElement);
     }
 
     public int NpcId
@@ -272,7 +272,7 @@ public class NPCObject {
 
         AudioManager.Instance.PlayAudio(Config.BumbAudio);
         string assetName = CsvTable<Effect>.GetRow(1003).AssetPath;
-        AssetManager.LoadAsync(this, assetName, FinishBirthFx, 2, NpcId);
+        AssetManager.LoadAsync(this, assetName, FinishBirthFx, AssetGroup.SceneElement, NpcId);
 
         //播放死亡动画
         AnimEndHandle fucn = DestroyObject;
@@ -462,7 +462,7 @@ public class NPCObject {
             return;
         }
         string assetName = CsvTable<Npc>.GetRow(m_TemplateId).SceneHead;
-        AssetManager.LoadAsync(this, assetName, FinishLoadTitle, 2, 2);
+        AssetManager.LoadAsync(this, assetName, FinishLoadTitle, AssetGroup.SceneElement, 2);
     }
 
     private void NoticeNpcDie()
