@@ -48,7 +48,7 @@ public class NPCObject {
         NpcRow = CsvTable<Npc>.GetRow(m_TemplateId);
         m_HP = CsvTable<Npc>.GetRow(m_TemplateId).HP;
         m_CheckForwardList = new List<Transform>();
-        IsPolice = ToolMath.IntInValues(NpcRow.AIType, 200);
+        IsPolice = ToolMath.IntInValues(NpcRow.AIType, (int)NAType.Pursue);
         IsActor = pIsActor;
         policeCanHit = !IsPolice;
         NABase npcAi = null;
@@ -438,7 +438,7 @@ public class NPCObject {
             return;
         }
         Transform headTrans = GetHead();
-        if ((int)pArgs[0] == 1)//Ranking
+        if ((int)pArgs[0] == (int)ActorViewType.Ranking)
         {
             GameObject tempObj = pResout.CreateGameObject();
             tempObj.transform.parent = headTrans;
@@ -462,7 +462,7 @@ public class NPCObject {
             return;
         }
         string assetName = CsvTable<Npc>.GetRow(m_TemplateId).SceneHead;
-        AssetManager.LoadAsync(this, assetName, FinishLoadTitle, AssetGroup.SceneElement, 2);
+        AssetManager.LoadAsync(this, assetName, FinishLoadTitle, AssetGroup.SceneElement, (int)ActorViewType.Head);
     }
 
     private void NoticeNpcDie()
