@@ -62,7 +62,7 @@ public class NPCManager : ManagerBase
 
     public static void DeleteOutViewNpc()
     {
-        float disDirl = 0;
+        float npcPos = 0;
         if (PlayerManager.GetPlayer() == null)
         {
             return;
@@ -74,12 +74,12 @@ public class NPCManager : ManagerBase
                 continue;
             if(npc.IsPolice)
                 continue;
-            disDirl = npc.GetPosition();
-            if (playerPos - disDirl >= 100f)
+            npcPos = npc.GetPosition();
+            if (playerPos - npcPos >= 100f)
             {
                 Instance.m_DeleteNpcList.Add(npc.NpcId);
             }
-            else if (disDirl - playerPos >= Config.NpcViewLen)
+            else if (npcPos - playerPos >= Config.NpcViewLen)
             {
                 Instance.m_DeleteNpcList.Add(npc.NpcId);
             }

@@ -225,13 +225,12 @@ public class NPCObject {
 
     public void SetToLen(float pRoadLen, float pVerDis)
     {
-        bool tarDirect = true;
         m_InRoadLen = pRoadLen;
         m_VerDis = pVerDis;
         if (m_CarMove != null)
         {
             m_CarMove.SetToLen(pRoadLen, pVerDis);
-            m_CarMove.StartMove(IsPolice == tarDirect);
+            m_CarMove.StartMove(IsPolice);
         }
     }
 
@@ -252,8 +251,7 @@ public class NPCObject {
             DoDie(pHitByPlayer);
         }
         else {
-            AnimEndHandle fucn = m_NPCModel.GetComponent<NPCAnim>().ResetAnim;
-            m_NPCModel.GetComponent<NPCAnim>().PlayJumpAnim(fucn);
+            m_NPCModel.GetComponent<NPCAnim>().PlayJumpAnim(m_NPCModel.GetComponent<NPCAnim>().ResetAnim);
             JumpToSide();
         }
         return isDie;
@@ -275,8 +273,7 @@ public class NPCObject {
         AssetManager.LoadAsync(this, assetName, FinishBirthFx, AssetGroup.SceneElement, NpcId);
 
         //播放死亡动画
-        AnimEndHandle fucn = DestroyObject;
-        m_NPCModel.GetComponent<NPCAnim>().PlayHitAnim(fucn);
+        m_NPCModel.GetComponent<NPCAnim>().PlayHitAnim(DestroyObject);
 
         CarType carType = (CarType)NpcRow.Type;
         AchDispose.DesCar(carType, 1);
