@@ -31,8 +31,8 @@ public class UIPopup : UIBase {
     public Action closed;
     protected static void Congratulations()
     {
-        uint effeID = 2001;
-        string assetPath = CsvTable<Effect>.GetRow(int.Parse(effeID.ToString())).AssetPath;
+        int effeID = 2001;
+        string assetPath = CsvTable<Effect>.GetRow(effeID).AssetPath;
 
         //预加载资源并实例化
         AssetManager.LoadRightNow(assetPath).CreateGameObject();

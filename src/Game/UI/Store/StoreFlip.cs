@@ -11,9 +11,7 @@ public class StoreFlip : MonoBehaviour {
 
     private void Flip(int dir)
     {
-        Vector3 target = panel.transform.localPosition + dir * Vector3.right * itemSize;
-
-        sp.target = target;
+        sp.target = panel.transform.localPosition + dir * Vector3.right * itemSize;
         sp.enabled = true;
     }
 

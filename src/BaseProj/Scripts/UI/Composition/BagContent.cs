@@ -20,9 +20,8 @@ public class BagContent : MonoBehaviour
 		if (!isCached)
 		{
 			isCached = true;
-			var t = transform;
 			img = GetComponent<UISprite>();
-			description = t.GetChild(0).GetComponent<UILabel>();
+			description = transform.GetChild(0).GetComponent<UILabel>();
 		}
 		string prefix = string.Empty;
 		switch (prop)

@@ -27,7 +27,7 @@ public class UIStart : UIBase
 
 	public float carRushIn = 2f;
 
-	public Vector3 carOffset = (Vector3)new Vector2(-60f, 20f);
+	public Vector3 carOffset = new Vector2(-60f, 20f);
 
 	public float carLightCycle = 0.5f;
 
@@ -134,8 +134,7 @@ public class UIStart : UIBase
 	{
 		var resultControl = ResultControl.instance;
 		var ui3D = UI3D.instance;
-		var carSwitch = CarSwitch.instance;
-		carSwitch.loader = CarDataLoader.instance;
+		CarSwitch.instance.loader = CarDataLoader.instance;
 
 		FuncLockControl.instance.OnLoad();
 

@@ -107,8 +107,7 @@ public class UISettleSuccess : UISettlement
 	private void ChooseLevel()
 	{
 		ResultControl.instance.Finish();
-		var ui = UIManager.GetUI<UIChapters>();
-		ui.RefleshBestGrade();
+		UIManager.GetUI<UIChapters>().RefleshBestGrade();
 		UIChange.instance.JumpTo("Chapters");
 	}
 
