@@ -16,10 +16,10 @@ public class StoreAnalysis {
         //商品进货
         foreach (var item in tab)
         {
-            PropType cold = (PropType)item.Value.CosumType;
+            PropType cosumType = (PropType)item.Value.CosumType;
             StoreItem si = item.Value;
 
-            switch (cold)
+            switch (cosumType)
             {
                 case PropType.Coin:
                 case PropType.Diamond:

@@ -25,9 +25,9 @@ public class UIStore : UIBase {
     //是否需要更新
     bool isNeedHide;
 
-    Transform[] obj1 = new Transform[2];
+    Transform[] arrowBtns = new Transform[2];
 
-    TVController.click[] click1 = new TVController.click[2];
+    TVController.click[] arrowClicks = new TVController.click[2];
 
     //每次展示几个item
     int shownum = 4;
@@ -147,11 +147,11 @@ public class UIStore : UIBase {
         exchangePart = UIManager.GetUI<UIExchange>();
 
 
-        obj1[0] = transform.FindChild("Btns/Left");
-        obj1[1] = transform.FindChild("Btns/Right");
+        arrowBtns[0] = transform.FindChild("Btns/Left");
+        arrowBtns[1] = transform.FindChild("Btns/Right");
 
-        click1[0] = ItemMoveLeft;
-        click1[1] = ItemMoveRight;
+        arrowClicks[0] = ItemMoveLeft;
+        arrowClicks[1] = ItemMoveRight;
 
 
     }
@@ -231,7 +231,7 @@ public class UIStore : UIBase {
     {
         base.GetButtonTrans();
 
-        TVController.AddTVbutton(obj1, click1, false);
+        TVController.AddTVbutton(arrowBtns, arrowClicks, false);
 
         RefreshButton(false);
     }
@@ -243,19 +243,19 @@ public class UIStore : UIBase {
             TVController.ClearOneTVbutton(2);
         }
         
-        Transform[] obj2 = new Transform[4];
-        TVController.click[] click2 = new TVController.click[4];
+        Transform[] itemBtns = new Transform[4];
+        TVController.click[] itemClicks = new TVController.click[4];
         for (int i = Index; i < itemLst.Count; i++)
         {
             if (i < Index + 4)
             {
                 
-                obj2[i - Index] = itemLst[i].button.transform;
-                click2[i - Index] = itemLst[i].ClickBuy;
+                itemBtns[i - Index] = itemLst[i].button.transform;
+                itemClicks[i - Index] = itemLst[i].ClickBuy;
             }
         }
         
-        TVController.AddTVbutton(obj2, click2, false);
+        TVController.AddTVbutton(itemBtns, itemClicks, false);
     }
 
     void OnEnable()
@@ -473,10 +473,7 @@ public class UIStore : UIBase {
 
     static string GetImg(int id)
     {
-        string imgPath = string.Empty;
-        Img img = CsvTable<Img>.GetRow(id);
-        imgPath = img.Name;
-        return imgPath;
+        return CsvTable<Img>.GetRow(id).Name;
     }
 
     void PopupClosed()
