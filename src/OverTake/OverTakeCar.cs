@@ -25,8 +25,7 @@ public class OverTakeCar {
         {
             return;
         }
-        OverTakeData nnd = new OverTakeData(pNpcId);
-        lockNpcDict.Add(pNpcId, nnd);
+        lockNpcDict.Add(pNpcId, new OverTakeData(pNpcId));
         PlayerRun.StartOverTake();
     }
 

@@ -104,8 +104,7 @@ public class AchDispose
 		{
 			return;
 		}
-		bool _show = IsShowUI();
-		if (_show)
+		if (IsShowUI())
 		{
 			UIManager.GetUI<UIMain>().ShowAchieve();
 			GameObject _obj = ToolDispose.GetChild(UIManager.GetUI<AchUIMgr>().transform, "Scroll View").gameObject;

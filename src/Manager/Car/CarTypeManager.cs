@@ -12,8 +12,7 @@ public class CarTypeManager : ManagerBase
 
 	private void GetCarType()
 	{
-		Dictionary<int, CSVCarType> _dictionary = new Dictionary<int, CSVCarType>();
-		_dictionary = CsvTable<CSVCarType>.GetTable();
+		Dictionary<int, CSVCarType> _dictionary = CsvTable<CSVCarType>.GetTable();
 		foreach (KeyValuePair<int, CSVCarType> _Item in _dictionary)
 		{
 			CarConst.CarTypeDict.Add((CarType)_Item.Value.ID, _Item.Value.Name);

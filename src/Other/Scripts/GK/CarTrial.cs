@@ -45,8 +45,7 @@ public static class CarSaleControl
     public static void Check()
     {
         CarTrialControl cr = CarTrialControl.instance;
-        bool isPoped = cr.isPoped;
-        if (isPoped)
+        if (cr.isPoped)
         {
             TrialCar car = cr.data.car;
             if(data==null)
@@ -58,8 +57,7 @@ public static class CarSaleControl
             int carID;
             if (int.TryParse(propValue, out carID))//can convert
             {
-                bool isOwn = Save.GetCarData().IsOwn(carID);
-                if(!isOwn)
+                if(!Save.GetCarData().IsOwn(carID))
                 {
                     ResultControl.instance.ShowSalePopup(data);
                 }

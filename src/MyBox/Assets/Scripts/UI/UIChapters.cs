@@ -459,8 +459,7 @@ public class UIChapters : UIBase
 	/// </summary>
 	private void UpdateLevel(UILevel l)
 	{
-		UILevel level = l;
-		GKObject gk = GKManager.GetGKObject(level.id);
+		GKObject gk = GKManager.GetGKObject(l.id);
 		
 		if (!gk.active)
 		{
@@ -470,7 +469,7 @@ public class UIChapters : UIBase
 
 		tempGK = gk;
 		
-		selectedLevel = level;
+		selectedLevel = l;
 
 		string levelName = CsvTable<Level>.GetRow(l.id).LevelName;
 

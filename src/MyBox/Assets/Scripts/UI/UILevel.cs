@@ -59,9 +59,7 @@ public class UILevel : MonoBehaviour
 		bool passed = reward != GKRewardLevel.notPass;
 		if (passed)
 		{
-			var cupName = UIGlobal.GetCupSpriteName(reward);
-
-			cup.spriteName = cupName;
+			cup.spriteName = UIGlobal.GetCupSpriteName(reward);
 		}
 		else
 		{
@@ -126,12 +124,12 @@ public class UILevel : MonoBehaviour
 				return;
 			}
 
-			UnLockGirlTip a = new UnLockGirlTip(untips[0], transform);
+			new UnLockGirlTip(untips[0], transform);
 		}
 		else
 		{
 			Transform trans = transform.FindChild("UnlockGirl(Clone)");
-			if ((bool)trans)
+			if (trans)
 			{
 				Destroy(trans.gameObject);
 			}

@@ -54,7 +54,7 @@ public class UILevelDetail : MonoBehaviour
 
 	public void ShowUnlock(string seq)
 	{
-		seqLabel.text = LanguageManager.Instance.GetText(seq.ToString());
+		seqLabel.text = LanguageManager.Instance.GetText(seq);
 		raceLabel.text = string.Empty;
 		introLabel.text = "----";
 		goldOption.text = "----";
