@@ -20,7 +20,6 @@ public class UIOpenChest : MonoBehaviour
 
     public void Init()
     {
-        Transform parent = transform;
         unused = new List<UIChest>(max);
         owns = new RewardProp[max];
         for (int i = 0; i < max; i++)
@@ -49,7 +48,7 @@ public class UIOpenChest : MonoBehaviour
         int imgId = prop.ImgID;
         string propImg = CsvTable<Img>.GetRow(imgId).Name;
         unused[seq].bonus.Set(propImg,pInfo.PropCount);
-        bool isCoin = prop.Type==6;
+        bool isCoin = prop.Type==(int)PropType.Coin;
         if(isCoin)
         {
             gainCoins(pInfo.PropCount);
