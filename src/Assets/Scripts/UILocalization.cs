@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-public class MIVIVEXLocalization : MonoBehaviour
+public class Localization : MonoBehaviour
 {
     private static string mLanguage = null;
     private static string[] mLanguages;
@@ -101,8 +101,8 @@ public class MIVIVEXLocalization : MonoBehaviour
 /// </summary>
 
 [RequireComponent(typeof(UIWidget))]
-[AddComponentMenu("NGUI/HYNUI/Localize")]
-class HYNUIlocalize : MonoBehaviour
+[AddComponentMenu("NGUI/UI/Localize")]
+class UILocalize : MonoBehaviour
 {
     public int key;
     bool mStarted = false;
@@ -146,5 +146,5 @@ class HYNUIlocalize : MonoBehaviour
         OnLocalize();
     }
     
-    void OnLocalize() { Debug.Log("OnLocalize = " + key);value = MIVIVEXLocalization.Get(key); }
+    void OnLocalize() { Debug.Log("OnLocalize = " + key);value = Localization.Get(key); }
 }
