@@ -35,8 +35,7 @@ public class Localization : MonoBehaviour
         {
             MulLanguage tmpLanModel = mDic[key];
             PropertyInfo pro = tmpLanModel.GetType().GetProperty(mLanguage);
-            string temp = pro.GetValue(tmpLanModel, null) as string;
-            return temp;
+            return pro.GetValue(tmpLanModel, null) as string;
         }
         
         return null;

@@ -139,7 +139,7 @@ public class UIChange : MonoBehaviour
             if (mInstance == null)
             {
                 GameObject obj = AssetManager.LoadRightNow("UIControl", LoadParam.ExcelLoad).CreateGameObject();
-                mInstance = obj.GetComponent<UIChange>() as UIChange;
+                mInstance = obj.GetComponent<UIChange>();
                 UIGlobal.AddChild(obj.transform,GameObject.Find("UI Root").transform);
             }
 

@@ -90,7 +90,7 @@ public class UIManager : ManagerBase
         string uiName = typeof(T).ToString();
         UIBase tmpUI=GetUIObject(uiName);
 		if(tmpUI==null){
-			return (T)((object)null);
+			return null;
 		}
 
 		return tmpUI as T;

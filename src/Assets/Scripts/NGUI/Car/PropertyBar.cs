@@ -22,8 +22,7 @@ public class PropertyBar : MonoBehaviour
     protected int logicToPx(int value)
     {
         float percent = (float)value / (float)full;
-        int px = (int)(percent * pxLength);
-        return px;
+        return (int)(percent * pxLength);
     }
 }
 
