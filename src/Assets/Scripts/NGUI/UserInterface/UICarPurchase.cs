@@ -26,7 +26,7 @@ public class UICarPurchase : UIBase
 
     bool isCached;
 
-    Transform temp;
+    Transform goToUpgradeTrans;
     bool curActive;
     bool isUnlock;
     bool isOwned;
@@ -59,8 +59,8 @@ public class UICarPurchase : UIBase
 
         sell.buy += BuyCar;
 
-        temp = transform.Find("GoToCarUpgrade");
-        UIButton w = temp.GetComponent<UIButton>();
+        goToUpgradeTrans = transform.Find("GoToCarUpgrade");
+        UIButton w = goToUpgradeTrans.GetComponent<UIButton>();
         EventDelegate.Add(w.onClick, delegate ()
         {
             ChangToUpgrade();
@@ -76,7 +76,7 @@ public class UICarPurchase : UIBase
     public override void GetButtonTrans()
     {
         base.GetButtonTrans();
-        TVController.InsertOneButton(0, 1, temp, ChangToUpgrade);
+        TVController.InsertOneButton(0, 1, goToUpgradeTrans, ChangToUpgrade);
         TVController.AddTVbutton(obj, click);
         curActive = sell.buyBtn.activeInHierarchy;
         if (curActive)

@@ -17,7 +17,7 @@ public class UICarUpgrade : UIBase
     public SwitcherLayout layout;
     public SlipData[] slipParts;
 
-    Transform temp;
+    Transform goToPurchaseTrans;
     bool IsActive;
 
     Transform[] obj1 = new Transform[2];
@@ -52,8 +52,8 @@ public class UICarUpgrade : UIBase
         maxPopup = UIManager.GetUI<MaxUpgradePopup>();
         maxPopup.ui = this;
 
-        temp = transform.Find("GoToCarPurchase");
-        UIButton s = temp.GetComponent<UIButton>();
+        goToPurchaseTrans = transform.Find("GoToCarPurchase");
+        UIButton s = goToPurchaseTrans.GetComponent<UIButton>();
         EventDelegate.Add(s.onClick, delegate ()
         {
             ChangeToCarPurchase();
@@ -78,7 +78,7 @@ public class UICarUpgrade : UIBase
     public override void GetButtonTrans()
     {
         base.GetButtonTrans();
-        TVController.InsertOneButton(0, 1, temp, ChangeToCarPurchase);
+        TVController.InsertOneButton(0, 1, goToPurchaseTrans, ChangeToCarPurchase);
         if (obj1[0].gameObject.activeInHierarchy)
         {
 
