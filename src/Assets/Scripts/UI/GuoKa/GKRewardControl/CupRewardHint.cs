@@ -11,7 +11,7 @@ public class CupRewardHint : MonoBehaviour
 
     public UISprite[] chests;
 
-    private Transform[] tempTrans;
+    private Transform[] chestTrans;
 
     public int gap = 5;
 
@@ -24,10 +24,10 @@ public class CupRewardHint : MonoBehaviour
         hintTrans = transform;
         backTrans = talkBack.transform;
         int length = chests.Length;
-        tempTrans = new Transform[length];
+        chestTrans = new Transform[length];
         for (int i = 0; i < chests.Length; i++)
         {
-            tempTrans[i] = chests[i].transform;    
+            chestTrans[i] = chests[i].transform;    
         }
         chestWidth = chests[0].width + gap;
         Stop();
@@ -67,7 +67,7 @@ public class CupRewardHint : MonoBehaviour
                 string imgName = CsvTable<Img>.GetRow(tableId).Name;
                 chests[i].spriteName = imgName;
                 chestPos.x = firstPos.x + curChestOffset + i * chestWidth;
-                tempTrans[i].localPosition = chestPos;
+                chestTrans[i].localPosition = chestPos;
             }
             chests[i].gameObject.SetActive(isActive);
         }
