@@ -60,7 +60,7 @@ public class UIChapters : UIBase
 	{
 		get
 		{
-			return progress.temp.isFinished;
+			return progress.cur.isFinished;
 		}
 	}
 
@@ -257,7 +257,7 @@ public class UIChapters : UIBase
 
 	public bool UnlockAndSelectNext()
 	{
-		FactionProgress f = progress.temp;
+		FactionProgress f = progress.cur;
 
 		bool isNewLevel = progress.IsNewestLevel(selectedLevel);
 
@@ -267,7 +267,7 @@ public class UIChapters : UIBase
 		}
 
 		progress.MoveOn();
-		if (!progress.temp.isFinished)
+		if (!progress.cur.isFinished)
 		{
 			UILevel l = allLevels[f.curChapter][f.newLevel];
 
@@ -376,11 +376,11 @@ public class UIChapters : UIBase
 			AfterLoad();
 		}
 
-		if (!progress.temp.isFinished)
+		if (!progress.cur.isFinished)
 		{
-			if (curView > progress.temp.curChapter)
+			if (curView > progress.cur.curChapter)
 			{
-				DirectShow(progress.temp.curChapter, progress.temp.newLevel);
+				DirectShow(progress.cur.curChapter, progress.cur.newLevel);
 			}
 			else if (curView != -1)
 			{
@@ -561,7 +561,7 @@ public class UIChapters : UIBase
 		cupM.Load(cupCounts, openedChapter);
 		cupCounts = null;
 
-		if (progress.temp.isFinished)
+		if (progress.cur.isFinished)
 		{
 			ChapterSave data = Save.GetChapterData();
 			DirectShow(data.playingChapter, data.playingLevel);
@@ -710,11 +710,11 @@ public class UIChapters : UIBase
 
 					cupM.SwitchTo(curView);
 
-					if (!progress.temp.isFinished)
+					if (!progress.cur.isFinished)
 					{
-						if (progress.temp.curChapter == curView)
+						if (progress.cur.curChapter == curView)
 						{
-							FocusOnLevel(curView, progress.temp.newLevel);
+							FocusOnLevel(curView, progress.cur.newLevel);
 						}
 						else
 						{

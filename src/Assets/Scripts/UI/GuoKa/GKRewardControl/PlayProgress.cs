@@ -31,7 +31,7 @@ public class PlayProgress
 
 	private FactionType curFaction;
 
-    public FactionProgress temp;
+    public FactionProgress cur;
 
     private Faction f;
 
@@ -49,15 +49,15 @@ public class PlayProgress
     {
         curFaction = type;
         f = loader.Get(type);
-        temp = progresses[type];
+        cur = progresses[type];
     }
 
     public void Init(int chapterIndex, int levelIndex)
     {   
-        temp.Update(chapterIndex, levelIndex);
+        cur.Update(chapterIndex, levelIndex);
         if (IsLastLevel(chapterIndex, levelIndex))
         {
-            temp.isFinished = true;
+            cur.isFinished = true;
         }
     }
 
@@ -75,31 +75,31 @@ public class PlayProgress
     
     public void MoveOn()
     {
-        if (temp.isFinished)
+        if (cur.isFinished)
             return;
 
-        temp.newLevel++; //当前关+1
+        cur.newLevel++; //当前关+1
 
-        if (temp.newLevel >= f.chapters[temp.curChapter].levelCount)
+        if (cur.newLevel >= f.chapters[cur.curChapter].levelCount)
         {
-            temp.curChapter++;
-            temp.newLevel = 0;
+            cur.curChapter++;
+            cur.newLevel = 0;
 
-            if (temp.curChapter >= f.chapterCount)
+            if (cur.curChapter >= f.chapterCount)
             {
-                temp.isFinished = true;
+                cur.isFinished = true;
             }
         }
     }
 
     public bool IsNewestLevel(int chapter, int level)
     {
-        return temp.curChapter == chapter && temp.newLevel == level;
+        return cur.curChapter == chapter && cur.newLevel == level;
     }
 
     public bool IsNewestLevel(UILevel level)
     {
-        return temp.curChapter == level.chapterIndex && temp.newLevel == level.index;
+        return cur.curChapter == level.chapterIndex && cur.newLevel == level.index;
     }
 
     //获得下一关卡
