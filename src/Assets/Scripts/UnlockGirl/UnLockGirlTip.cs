@@ -4,7 +4,7 @@ public class UnLockGirlTip
 {
     private Transform m_LevTransform;
     private string[] m_Talks;
-    private string m_GirlName;
+    private string m_HeadName;
     private int m_GirlId;
     private UILabel m_UnlockGirlLabel;
     private GirlTalk m_GirlTalk;
@@ -49,7 +49,7 @@ public class UnLockGirlTip
     void SetTalks()
     {
         m_Talks = CsvTable<UnlockGirl>.GetRow(m_GirlId).Talk;
-        m_GirlName = CsvTable<UnlockGirl>.GetRow(m_GirlId).Head;
+        m_HeadName = CsvTable<UnlockGirl>.GetRow(m_GirlId).Head;
     }
 
     void Sethead(Transform pTrans)
@@ -61,7 +61,7 @@ public class UnLockGirlTip
             UITexture tex = trans.GetComponent<UITexture>();
             if (tex)
             {
-                tex.mainTexture = Resources.Load("UnlockGirl/" + m_GirlName) as Texture2D;
+                tex.mainTexture = Resources.Load("UnlockGirl/" + m_HeadName) as Texture2D;
             }
         }
     }
