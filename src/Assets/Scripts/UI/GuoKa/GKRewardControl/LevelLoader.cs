@@ -109,7 +109,7 @@ public class LevelLoader
         Dictionary<int, Level> dictionary = CsvTable<Level>.GetTable();
         factions = new List<Faction>();
         int chapterIndex = -1;
-        int factoinIndex = -1;
+        int factionIndex = -1;
         int levelIndex = -1;
         Level row;
         Faction curFact = null;
@@ -118,9 +118,9 @@ public class LevelLoader
         foreach (var pair in dictionary)
         {
             row = pair.Value;
-            if (factoinIndex != row.Faction)
+            if (factionIndex != row.Faction)
             {
-                factoinIndex = row.Faction;
+                factionIndex = row.Faction;
 
                 FactionType modifyFaction = (FactionType)row.Faction;
 
@@ -138,12 +138,12 @@ public class LevelLoader
                     }
                     else
                     {
-                        curFact = new Faction((FactionType)factoinIndex);
+                        curFact = new Faction((FactionType)factionIndex);
                     }
                 }
                 else
                 {
-                    curFact = new Faction((FactionType)factoinIndex);
+                    curFact = new Faction((FactionType)factionIndex);
                 
                 }
                 chapterIndex = -1;

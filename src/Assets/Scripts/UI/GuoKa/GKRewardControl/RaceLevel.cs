@@ -86,10 +86,10 @@ public class RaceLevel
                      
                      //化繁为简:假如每个阵营关卡必须从第二章某个关卡开始的话
                      //第一章1:4个关卡;表格id是从14开始
-                     var roaldId = f.chapters[0].GetLevel(1);
+                     var levelId = f.chapters[0].GetLevel(1);
                      //        假如表格关卡ID=15,本次通过7，那么实际关卡ID=2，索引=1，
 
-                     GKManager.SetGKActive(roaldId);
+                     GKManager.SetGKActive(levelId);
                  }
         }
 
