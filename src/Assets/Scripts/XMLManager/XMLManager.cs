@@ -32,40 +32,40 @@ public class XMLManager:ManagerBase
         return xmlDocument;
     }
 
-    public static string GetNodeText(XmlNode pNode, string pChildName, string pDefause = "")
+    public static string GetNodeText(XmlNode pNode, string pChildName, string pDefault = "")
     {
         if (pNode == null)
         {
-            return pDefause;
+            return pDefault;
         }
         XmlNode tempNode = pNode.SelectSingleNode(pChildName);
         if (tempNode == null)
         {
-            return pDefause;
+            return pDefault;
         }
         return tempNode.InnerText;
     }
 
-    public static string GetStr(XmlNode pNode, string pChildName, string pDefause = "")
+    public static string GetStr(XmlNode pNode, string pChildName, string pDefault = "")
     {
         if (pNode == null)
         {
-            return pDefause;
+            return pDefault;
         }
 
         XmlNode xmlNode = pNode.SelectSingleNode(pChildName);
         if (xmlNode == null)
         {
-            return pDefause;
+            return pDefault;
         }
         return xmlNode.InnerText;
     }
-    public static int GetInt(XmlNode pNode, string pChildName, int pDefause = 0)
+    public static int GetInt(XmlNode pNode, string pChildName, int pDefault = 0)
     {
-        return CsvDispose.StringToInt(GetStr(pNode, pChildName, pDefause.ToString()), 0);
+        return CsvDispose.StringToInt(GetStr(pNode, pChildName, pDefault.ToString()), 0);
     }
-    public static float GetFloat(XmlNode pNode, string pChildName, float pDefause = 0)
+    public static float GetFloat(XmlNode pNode, string pChildName, float pDefault = 0)
     {
-        return CsvDispose.StringToFloat(GetStr(pNode, pChildName, pDefause.ToString()), 0);
+        return CsvDispose.StringToFloat(GetStr(pNode, pChildName, pDefault.ToString()), 0);
     }
 }
