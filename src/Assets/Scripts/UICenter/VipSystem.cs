@@ -107,8 +107,8 @@ public class VipSystem
     {
         get
         {
-            int clacIndex = Mathf.Clamp(index, 0, vips.Count - 1);
-            return vips[clacIndex];
+            int calcIndex = Mathf.Clamp(index, 0, vips.Count - 1);
+            return vips[calcIndex];
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class Timing : MonoBehaviour
 {
-    const int WariningSec = 11;
+    const int WarningSec = 11;
     const int OneMin = 60;
     public UILabel minLabel;
     public UILabel secLabel;
@@ -26,7 +26,7 @@ public class Timing : MonoBehaviour
     public void Play()
     {
         mPlaying = true;
-        warningTemp = WariningSec;
+        warningTemp = WarningSec;
         flash.Stop();
     }
 
@@ -106,7 +106,7 @@ public class Timing : MonoBehaviour
             else
             {
                 m_Time -= Time.deltaTime;
-                if (m < 1 && m_Time <= WariningSec && (warningTemp - m_Time) >= 1)
+                if (m < 1 && m_Time <= WarningSec && (warningTemp - m_Time) >= 1)
                 {
                     if (!flash.enabled)
                     {
