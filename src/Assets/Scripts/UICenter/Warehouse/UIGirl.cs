@@ -216,7 +216,7 @@ public class UIGirl : UIBase
                 else
                 {
                     GirlEnhance nextLv = curGirl.levels[level - 1];
-                    cost.Show((MoneyType)nextLv.costType, nextLv.cost);
+                    cost.Show(nextLv.costType, nextLv.cost);
                     Owned(true);
                 }
 
