@@ -64,8 +64,8 @@ public class UIGirl : UIBase
         loader = GirlDataLoader.instance;
         formats = CsvTable<GirlPropertyFormat>.GetTable();
         girlSave = Save.GetGirlData();
-        differences = new bool[3];
-        tempPropertyLvs = new int[3];
+        differences = new bool[GirlDataLoader.EnhanceCount];
+        tempPropertyLvs = new int[GirlDataLoader.EnhanceCount];
 
         EventDelegate.Add(btnUpgrade.onClick, Upgrade);
         EventDelegate.Add(btnSelect.onClick, Selected);
