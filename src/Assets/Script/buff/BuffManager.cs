@@ -248,7 +248,7 @@ public class BuffManager:ManagerBase
 					if(buff.AttributeId[i] == MyBuffList[m_Index].AttributeId[k])
 					{
 						
-						if(buff.AttributeId[i] == 101 || buff.AttributeId[i] == 109)
+						if(buff.AttributeId[i] == (int)AttributeType.MoveSpeed || buff.AttributeId[i] == (int)AttributeType.PerMoveSpeed)
 						{
 							buff.AttributeData[i] = buff.AttributeData[i];
 						}else
