@@ -68,16 +68,16 @@ public class CarMove : MonoBehaviour
         }
 
 
-        m_BaseTargetSpeed =  pTargetSpeed  / 3.6f;
+        m_BaseTargetSpeed =  pTargetSpeed  / CarConst.CarSpeedParam;
         m_CurTargetSpeed = m_BaseTargetSpeed;
 
-        m_BaseAccelerated = pAccelerated / 1f;
+        m_BaseAccelerated = pAccelerated / CarConst.CarAccelerateParam;
         m_CurAccelerate = m_BaseAccelerated;
         m_CurAccelerate *= Config.AccelerateBL;
 
         m_CurTargetAcce = m_CurAccelerate;
 
-        m_BaseTurnSpeed = pTurnSpeed / 3.6f;
+        m_BaseTurnSpeed = pTurnSpeed / CarConst.CarSpeedParam;
 
         m_SpeedChangeHandle = pSpeedChangeHandle;
 
@@ -129,17 +129,17 @@ public class CarMove : MonoBehaviour
 
 		float targetSpeed = m_InTurnRoad ? m_BaseTurnSpeed : m_BaseTargetSpeed;
         float per = targetSpeed * pBuffInfo.PerMaxSpeed;
-        m_CurTargetSpeed = targetSpeed + per + pBuffInfo.MaxSpeed / 3.6f;
+        m_CurTargetSpeed = targetSpeed + per + pBuffInfo.MaxSpeed / CarConst.CarSpeedParam;
         
         //加速度
         float acc = m_BaseAccelerated * pBuffInfo.PerAccelerate;
-        m_CurTargetAcce = m_BaseAccelerated + acc + pBuffInfo.Accelerate/3.6f;
+        m_CurTargetAcce = m_BaseAccelerated + acc + pBuffInfo.Accelerate / CarConst.CarSpeedParam;
         m_CurTargetAcce *= Config.AccelerateBL;
         m_CurAccelerate = m_CurTargetAcce;
 
         //速度
         float speed = m_CurMoveSpee * pBuffInfo.PerMoveSpeed;
-        m_CurMoveSpee += speed + pBuffInfo.MoveSpeed/3.6f;
+        m_CurMoveSpee += speed + pBuffInfo.MoveSpeed / CarConst.CarSpeedParam;
 
 
         m_BuffInfo.PerMoveSpeed = 0;
@@ -254,7 +254,7 @@ public class CarMove : MonoBehaviour
         {
         
             PlayerManager.playerSpeed = m_ReadSpeed;
-            m_SpeedChangeHandle((int)(m_CurMoveSpee * 3.6f +0.5f), m_CurMoveSpee / m_CurTargetSpeed);
+            m_SpeedChangeHandle((int)(m_CurMoveSpee * CarConst.CarSpeedParam +0.5f), m_CurMoveSpee / m_CurTargetSpeed);
         }
 
 	}
@@ -616,7 +616,7 @@ public class CarMove : MonoBehaviour
 
     public float CurTargetSpeed
     {
-        get { return m_CurTargetSpeed * 3.6f; }
+        get { return m_CurTargetSpeed * CarConst.CarSpeedParam; }
 
     }
 
