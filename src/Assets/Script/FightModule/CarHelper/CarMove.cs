@@ -112,7 +112,7 @@ public class CarMove : MonoBehaviour
 		if (m_HorHitSpeed == 0f)
 		{
             UpdateHorMove();
-            UpdateHorovePoint();
+            UpdateHorMovePoint();
 		}
 		else
 		{
@@ -171,11 +171,11 @@ public class CarMove : MonoBehaviour
 
         float time = roadLen / m_BaseTargetSpeed;
 
-        PlugVector3Path go = SceneManager.GetPlugVector3Path();
+        PlugVector3Path path = SceneManager.GetPlugVector3Path();
 
 
          m_Tweener = HOTween.To(this.transform, time,
-                 new TweenParms().Prop("position", go).Ease(EaseType.Linear));
+                 new TweenParms().Prop("position", path).Ease(EaseType.Linear));
 
         m_Tweener.Pause();
 
@@ -352,13 +352,13 @@ public class CarMove : MonoBehaviour
 
 
 
-    private void UpdateHorovePoint()
+    private void UpdateHorMovePoint()
     {
         if (m_HorLen == m_CarBody.localPosition.x)
         {
             return;
         }
-        Debug.Log("UpdateHorovePoint");
+        Debug.Log("UpdateHorMovePoint");
         m_HorChange = m_CarBody.localPosition;
 
         if (m_HorLen > m_CarBody.localPosition.x)
