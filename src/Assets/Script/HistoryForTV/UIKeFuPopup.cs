@@ -48,7 +48,7 @@ class UIKeFuPopup:UIPopup
         if (!isCached)
         {
             isCached = true;
-            MainConfig mc = CsvTable<MainConfig>.GetRow(48);
+            MainConfig mc = CsvTable<MainConfig>.GetRow((int)InfoPopType.Kefu);
             content.text = LanguageManager.Instance.GetText(mc.StrValue).Replace("\\n", "\n");
         }
     }
