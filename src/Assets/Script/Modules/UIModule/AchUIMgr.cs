@@ -201,19 +201,19 @@ public class AchUIMgr : UIBase
 
         for (int i = infoid.Count-1; i >=0; --i)
         {
-            int asdf = infoid[i];
+            int achId = infoid[i];
             if (Save.GetAchSaveData().AchInfoDict[infoid[i].ToString() ].IsGeted==true)
             {
                 //judge which type
-                if(IfDia&&diamondDic.ContainsKey(asdf))
+                if(IfDia&&diamondDic.ContainsKey(achId))
                 {
-                    DiamonCount -= diamondDic[asdf].RewardList[0].PropCount;
-                    diamondDic.Remove(asdf);
+                    DiamonCount -= diamondDic[achId].RewardList[0].PropCount;
+                    diamondDic.Remove(achId);
                 }
-                else if(IfCoin && coinDic.ContainsKey(asdf))
+                else if(IfCoin && coinDic.ContainsKey(achId))
                 {
-                    coinCount -= coinDic[asdf].RewardList[0].PropCount;
-                    coinDic.Remove(asdf);
+                    coinCount -= coinDic[achId].RewardList[0].PropCount;
+                    coinDic.Remove(achId);
                 }
 
                 infoid.RemoveAt(i);
