@@ -37,7 +37,7 @@ class UIMain : UIBase
         SetFinishAchCount(AchDispose.GetFinishAchCount());
 
         UI3D.instance.Preload(HallType.Warehouse);
-        UISettings a = UIManager.GetUI<UISettings>();
+        UISettings settings = UIManager.GetUI<UISettings>();
 
         Transform main = base.transform;
         obj1[0] = main.FindChild("Left/Achievements");
@@ -166,9 +166,7 @@ class UIMain : UIBase
     {
         if (isCarLocked)
         {
-            string s;
-            s = s = UnlockSearch.instance.car.GetInfo(car);
-            UINotify.Show(s);
+            UINotify.Show(UnlockSearch.instance.car.GetInfo(car));
         }
         else if (!isOwned)
         {
