@@ -47,8 +47,7 @@ public class MissionManager : ManagerBase
                 oldMissionCount++;
             }
         }
-        List<int> MissionIds = new List<int>();
-        MissionIds = GetRandIds( oldMissionCount );
+        List<int> MissionIds = GetRandIds( oldMissionCount );
         SetMissionIds( MissionIds );
         System.DateTime newTime = System.DateTime.Now;
         RefreshDateTime( newTime );

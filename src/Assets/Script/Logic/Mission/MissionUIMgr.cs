@@ -50,7 +50,7 @@ public class MissionUIMgr : UIBase
         {
             GameObject item = NGUITools.AddChild( UIGridCompent.gameObject, Item );
             m_Items[i] = item;
-            MissionItem missionItem = m_Items[int.Parse( i.ToString() )].GetComponent<MissionItem>();
+            MissionItem missionItem = m_Items[i].GetComponent<MissionItem>();
             if ( !missionItem )
             {
                 Debug.Log( "Not MissionItem" );
