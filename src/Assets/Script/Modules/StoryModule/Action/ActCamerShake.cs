@@ -25,8 +25,7 @@ public class ActCamerShake : ActionBase
     public override void EntryAction()
     {
         base.EntryAction();
-        TimerEndHandle OnFinish = Finish;
-        CgCameraShake.StartShake(UnityEngine.Camera.main.transform, m_Down, m_Top, m_Angles, m_Loop, m_EachTime, OnFinish);
+        CgCameraShake.StartShake(UnityEngine.Camera.main.transform, m_Down, m_Top, m_Angles, m_Loop, m_EachTime, Finish);
     }
 
     private void Finish(params object[] pArgs)
