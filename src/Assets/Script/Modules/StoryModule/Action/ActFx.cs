@@ -45,7 +45,7 @@ public class ActFx : ActionBase
         private set;
     }
 
-    public string[] childNmae
+    public string[] childNames
     {
         get;
         private set;
@@ -72,7 +72,7 @@ public class ActFx : ActionBase
         this.offset = CsvDispose.StringToVector3(XMLManager.GetStr(pNode, "offset", "0,0,0"), ',');
         this.liveTime = XMLManager.GetFloat(pNode, "liveTime", 1f);
         this.fxCount = XMLManager.GetInt(pNode, "fxCount", 1);
-        this.childNmae = XMLManager.GetStr(pNode, "childs", string.Empty).Split(',');
+        this.childNames = XMLManager.GetStr(pNode, "childs", string.Empty).Split(',');
         this.rotation = CsvDispose.StringToVector3(XMLManager.GetStr(pNode, "rotation", "0,0,0"), ',');
         this.active = XMLManager.GetInt(pNode, "active", 0) == 0;
     }
@@ -155,11 +155,11 @@ public class ActFx : ActionBase
 
     private void HideChild(GameObject pFxObj)
     {
-        for (int i = 0; i < childNmae.Length; i++)
+        for (int i = 0; i < childNames.Length; i++)
         {
-            if (!string.IsNullOrEmpty(childNmae[i]))
+            if (!string.IsNullOrEmpty(childNames[i]))
             {
-                UnityEngine.Transform tran = ToolDispose.GetChild(pFxObj.transform, childNmae[i]);
+                UnityEngine.Transform tran = ToolDispose.GetChild(pFxObj.transform, childNames[i]);
                 if (!tran)
                 {
                     Debug.Log("Not found this child");
