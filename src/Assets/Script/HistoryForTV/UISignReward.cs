@@ -44,7 +44,7 @@ public class UISignReward : MonoBehaviour
         int count = group.childCount;
         grids = new UISignGrid[count];
         bool isOver = false;
-        SignReward get;
+        SignReward reward;
 
         int allSgin = save.signDays;
         bool isNewStart = allSgin / Week > 0;
@@ -58,15 +58,15 @@ public class UISignReward : MonoBehaviour
             string title = string.Format(dayStr, i + 1);
             child.FindChild("Title").GetComponent<UILabel>().text = title;
 
-            get = map[g.id];
+            reward = map[g.id];
 
-            string icon = CsvTable<Img>.GetRow(get.ImgID).Name;
+            string icon = CsvTable<Img>.GetRow(reward.ImgID).Name;
 
-            string description = GetDescription(get.PropID, get.Count);
+            string description = GetDescription(reward.PropID, reward.Count);
 
             isOver = i < day;
 
-            g.Load(icon, description, isOver, get.Scale);
+            g.Load(icon, description, isOver, reward.Scale);
 
             grids[i] = g;
         }
