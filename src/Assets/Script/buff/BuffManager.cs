@@ -253,7 +253,7 @@ public class BuffManager:ManagerBase
 							buff.AttributeData[i] = buff.AttributeData[i];
 						}else
 						{
-							buff.AttributeData[i] = (int)(BuffAddCoDict[pBuffId]+1) * (buff.AttributeData[i]);
+							buff.AttributeData[i] = (BuffAddCoDict[pBuffId]+1) * (buff.AttributeData[i]);
 						}
 					}
 				}
