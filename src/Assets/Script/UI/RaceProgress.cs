@@ -100,7 +100,6 @@ public class RaceProgress : MonoBehaviour{
     protected float DistanceToPx(float value) {
         float interpolation = value / max;
         interpolation = Mathf.Clamp01(interpolation);
-        float px = interpolation * barWidth;
-        return px;
+        return interpolation * barWidth;
     }
 }
