@@ -364,7 +364,7 @@ public class PropDispose
 			pObj.GetComponent<PropObject>().PropHandleType = ((BirthGameObjectInfo)pArg).HandleType;
 			pObj.GetComponent<PropObject>().value = ((BirthGameObjectInfo)pArg).PropValue;
 			pObj.GetComponent<PropObject>().PropId = ((BirthGameObjectInfo)pArg).PropId;
-			if(pObj.GetComponent<PropObject>().PropHandleType == 1)
+			if(pObj.GetComponent<PropObject>().PropHandleType == (int)PropHandleEvent.Candy)
 			{
 				pObj.layer = 16;
 			}

@@ -92,7 +92,7 @@ public class NPCBirthMgr : ManagerBase
                 continue;
             }
 
-            bool isPolice = ToolMath.IntInValues(npcEmplate.AIType, 200);
+            bool isPolice = ToolMath.IntInValues(npcEmplate.AIType, (int)NAType.Pursue);
             //如果是警察，并且已经有了一个，则不再出现
             if (isPolice && NPCManager.HasPolice())
             {
@@ -271,7 +271,7 @@ public class NPCBirthMgr : ManagerBase
             if (prob >= probCount && !npcBd.FinishBirth())
             {
                 Npc npc = CsvTable<Npc>.GetRow(npcBd.NpcEmplateId);
-                if (NPCManager.HasPolice() && ToolMath.IntInValues(npc.AIType, 200))
+                if (NPCManager.HasPolice() && ToolMath.IntInValues(npc.AIType, (int)NAType.Pursue))
                 {
                      continue;
                 }
