@@ -35,7 +35,7 @@ public class AudioManager : ManagerBase
     {
         AudioOnce         = new GameObject();
         AudioOnce.name    = "AudioOnce";
-        AudioSource audio = AudioOnce.AddComponent<AudioSource>();
+        AudioOnce.AddComponent<AudioSource>();
     }
 
     private void BirthAccelAudio()
@@ -63,9 +63,7 @@ public class AudioManager : ManagerBase
         AudioSource audioSource = audioObj.AddComponent<AudioSource>();
 
 
-        AudioInfo info         = new AudioInfo(pAudioId, playNod, audioSource, false);
-
-        return info;
+        return new AudioInfo(pAudioId, playNod, audioSource, false);
     }
 
     private AudioInfo AudioAvailable(AudioInfo pAudioInfo)

@@ -200,7 +200,7 @@ public class FadeObj
             Color _StartColor=new Color(1,1,1,pStartAlpha);
             _Tex.color = _StartColor;
             Color _EndColor = new Color(1, 1, 1, pEndAlpha);
-            Tweener _Tweener = HOTween.To(_Tex, pAnimTime, new TweenParms().Prop("color", _EndColor).AutoKill(false).Ease(EaseType.EaseInCubic).OnComplete(CallBack));
+            HOTween.To(_Tex, pAnimTime, new TweenParms().Prop("color", _EndColor).AutoKill(false).Ease(EaseType.EaseInCubic).OnComplete(CallBack));
         }
     }
 
@@ -231,8 +231,7 @@ public class CgObjectManager
         {
             if (AnimEventList[0] != null)
             {
-                GameObject _GameObj = AnimEventList[0];
-                GameObject.Destroy(_GameObj);
+                GameObject.Destroy(AnimEventList[0]);
             }
             AnimEventList.Remove(AnimEventList[0]);
             _Count = AnimEventList.Count;
@@ -569,8 +568,7 @@ public class CgObject
     private void FinishLoadFx(AssetResout pAssetResout, object[] pArgs)
     {
         m_FxMod = pAssetResout.CreateGameObject();
-        int[] _InfoArray = new int[3];
-        _InfoArray = (int[])pArgs[0];
+        int[] _InfoArray = (int[])pArgs[0];
         GameObject _BoneObj = ToolDispose.FirstChildLevel(m_CgOjbMod, _InfoArray[1]);
         if (!_BoneObj)
         {

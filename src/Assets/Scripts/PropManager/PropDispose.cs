@@ -153,8 +153,7 @@ public class PropDispose
     {
 		if(pArgs.fix)
 		{
-			float pRoadOfSet = pArgs.roadOffset;
-			return pRoadOfSet;
+			return pArgs.roadOffset;
 		}
         int pType;
         pType = Random.Range(0, 5);
@@ -203,9 +202,9 @@ public class PropDispose
             {
 				pKeyValue.Key.transform.parent = null;
 				pKeyValue.Key.SetActive(true);
-                if((SphereCollider)pKeyValue.Key.GetComponent<SphereCollider>())
+                if(pKeyValue.Key.GetComponent<SphereCollider>())
                 {
-                	((SphereCollider)pKeyValue.Key.GetComponent<SphereCollider>()).isTrigger = false;
+                	pKeyValue.Key.GetComponent<SphereCollider>().isTrigger = false;
                 }
 				pKeyValue.Key.name = "reuseCoin";
 				SetPropVec(pKeyValue.Key,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
@@ -292,7 +291,7 @@ public class PropDispose
 		if(FxId != 0)
 		{
 			string pAssetPath = CsvTable<Effect>.GetRow(FxId).AssetPath;
-			AssetManager.LoadAsync((Transform)pArgs[0],pAssetPath,FinishBirthFx,2,((GameObject)_birthGameObject).transform);
+			AssetManager.LoadAsync((Transform)pArgs[0],pAssetPath,FinishBirthFx,2,_birthGameObject.transform);
 		}
 
         SetPropInfo(_birthGameObject, pArgs[4]);
