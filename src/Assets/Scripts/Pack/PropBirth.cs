@@ -9,7 +9,7 @@ public class PropBirth : MonoBehaviour
     PropFixBirth m_TakeFixBirth;
     float m_PosX;
     public static float m_Roadlen = 0;
-    bool fxBitrh;
+    bool fixBirth;
     GameObject m_FixParent;
 
     void Start()
@@ -17,7 +17,7 @@ public class PropBirth : MonoBehaviour
         Init();
         EventManager.RegisterEvent(EventKey.PropNormal, SetPropNormalInfo);
         EventManager.RegisterEvent(EventKey.PropPile, SetPropPileInfo);
-        EventManager.RegisterEvent(EventKey.PropFix, SetPorpFixInfo);
+        EventManager.RegisterEvent(EventKey.PropFix, SetPropFixInfo);
         EventManager.RegisterEvent(EventKey.LoadRoad, BirthPropGroup);
     }
 
@@ -28,7 +28,7 @@ public class PropBirth : MonoBehaviour
         PropDispose.FixObjDict = new System.Collections.Generic.Dictionary<GameObject, FxObjInfo>();
         PropDispose.RoadLenDict = new System.Collections.Generic.Dictionary<int, int>();
         PropDispose.RoadId = 0;
-        fxBitrh = true;
+        fixBirth = true;
     }
 
     void SetPropNormalInfo(params object[] pArgs)
@@ -43,7 +43,7 @@ public class PropBirth : MonoBehaviour
         m_PropPileBirth.SetPropInfo(pArgs);
     }
 
-    void SetPorpFixInfo(params object[] pArgs)
+    void SetPropFixInfo(params object[] pArgs)
     {
         m_PropFixBirth = new PropFixBirth(this);
         m_PropFixBirth.SetPropInfo(pArgs);
@@ -53,11 +53,11 @@ public class PropBirth : MonoBehaviour
     {
         if (!pAdd)
         {
-            m_PropFixBirth.SetOnFixInfo(pPropFixData, pRoad, pAdd, pActCreateProp);
+            m_PropFixBirth.SetOneFixInfo(pPropFixData, pRoad, pAdd, pActCreateProp);
             return;
         }
         m_TakeFixBirth = new PropFixBirth(this);
-        m_TakeFixBirth.SetOnFixInfo(pPropFixData, pRoad, pAdd, pActCreateProp);
+        m_TakeFixBirth.SetOneFixInfo(pPropFixData, pRoad, pAdd, pActCreateProp);
     }
 
     void BirthPropGroup(params object[] pArgs)
@@ -74,7 +74,7 @@ public class PropBirth : MonoBehaviour
 
         //**********************************************
         //Fix
-        if (fxBitrh)
+        if (fixBirth)
         {
             m_FixParent = new GameObject();
             m_FixParent.transform.name = "FixPropGroup";
@@ -84,7 +84,7 @@ public class PropBirth : MonoBehaviour
                 m_PropFixBirth.DoPropFixBirth(m_PropFixBirth.m_PropFixBirthList[i]);
             }
             //新的固定道具在原基础上新出现（挑战加时等），置为原来的状态
-            fxBitrh = false;
+            fixBirth = false;
         }
 
         //**********************************************
@@ -201,7 +201,7 @@ public class PropBirth : MonoBehaviour
         PropDispose.FixObjDict.Clear();
         PropDispose.RoadLenDict.Clear();
         m_Roadlen = 0;
-        fxBitrh = true;
+        fixBirth = true;
         if (m_FixParent)
             Destroy(m_FixParent);
     }

@@ -20,10 +20,10 @@ public class PropFixBirth : PropBirthBase {
         List<PropFixData> pPropFixList = ((PropFix)pArgs[0]).fixBirthList;
         for (int i = 0; i < pPropFixList.Count; i++)
         {
-            SetOnFixInfo(pPropFixList[i]);
+            SetOneFixInfo(pPropFixList[i]);
         }
     }
-	public void SetOnFixInfo(PropFixData pPropFixData,int pRoad = -1,bool pAdd = false,ActCreateProp pActCreateProp = null)
+	public void SetOneFixInfo(PropFixData pPropFixData,int pRoad = -1,bool pAdd = false,ActCreateProp pActCreateProp = null)
     {
         PropFixBirthInfo _info = new PropFixBirthInfo();
         //pArg为Json类
