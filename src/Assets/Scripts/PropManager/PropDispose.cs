@@ -117,7 +117,7 @@ public class PropDispose
         }
         for (int i = 0; i < pArgs.PropCount; i++)
         {
-			BirthGameOject(_groupTransform,pX,i,pArgs);
+			BirthGameObject(_groupTransform,pX,i,pArgs);
             yield return new WaitForSeconds(0.01f);
         }
     }
@@ -137,7 +137,7 @@ public class PropDispose
         {
             if (i < p * j)
             {
-				BirthGameOject(_groupTransform,pX,i,pArgs);
+				BirthGameObject(_groupTransform,pX,i,pArgs);
                 if ((i + 1) % p == 0)
                 {
                     j++;
@@ -175,7 +175,7 @@ public class PropDispose
         }
     }
 
-	public static void BirthGameOject (Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
+	public static void BirthGameObject (Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
     {
 		PropCanGat pCanGat = (PropCanGat)CsvTable<Prop>.GetRow(pBirthInfo.PropId).Type;
 		if(pCanGat == PropCanGat.SmallCoin)
@@ -215,9 +215,9 @@ public class PropDispose
     }
 	private static void CreateNewObj(Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
     {
-		AssetManager.LoadAsync(pGroupTransform,pBirthInfo.PropAssetPath,OnFinishBirthGameOject,-2,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
+		AssetManager.LoadAsync(pGroupTransform,pBirthInfo.PropAssetPath,OnFinishBirthGameObject,-2,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
     }
-	private static void OnFinishBirthGameOject(AssetResout pAssetResout,params object[] pArgs)
+	private static void OnFinishBirthGameObject(AssetResout pAssetResout,params object[] pArgs)
     {
 		GameObject _birthGameObject = pAssetResout.CreateGameObject();
 		if(!_birthGameObject)
@@ -269,20 +269,20 @@ public class PropDispose
         }
         if (((BirthGameObjectInfo)pArgs[4]).IsRotate)
         {
-            Animator m_Animator = _birthGameObject.GetComponent<Animator>();
+            Animator _animator = _birthGameObject.GetComponent<Animator>();
 
-			if (m_Animator == null)
+			if (_animator == null)
 			{
-                m_Animator = _birthGameObject.GetComponentInChildren<Animator>();
+                _animator = _birthGameObject.GetComponentInChildren<Animator>();
 			}
 
-            if (m_Animator == null)
+            if (_animator == null)
             {
                 Debug.Log("Animtor is null:" + _birthGameObject.name);
             }
             else
             {
-                m_Animator.runtimeAnimatorController = Resources.Load("PropController") as RuntimeAnimatorController;
+                _animator.runtimeAnimatorController = Resources.Load("PropController") as RuntimeAnimatorController;
             }
         }
 

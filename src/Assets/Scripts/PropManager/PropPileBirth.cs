@@ -15,15 +15,15 @@ public class PropPileBirth : PropBirthBase
     }
     public override void SetPropInfo(object[] pArgs)
     {
-        List<PropPileData> pPropNormalList = ((PropPile)pArgs[0]).propPileList;
-        for (int i = 0; i < pPropNormalList.Count; i++)
+        List<PropPileData> pPropPileList = ((PropPile)pArgs[0]).propPileList;
+        for (int i = 0; i < pPropPileList.Count; i++)
         {
             PropPileBirthInfo _info = new PropPileBirthInfo();
             //pArg为Json类
-            _info.PropId = pPropNormalList[i].propId;
-            _info.PropDis = pPropNormalList[i].propDis;
-            _info.PropProb = pPropNormalList[i].propProb;
-            _info.PropNumProb = pPropNormalList[i].propNumProb;
+            _info.PropId = pPropPileList[i].propId;
+            _info.PropDis = pPropPileList[i].propDis;
+            _info.PropProb = pPropPileList[i].propProb;
+            _info.PropNumProb = pPropPileList[i].propNumProb;
             int _ModelId = CsvTable<Prop>.GetRow(_info.PropId).ModelId;
             _info.StartPos = _info.StartRoadPos;
             _info.PropAssetPath = CsvTable<Model>.GetRow(_ModelId).AssetPath;
