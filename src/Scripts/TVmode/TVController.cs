@@ -790,7 +790,7 @@ public class TVController : MonoBehaviour
 	{
 		Debug.Log("Do_DialogueUI");
 		Do_SetFingerActive(true);
-		Do_InsertOneButton(1 , 0 , CgDispose.SkipBtn.transform , CgDispose.SkipGgOnClick);
+		Do_InsertOneButton(1 , 0 , CgDispose.SkipBtn.transform , CgDispose.SkipCgOnClick);
 	}
 	
 	void Do_ShowSingleWindow()

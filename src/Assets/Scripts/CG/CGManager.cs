@@ -24,7 +24,7 @@ public class CgDispose
         {CgAnimType.bee_fire,new AnimInfo("bee_fire","animId",CtrlType.Int,4)},
     };
 
-    public static void LoadSkipbBtn(int pStoryId)
+    public static void LoadSkipBtn(int pStoryId)
     {
         cgStoryId = pStoryId;
         SkipBtn = UnityEngine.Object.Instantiate(Resources.Load("UI/Plot/SkipButton")) as GameObject;
@@ -43,20 +43,20 @@ public class CgDispose
             {
                 EventDelegate.Add(btn.onClick, delegate
                 {
-                    SkipGgOnClick();
+                    SkipCgOnClick();
                 });
             }
         }
     }
 
     private static int cgStoryId=0;
-    public static void SkipGgOnClick()
+    public static void SkipCgOnClick()
     {
         StoryManager.OverStory(cgStoryId);
         cgStoryId = 0;
         SetSkipActive(false);
         CgCameraShake.StopShake();
-        FadeManager.HitFadeObj();
+        FadeManager.HideFadeObj();
         if (DialogueManager.Instance.CurAsk!=null)
         {
             DialogueManager.Instance.CurAsk.EndAsk();
@@ -135,7 +135,7 @@ public class FadeManager
         }
     }
 
-    public static void HitFadeObj()
+    public static void HideFadeObj()
     {
         if (m_Fade)
         {
@@ -344,7 +344,7 @@ public class CgObject
         m_CameraPathAnimator.Play();
     }
 
-    public void AnimPuase()
+    public void AnimPause()
     {
         if (!m_CameraPathAnimator)
         {
@@ -434,15 +434,15 @@ public class CgObject
             if (_ModelObj!=null)
             {
                 string _CrsPath = "Animator/NPC";
-                Animator _Animator_1 = _ModelObj.GetComponent<Animator>();
-                if (!_Animator_1)
+                Animator _Animator = _ModelObj.GetComponent<Animator>();
+                if (!_Animator)
                 {
-                    _Animator_1 = _ModelObj.AddComponent<Animator>();
-                    _Animator_1.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
+                    _Animator = _ModelObj.AddComponent<Animator>();
+                    _Animator.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
                 }
                 else
                 {
-                    _Animator_1.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
+                    _Animator.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
                 }
             }
         }
@@ -549,8 +549,8 @@ public class CgObject
         {
             return;
         }
-        string[] _PertsArray = m_FxInfo.Split(',');
-        if (_PertsArray.Length < 3)
+        string[] _PartsArray = m_FxInfo.Split(',');
+        if (_PartsArray.Length < 3)
         {
             Debug.Log("CGFX is Wrong!");
             return;
@@ -558,7 +558,7 @@ public class CgObject
         int[] _RealValueArray = new int[3];
         for (int i = 0; i < _RealValueArray.Length; i++)
         {
-            _RealValueArray[i] = int.Parse(_PertsArray[i]);
+            _RealValueArray[i] = int.Parse(_PartsArray[i]);
         }
 
         string _CrsPath = CsvTable<Effect>.GetRow(_RealValueArray[0]).AssetPath;
@@ -641,7 +641,7 @@ public class CGManager : ManagerBase
         m_NotParentList = new List<GameObject>();
 
         FadeManager.m_Fade = FadeManager.CreateFadeObj();
-        FadeManager.HitFadeObj();
+        FadeManager.HideFadeObj();
     }
 
     //加载关卡的CG对象,完成后等待演员NPC加载,再通知场景

@@ -36,7 +36,7 @@ public class DialogueUI : UIBase
         }
         else if (CgDispose.SkipBtn)
         {
-            TVController.AddOneButton(CgDispose.SkipBtn.transform, new TVController.click(CgDispose.SkipGgOnClick), -1);
+            TVController.AddOneButton(CgDispose.SkipBtn.transform, new TVController.click(CgDispose.SkipCgOnClick), -1);
         }
         TVController.RefreshFinger();
     }

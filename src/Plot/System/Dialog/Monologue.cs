@@ -240,6 +240,6 @@ public class Monologue : DialogueBase
 			StoryManager.FinishAction(DialogueManager.Instance.CurStoryId,DialogueManager.Instance.CurActionId,0);
 		}
 		CgCameraShake.StopShake();
-		FadeManager.HitFadeObj();
+		FadeManager.HideFadeObj();
 	}
 }

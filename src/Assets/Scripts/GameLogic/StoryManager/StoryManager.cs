@@ -601,7 +601,7 @@ public class StoryObject
 		}
 
 		DialogueManager.Instance.EndCurrentDialogue();
-		FadeManager.HitFadeObj();
+		FadeManager.HideFadeObj();
 		
 		CgDispose.SetSkipActive(false, 0);
 		

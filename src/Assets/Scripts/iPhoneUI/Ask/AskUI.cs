@@ -27,7 +27,7 @@ public class AskUI : UIBase
         Debug.Log("AskUI--GetButtonTrans");
         TVController.AddOneButton(AskBtn[0].transform, new TVController.click(AskBtn_1OnClick), -1);
         TVController.AddOneButton(AskBtn[1].transform, new TVController.click(AskBtn_2OnClick), -1);
-        TVController.AddOneButton(CgDispose.SkipBtn.transform, new TVController.click(CgDispose.SkipGgOnClick), -1);
+        TVController.AddOneButton(CgDispose.SkipBtn.transform, new TVController.click(CgDispose.SkipCgOnClick), -1);
         TVController.RefreshFinger();
     }
 

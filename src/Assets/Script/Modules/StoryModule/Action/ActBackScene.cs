@@ -16,7 +16,7 @@ public class ActBackScene : ActionBase
         base.EntryAction();
 
         if (m_Alpha <= 0)
-            FadeManager.HitFadeObj();
+            FadeManager.HideFadeObj();
         else
             FadeManager.ShowFadeObj(m_Alpha);
         FinishAction();

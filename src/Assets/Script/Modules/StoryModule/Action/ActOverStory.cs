@@ -22,7 +22,7 @@ public class ActOverStory : ActionBase
         {
             if (CgDispose.SkipBtn == null)
             {
-                CgDispose.LoadSkipbBtn(storyId);
+                CgDispose.LoadSkipBtn(storyId);
             }
             else
             {
