@@ -244,7 +244,7 @@ public class CgObject
 {
     public string CgObjId { get; private set; }
     public int ModelId { get; private set; }
-    public GameObject m_CgOjbMod { get; set; }
+    public GameObject m_CgObjMod { get; set; }
     private string headPath;
     public CgType m_cgType;
     private CarWheel m_CarWheel;
@@ -264,13 +264,13 @@ public class CgObject
 
     public void SetModel(GameObject pGameObj,Transform pBirthPoint)
     {
-        m_CgOjbMod = pGameObj;
-        if (m_CgOjbMod==null)
+        m_CgObjMod = pGameObj;
+        if (m_CgObjMod==null)
         {
             return;
         }      
-        CarDispose.HideOverTakeBox(m_CgOjbMod);
-        m_CgOjbMod.transform.localScale = Vector3.one;
+        CarDispose.HideOverTakeBox(m_CgObjMod);
+        m_CgObjMod.transform.localScale = Vector3.one;
         SetPoint(pBirthPoint, false);
         SetData();
         SetHead();
@@ -285,7 +285,7 @@ public class CgObject
         {
             return;
         }
-        GameObject _HeadArmature = m_CgOjbMod.transform.GetChild(0).gameObject;
+        GameObject _HeadArmature = m_CgObjMod.transform.GetChild(0).gameObject;
         if (_HeadArmature != null)
         {
             _HeadArmature.transform.localRotation = Quaternion.Euler(pRotation);
@@ -294,12 +294,12 @@ public class CgObject
 
     public void SetPoint(Transform pTransform, bool pNotice = true)
     {
-        if (!m_CgOjbMod)
+        if (!m_CgObjMod)
         {
             return;
         }
-        m_CgOjbMod.transform.position = pTransform.position;
-        m_CgOjbMod.transform.rotation = pTransform.rotation;
+        m_CgObjMod.transform.position = pTransform.position;
+        m_CgObjMod.transform.rotation = pTransform.rotation;
         if (pNotice)
         {
             StoryManager.FinishAction(m_ActCGMove,0);
@@ -323,7 +323,7 @@ public class CgObject
                     m_CameraPathAnimator = _SourceObj.AddComponent<CameraPathAnimator>();
                 }
             }
-            m_CameraPathAnimator.animationObject = m_CgOjbMod.transform;
+            m_CameraPathAnimator.animationObject = m_CgObjMod.transform;
             m_CameraPathAnimator.orientationMode = CameraPathAnimator.orientationModes.followpath;
             m_CameraPathAnimator.pathSpeed = m_ActCGMove.speed;
 
@@ -370,17 +370,17 @@ public class CgObject
             m_CameraPathAnimator.Stop();
         }      
         m_CameraPathAnimator = null;
-        if (m_CgOjbMod != null)
+        if (m_CgObjMod != null)
         {
-            Transform _SourceChild = ToolDispose.GetFuzzyChild(m_CgOjbMod.transform, "cg_");
+            Transform _SourceChild = ToolDispose.GetFuzzyChild(m_CgObjMod.transform, "cg_");
             if (_SourceChild != null)
             {
                 CGManager.AddToNotParent(_SourceChild.gameObject);
             }
-            GameObject.DestroyObject(m_CgOjbMod);
+            GameObject.DestroyObject(m_CgObjMod);
         }
         m_CarWheel = null;
-        m_CgOjbMod = null;
+        m_CgObjMod = null;
     }
 
     private void CreateAnimListener(ActCgMove pMoveData)
@@ -400,17 +400,17 @@ public class CgObject
     //获得CG对象中心点
     public Transform GetCGTransform()
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return null;
         }
-        return m_CgOjbMod.transform;
+        return m_CgObjMod.transform;
     }
 
     //让物体飞出车外
     public void PlayCarFly()
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return;
         }
@@ -419,18 +419,18 @@ public class CgObject
             return;
         }
 
-        Transform _HeadTrans = ToolDispose.GetChild(m_CgOjbMod.transform, "Head");
+        Transform _HeadTrans = ToolDispose.GetChild(m_CgObjMod.transform, "Head");
         if (_HeadTrans!=null)
         {
             _HeadTrans.gameObject.SetActive(false);
         }
 
-        NPCAnim _Anim = m_CgOjbMod.GetComponentInChildren<NPCAnim>();        
+        NPCAnim _Anim = m_CgObjMod.GetComponentInChildren<NPCAnim>();        
         if (_Anim==null)
         {
-            _Anim = m_CgOjbMod.AddComponent<NPCAnim>();
-            _Anim.Init(m_CgOjbMod);
-            GameObject _ModelObj = ToolDispose.FirstChildLevel(m_CgOjbMod, 3);
+            _Anim = m_CgObjMod.AddComponent<NPCAnim>();
+            _Anim.Init(m_CgObjMod);
+            GameObject _ModelObj = ToolDispose.FirstChildLevel(m_CgObjMod, 3);
             if (_ModelObj!=null)
             {
                 string _CrsPath = "Animator/NPC";
@@ -480,11 +480,11 @@ public class CgObject
         {
             return;
         }
-        m_CgOjbMod.AddComponent<CgEvent>();
-        Rigidbody _Rigidbody = m_CgOjbMod.GetComponent<Rigidbody>();
+        m_CgObjMod.AddComponent<CgEvent>();
+        Rigidbody _Rigidbody = m_CgObjMod.GetComponent<Rigidbody>();
         if (!_Rigidbody)
         {
-            _Rigidbody=m_CgOjbMod.AddComponent<Rigidbody>();
+            _Rigidbody=m_CgObjMod.AddComponent<Rigidbody>();
         }
         _Rigidbody.useGravity = false;
         _Rigidbody.constraints = RigidbodyConstraints.FreezePosition;
@@ -494,7 +494,7 @@ public class CgObject
     //设置死亡对象脚本
     private void SetData()
     {
-        CgData _CgData = m_CgOjbMod.AddComponent<CgData>();
+        CgData _CgData = m_CgObjMod.AddComponent<CgData>();
         _CgData.cgObjId = CgObjId;
         _CgData.cgType = m_cgType;
     }
@@ -505,7 +505,7 @@ public class CgObject
         {
             return;
         }
-        m_CarWheel = m_CgOjbMod.AddComponent<CarWheel>();
+        m_CarWheel = m_CgObjMod.AddComponent<CarWheel>();
     }
 
     private void SetHead()
@@ -514,7 +514,7 @@ public class CgObject
         {
             return;
         }
-        var _Head = ToolDispose.GetChild(m_CgOjbMod.transform, "Head");
+        var _Head = ToolDispose.GetChild(m_CgObjMod.transform, "Head");
         if (_Head == null)
         {
             return;
@@ -524,7 +524,7 @@ public class CgObject
 
     private void FinishLoadHead(AssetResout pAssetResout, object[] pArgs)
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return;
         }
@@ -569,7 +569,7 @@ public class CgObject
     {
         m_FxMod = pAssetResout.CreateGameObject();
         int[] _InfoArray = (int[])pArgs[0];
-        GameObject _BoneObj = ToolDispose.FirstChildLevel(m_CgOjbMod, _InfoArray[1]);
+        GameObject _BoneObj = ToolDispose.FirstChildLevel(m_CgObjMod, _InfoArray[1]);
         if (!_BoneObj)
         {
             Debug.Log("Not Found parent!");

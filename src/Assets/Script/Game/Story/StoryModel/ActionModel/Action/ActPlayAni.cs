@@ -28,7 +28,7 @@ public class ActPlayAni : ActionBase {
             Debug.LogError("cgObject is null of " + m_CGObjId);
             return;
         }
-        CgAnimInfo vInfo = new CgAnimInfo(this.GetCgObject().m_CgOjbMod, GetAniData(), vHands);
+        CgAnimInfo vInfo = new CgAnimInfo(this.GetCgObject().m_CgObjMod, GetAniData(), vHands);
         TimerEndHandle vTimeEnd = new TimerEndHandle(FinishPlay);
         CgAnim vCgAnim = new CgAnim(vInfo, vTimeEnd);
         vCgAnim.Play();
