@@ -61,7 +61,7 @@ public class DataTests
             }
             foreach (NpcBD npc in gk.npcBirth.npcBDList ?? new List<NpcBD>())
             {
-                Has<Npc>(npc.NpcEmplateId, name + "'s traffic");
+                Has<Npc>(npc.NpcTemplateId, name + "'s traffic");
             }
             foreach (List<int> props in gk.GetRewardData().Values)
             {

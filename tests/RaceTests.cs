@@ -604,7 +604,7 @@ public class RaceTests
 
         // the traffic: the level's cars, no more than its count, the first in its lane; one police car,
         // born beside the player
-        List<int> kinds = chase.npcBirth.npcBDList.Select(b => b.NpcEmplateId).ToList();
+        List<int> kinds = chase.npcBirth.npcBDList.Select(b => b.NpcTemplateId).ToList();
         NPCObject first = null, police = null;
         float born = 0;
         Assert.True(Drive(40, () => police != null, () =>

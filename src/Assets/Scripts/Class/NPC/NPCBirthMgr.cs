@@ -81,18 +81,18 @@ public class NPCBirthMgr : ManagerBase
         }
         for (int i = 0; i < normalNpcCount; i++)
         {
-            int npcId = Instance.GetBirthNEId();
+            int npcId = Instance.GetBirthNpcId();
             if(npcId <= -1)
             {
                 return;
             }
-            Npc npcEmplate = CsvTable<Npc>.GetRow(npcId);
-            if(npcEmplate == null)
+            Npc npcTemplate = CsvTable<Npc>.GetRow(npcId);
+            if(npcTemplate == null)
             {
                 continue;
             }
 
-            bool isPolice = ToolMath.IntInValues(npcEmplate.AIType, (int)NAType.Pursue);
+            bool isPolice = ToolMath.IntInValues(npcTemplate.AIType, (int)NAType.Pursue);
             //如果是警察，并且已经有了一个，则不再出现
             if (isPolice && NPCManager.HasPolice())
             {
@@ -205,9 +205,9 @@ public class NPCBirthMgr : ManagerBase
         }
     }
 
-    private static void FinishLoadActor(float pGrogress, params object[] pArgs)
+    private static void FinishLoadActor(float pProgress, params object[] pArgs)
     {
-        if (pGrogress < 1)
+        if (pProgress < 1)
         {
             return;
         }
@@ -254,7 +254,7 @@ public class NPCBirthMgr : ManagerBase
         return point; 
     }
 
-    private int GetBirthNEId()
+    private int GetBirthNpcId()
     {
         int probCount = 0;
         foreach (NpcBD npcBd in m_NpcBDList)
@@ -270,7 +270,7 @@ public class NPCBirthMgr : ManagerBase
             prob += npcBd.BirthProb;
             if (prob >= probCount && !npcBd.FinishBirth())
             {
-                Npc npc = CsvTable<Npc>.GetRow(npcBd.NpcEmplateId);
+                Npc npc = CsvTable<Npc>.GetRow(npcBd.NpcTemplateId);
                 if (NPCManager.HasPolice() && ToolMath.IntInValues(npc.AIType, (int)NAType.Pursue))
                 {
                      continue;
@@ -290,6 +290,6 @@ public class NPCBirthMgr : ManagerBase
             m_NpcBDList.Remove(birthObj);
         }
 
-        return birthObj.NpcEmplateId;
+        return birthObj.NpcTemplateId;
     }
 }

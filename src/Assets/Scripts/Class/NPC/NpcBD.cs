@@ -1,14 +1,14 @@
 public class NpcBD 
 {
-    public int NpcEmplateId;
+    public int NpcTemplateId;
     public int BirthProb;
     public int MaxCount;
 
     private int m_CurCount;
 
-    public NpcBD(int pEmplateId, int pBirthProb, int pMaxCount)
+    public NpcBD(int pTemplateId, int pBirthProb, int pMaxCount)
     {
-        this.NpcEmplateId = pEmplateId;
+        this.NpcTemplateId = pTemplateId;
         this.BirthProb = pBirthProb;
         this.MaxCount = pMaxCount;
     }
