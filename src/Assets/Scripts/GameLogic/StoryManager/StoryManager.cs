@@ -225,7 +225,7 @@ public class StoryManager : ManagerBase
 			Debug.LogError("can not find StoryObj of " + pStoryId);
 			return;
 		}
-		actStory.OverSotry();
+		actStory.OverStory();
 		AchDispose.RefreshAchDict();
 	}
 
@@ -265,12 +265,12 @@ public class StoryObject
 		
 		m_FailGK = XMLManager.GetInt(pNode, "failGK", 0) == 1;
 		
-		string gklocksrt = XMLManager.GetStr(pNode, "lockGK", string.Empty);
+		string gklockstr = XMLManager.GetStr(pNode, "lockGK", string.Empty);
 		m_LockGK = null;
-		if(!string.IsNullOrEmpty(gklocksrt))
+		if(!string.IsNullOrEmpty(gklockstr))
 		{
 			m_LockGK = new List<int>();
-			int[] gklockids = CsvDispose.StringToInts(gklocksrt, ';');
+			int[] gklockids = CsvDispose.StringToInts(gklockstr, ';');
 			for(int i = 0; i < gklockids.Length; i++)
 			{
 				m_LockGK.Add(gklockids[i]);
@@ -434,7 +434,7 @@ public class StoryObject
 		return true;
 	}
 
-	public void OverSotry()
+	public void OverStory()
 	{
 		m_lockInOverStory = true;
 		m_IsOverStory = true;
