@@ -28,10 +28,10 @@ public class AudioManager : ManagerBase
 
         BirthAccelAudio();
 
-        BirthAudiOnce();
+        BirthAudioOnce();
     }
 
-    private void BirthAudiOnce()
+    private void BirthAudioOnce()
     {
         AudioOnce         = new GameObject();
         AudioOnce.name    = "AudioOnce";
@@ -46,11 +46,11 @@ public class AudioManager : ManagerBase
         Accelerator.AddComponent<AudioObj>();
 
         int audioId           = Config.AccelAudio;
-        AudioPlayMode playNod = (AudioPlayMode)CsvTable<Audio>.GetRow(audioId).PlayMode;
+        AudioPlayMode playMode = (AudioPlayMode)CsvTable<Audio>.GetRow(audioId).PlayMode;
 
         AudioSource audioSource = Accelerator.AddComponent<AudioSource>();
 
-        AudioInfo info = new AudioInfo(audioId, playNod, audioSource, false);
+        AudioInfo info = new AudioInfo(audioId, playMode, audioSource, false);
     }
 
     private AudioInfo BirthAudio(int pAudioId)
@@ -58,12 +58,12 @@ public class AudioManager : ManagerBase
         GameObject audioObj = new GameObject();
         audioObj.name       = "Audio";
 
-        AudioPlayMode playNod = (AudioPlayMode)CsvTable<Audio>.GetRow(pAudioId).PlayMode;
+        AudioPlayMode playMode = (AudioPlayMode)CsvTable<Audio>.GetRow(pAudioId).PlayMode;
 
         AudioSource audioSource = audioObj.AddComponent<AudioSource>();
 
 
-        return new AudioInfo(pAudioId, playNod, audioSource, false);
+        return new AudioInfo(pAudioId, playMode, audioSource, false);
     }
 
     private AudioInfo AudioAvailable(AudioInfo pAudioInfo)
