@@ -349,11 +349,11 @@ public class PropEvent
     /// <summary>
     /// 道具效果触发
     /// </summary>
-    /// <param name="pCollision">道具对象</param>
-    public static void DoPropEvent(GameObject pCollision)
+    /// <param name="pPropObj">道具对象</param>
+    public static void DoPropEvent(GameObject pPropObj)
     {
-        int HandleType = pCollision.GetComponent<PropObject>().PropHandleType;
-        int PID = pCollision.gameObject.GetComponent<PropObject>().PropId;
+        int HandleType = pPropObj.GetComponent<PropObject>().PropHandleType;
+        int PID = pPropObj.GetComponent<PropObject>().PropId;
         PropCanGat PropType = (PropCanGat)CsvTable<Prop>.GetRow(PID).Type;
         int Sound = CsvTable<Prop>.GetRow(PID).Sound;
         switch (HandleType)
@@ -370,7 +370,7 @@ public class PropEvent
                     {
                         GirlVoiceControl.instance.Speak(GirlVoiceType.GetCoins);
                     }
-                    PackManager.Coin += pCollision.gameObject.GetComponent<PropObject>().Prop;
+                    PackManager.Coin += pPropObj.GetComponent<PropObject>().Prop;
                     int texttemp = PackManager.Coin;
                     UIManager.GetUI<UIGame>().UpdateCollectedCoins(ref texttemp);
 
@@ -384,16 +384,16 @@ public class PropEvent
                 GirlVoiceControl.instance.Speak(GirlVoiceType.GetChest);
                 AchDispose.GatProp(PropType, 1);
                 GKManager.PickupProp(PID);
-                BuffManager.Instance.UseBuff(pCollision.gameObject.GetComponent<PropObject>().Prop);
-                UnityEngine.Object.Destroy(pCollision.gameObject);
+                BuffManager.Instance.UseBuff(pPropObj.GetComponent<PropObject>().Prop);
+                UnityEngine.Object.Destroy(pPropObj);
                 break;
             case (int)PropHandleEvent.Clock:
-                float addTime = pCollision.gameObject.GetComponent<PropObject>().Prop;
+                float addTime = pPropObj.GetComponent<PropObject>().Prop;
                 if (addTime > 0)
                 {
                     GirlVoiceControl.instance.Speak(GirlVoiceType.PassCheckPoint);
                     AudioManager.Instance.PlayAudio(Config.PointAudio);
-                    pCollision.gameObject.GetComponent<PropObject>().Prop = 0;
+                    pPropObj.GetComponent<PropObject>().Prop = 0;
                     EventManager.TriggerEvent(EventKey.GKAddTime, false, new object[] { addTime });
                 }
                 break;
@@ -401,26 +401,26 @@ public class PropEvent
                 GatFxManager.ShowSpFx();
                 AchDispose.GatProp(PropType, 1);
                 AudioManager.Instance.PlayAudio(Sound);
-                GKManager.PickupProp(pCollision.gameObject.GetComponent<PropObject>().PropId);
-                UnityEngine.Object.Destroy(pCollision.gameObject);
+                GKManager.PickupProp(pPropObj.GetComponent<PropObject>().PropId);
+                UnityEngine.Object.Destroy(pPropObj);
                 break;
             case (int)PropHandleEvent.Stop:
                 GKManager.GKStop(false);
                 break;
             //个人化的多图 道具障碍
             case (int)PropHandleEvent.Bomb:
-                BuffManager.Instance.UseBuff(pCollision.gameObject.GetComponent<PropObject>().Prop);
+                BuffManager.Instance.UseBuff(pPropObj.GetComponent<PropObject>().Prop);
                 break;
             case (int)PropHandleEvent.CoinDict: //list gat1 only
                 GatFxManager.ShowSpFx();
                 if (Sound == 0) return;
                 AudioManager.Instance.PlayAudio(Sound);
-                int eventId = pCollision.gameObject.GetComponent<PropObject>().Prop;
+                int eventId = pPropObj.GetComponent<PropObject>().Prop;
                 if (!PropGatList.Contains(eventId))
                 {
-                    PropGatList.Add(pCollision.gameObject.GetComponent<PropObject>().Prop);
+                    PropGatList.Add(pPropObj.GetComponent<PropObject>().Prop);
                 }
-                UnityEngine.Object.Destroy(pCollision.gameObject);
+                UnityEngine.Object.Destroy(pPropObj);
                 break;
         }
     }
