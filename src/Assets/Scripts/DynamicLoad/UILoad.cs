@@ -34,8 +34,8 @@ public class UILoad : MonoBehaviour
 
     System.Collections.IEnumerator DoRefreshLoading()
     {
-        UILoading _uiLoding = UIManager.GetUI<UILoading>();
-        while (_uiLoding.RefreshLoading(null))
+        UILoading _uiLoading = UIManager.GetUI<UILoading>();
+        while (_uiLoading.RefreshLoading(null))
         {
             yield return new WaitForSeconds(0.3f);
         }
@@ -56,11 +56,11 @@ public class UILoad : MonoBehaviour
     /// <summary>
     /// 加载场景物件
     /// </summary>
-    /// <param name="pSeceneElementList"></param>
-    public static void LoadSceneItem(List<SceneElement> pSeceneElementList, Transform pParent)
+    /// <param name="pSceneElementList"></param>
+    public static void LoadSceneItem(List<SceneElement> pSceneElementList, Transform pParent)
     {
         GetInstance().m_Parent = pParent;
-        GetInstance().m_SceneElementList = pSeceneElementList;
+        GetInstance().m_SceneElementList = pSceneElementList;
         GetInstance().StartCoroutine("DoLoadSceneItem");
     }
 

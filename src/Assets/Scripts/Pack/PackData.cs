@@ -75,12 +75,12 @@ public class PackData : SaveBase
         {
             GirlVoiceControl.instance.Speak(GirlVoiceType.MissileFree);
         }
-        bool isSecceed = count >= 0;
-        if (isSecceed)
+        bool isSucceed = count >= 0;
+        if (isSucceed)
         {
             CommonProps[dict_id] = count;
         }
-        return isSecceed;
+        return isSucceed;
     }
 
     /// <summary>

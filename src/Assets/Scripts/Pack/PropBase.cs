@@ -145,10 +145,10 @@ public class PackProp : PropBase
     {
         foreach (KeyValuePair<int, int> fixprop in m_FixPropDict)
         {
-            PropInfo prpopinfo = new PropInfo();
-            prpopinfo.PropId = fixprop.Key;
-            prpopinfo.PropCount = fixprop.Value;
-            m_PropList.Add(prpopinfo);
+            PropInfo propinfo = new PropInfo();
+            propinfo.PropId = fixprop.Key;
+            propinfo.PropCount = fixprop.Value;
+            m_PropList.Add(propinfo);
         }
         int ranId = GetProbability(m_PropDict);
         if (ranId != 0)

@@ -17,8 +17,8 @@ public class PropBirthMgr : ManagerBase
     static PropBirthManager m_propBirthMgr;
     public static void SetFixProp(int pPropId, int pDistance)
     {
-        PropFixData pPropFixData = new PropFixData(pPropId, pDistance);
-        m_propBirthMgr.SetOnFixInfo(pPropFixData);
+        PropFixData propFixData = new PropFixData(pPropId, pDistance);
+        m_propBirthMgr.SetOnFixInfo(propFixData);
     }
 
     public static void SetFixProp(PropFixData pPropFixData)
