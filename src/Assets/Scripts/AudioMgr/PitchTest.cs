@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class PicthTest : MonoBehaviour 
+public class PitchTest : MonoBehaviour 
 {
     public float MaxPitch;
     public float MinPitch;
