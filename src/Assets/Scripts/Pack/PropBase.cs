@@ -175,17 +175,15 @@ public class PackProp : PropBase
             MaxRate += pair.Value;
         }
         int nRandom = UnityEngine.Random.Range(0, MaxRate);
-        int Tmp = 0;
         foreach (KeyValuePair<int, int> pair in pDict)
         {
             if (nRandom < pair.Value)
             {
-                Tmp = pair.Key;
+                GetId = pair.Key;
                 break;
             }
             nRandom -= pair.Value;
         }
-        GetId = Tmp;
         return GetId;
     }
 

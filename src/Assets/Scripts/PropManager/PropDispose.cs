@@ -157,21 +157,20 @@ public class PropDispose
 		}
         int pType;
         pType = Random.Range(0, 5);
-        float pX;
         switch (pType)
         {
             case 0:
-                return pX = 5.5f;
+                return 5.5f;
             case 1:
-                return pX = 3;
+                return 3;
             case 2:
-                return pX = 0;
+                return 0;
             case 3:
-                return pX = -3;
+                return -3;
             case 4:
-                return pX = -5.5f;
+                return -5.5f;
             default:
-                return pX = 0;
+                return 0;
         }
     }
 
