@@ -10,7 +10,7 @@ public class PBManager : ManagerBase
 {
     public static PBManager Instance = new PBManager();
     #region declare parameter
-	private static PropBirth m_propBirthMgr;
+	private static PropBirth m_PropBirth;
 	public static List<GameObject> FixPropObjList;
 	#endregion
 	#region public function
@@ -19,37 +19,37 @@ public class PBManager : ManagerBase
     {
         base.Init();//初始化基类.
 		FixPropObjList = new List<GameObject>();
-		m_propBirthMgr = Camera.main.gameObject.AddComponent<PropBirth>();
+		m_PropBirth = Camera.main.gameObject.AddComponent<PropBirth>();
     }
 
 	public static void SetFixProp(int pPropId,int pDistance)
     {
 		PropFixData _birthInfo = new PropFixData(pPropId,pDistance);
-		m_propBirthMgr.SetOneFixInfo(_birthInfo);
+		m_PropBirth.SetOneFixInfo(_birthInfo);
     }
 
 	public static void BirthOneProp(int pPropId,int pDistance,int pRoad,ActCreateProp pActCreate)
     {
 		PropFixData _birthInfo = new PropFixData(pPropId,pDistance);
-		m_propBirthMgr.SetOneFixInfo(_birthInfo,pRoad,true,pActCreate);
-		m_propBirthMgr.BirthOneProp();
+		m_PropBirth.SetOneFixInfo(_birthInfo,pRoad,true,pActCreate);
+		m_PropBirth.BirthOneProp();
     }
 
 	public static void SetFixProp(PropFixData pPropFixData)
 	{
-		m_propBirthMgr.SetOneFixInfo(pPropFixData);
+		m_PropBirth.SetOneFixInfo(pPropFixData);
 	}
 
 	public static void DestroyAllProps()
     {
         FixPropObjList.Clear();
-		m_propBirthMgr.Release();
+		m_PropBirth.Release();
     }
 
 
 	public static void BreakRoadObj()
     {
-		m_propBirthMgr.BreakRoad();
+		m_PropBirth.BreakRoad();
     }
     
     #endregion
