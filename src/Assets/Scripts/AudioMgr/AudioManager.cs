@@ -28,14 +28,14 @@ public class AudioManager : ManagerBase
 
         BirthAccelAudio();
 
-        BirthAudiOnce();
+        BirthAudioOnce();
     }
 
-    private void BirthAudiOnce()
+    private void BirthAudioOnce()
     {
         AudioOnce         = new GameObject();
         AudioOnce.name    = "AudioOnce";
-        AudioSource audio = AudioOnce.AddComponent<AudioSource>();
+        AudioOnce.AddComponent<AudioSource>();
     }
 
     private void BirthAccelAudio()
@@ -46,11 +46,11 @@ public class AudioManager : ManagerBase
         Accelerator.AddComponent<AudioObj>();
 
         int audioId           = Config.AccelAudio;
-        AudioPlayMode playNod = (AudioPlayMode)CsvTable<Audio>.GetRow(audioId).PlayMode;
+        AudioPlayMode playMode = (AudioPlayMode)CsvTable<Audio>.GetRow(audioId).PlayMode;
 
         AudioSource audioSource = Accelerator.AddComponent<AudioSource>();
 
-        AudioInfo info = new AudioInfo(audioId, playNod, audioSource, false);
+        AudioInfo info = new AudioInfo(audioId, playMode, audioSource, false);
     }
 
     private AudioInfo BirthAudio(int pAudioId)
@@ -58,14 +58,12 @@ public class AudioManager : ManagerBase
         GameObject audioObj = new GameObject();
         audioObj.name       = "Audio";
 
-        AudioPlayMode playNod = (AudioPlayMode)CsvTable<Audio>.GetRow(pAudioId).PlayMode;
+        AudioPlayMode playMode = (AudioPlayMode)CsvTable<Audio>.GetRow(pAudioId).PlayMode;
 
         AudioSource audioSource = audioObj.AddComponent<AudioSource>();
 
 
-        AudioInfo info         = new AudioInfo(pAudioId, playNod, audioSource, false);
-
-        return info;
+        return new AudioInfo(pAudioId, playMode, audioSource, false);
     }
 
     private AudioInfo AudioAvailable(AudioInfo pAudioInfo)

@@ -24,7 +24,7 @@ public class CgDispose
         {CgAnimType.bee_fire,new AnimInfo("bee_fire","animId",CtrlType.Int,4)},
     };
 
-    public static void LoadSkipbBtn(int pStoryId)
+    public static void LoadSkipBtn(int pStoryId)
     {
         cgStoryId = pStoryId;
         SkipBtn = UnityEngine.Object.Instantiate(Resources.Load("UI/Plot/SkipButton")) as GameObject;
@@ -43,20 +43,20 @@ public class CgDispose
             {
                 EventDelegate.Add(btn.onClick, delegate
                 {
-                    SkipGgOnClick();
+                    SkipCgOnClick();
                 });
             }
         }
     }
 
     private static int cgStoryId=0;
-    public static void SkipGgOnClick()
+    public static void SkipCgOnClick()
     {
         StoryManager.OverStory(cgStoryId);
         cgStoryId = 0;
         SetSkipActive(false);
         CgCameraShake.StopShake();
-        FadeManager.HitFadeObj();
+        FadeManager.HideFadeObj();
         if (DialogueManager.Instance.CurAsk!=null)
         {
             DialogueManager.Instance.CurAsk.EndAsk();
@@ -135,7 +135,7 @@ public class FadeManager
         }
     }
 
-    public static void HitFadeObj()
+    public static void HideFadeObj()
     {
         if (m_Fade)
         {
@@ -200,7 +200,7 @@ public class FadeObj
             Color _StartColor=new Color(1,1,1,pStartAlpha);
             _Tex.color = _StartColor;
             Color _EndColor = new Color(1, 1, 1, pEndAlpha);
-            Tweener _Tweener = HOTween.To(_Tex, pAnimTime, new TweenParms().Prop("color", _EndColor).AutoKill(false).Ease(EaseType.EaseInCubic).OnComplete(CallBack));
+            HOTween.To(_Tex, pAnimTime, new TweenParms().Prop("color", _EndColor).AutoKill(false).Ease(EaseType.EaseInCubic).OnComplete(CallBack));
         }
     }
 
@@ -231,8 +231,7 @@ public class CgObjectManager
         {
             if (AnimEventList[0] != null)
             {
-                GameObject _GameObj = AnimEventList[0];
-                GameObject.Destroy(_GameObj);
+                GameObject.Destroy(AnimEventList[0]);
             }
             AnimEventList.Remove(AnimEventList[0]);
             _Count = AnimEventList.Count;
@@ -245,7 +244,7 @@ public class CgObject
 {
     public string CgObjId { get; private set; }
     public int ModelId { get; private set; }
-    public GameObject m_CgOjbMod { get; set; }
+    public GameObject m_CgObjMod { get; set; }
     private string headPath;
     public CgType m_cgType;
     private CarWheel m_CarWheel;
@@ -265,13 +264,13 @@ public class CgObject
 
     public void SetModel(GameObject pGameObj,Transform pBirthPoint)
     {
-        m_CgOjbMod = pGameObj;
-        if (m_CgOjbMod==null)
+        m_CgObjMod = pGameObj;
+        if (m_CgObjMod==null)
         {
             return;
         }      
-        CarDispose.HideOverTakeBox(m_CgOjbMod);
-        m_CgOjbMod.transform.localScale = Vector3.one;
+        CarDispose.HideOverTakeBox(m_CgObjMod);
+        m_CgObjMod.transform.localScale = Vector3.one;
         SetPoint(pBirthPoint, false);
         SetData();
         SetHead();
@@ -286,7 +285,7 @@ public class CgObject
         {
             return;
         }
-        GameObject _HeadArmature = m_CgOjbMod.transform.GetChild(0).gameObject;
+        GameObject _HeadArmature = m_CgObjMod.transform.GetChild(0).gameObject;
         if (_HeadArmature != null)
         {
             _HeadArmature.transform.localRotation = Quaternion.Euler(pRotation);
@@ -295,12 +294,12 @@ public class CgObject
 
     public void SetPoint(Transform pTransform, bool pNotice = true)
     {
-        if (!m_CgOjbMod)
+        if (!m_CgObjMod)
         {
             return;
         }
-        m_CgOjbMod.transform.position = pTransform.position;
-        m_CgOjbMod.transform.rotation = pTransform.rotation;
+        m_CgObjMod.transform.position = pTransform.position;
+        m_CgObjMod.transform.rotation = pTransform.rotation;
         if (pNotice)
         {
             StoryManager.FinishAction(m_ActCGMove,0);
@@ -324,7 +323,7 @@ public class CgObject
                     m_CameraPathAnimator = _SourceObj.AddComponent<CameraPathAnimator>();
                 }
             }
-            m_CameraPathAnimator.animationObject = m_CgOjbMod.transform;
+            m_CameraPathAnimator.animationObject = m_CgObjMod.transform;
             m_CameraPathAnimator.orientationMode = CameraPathAnimator.orientationModes.followpath;
             m_CameraPathAnimator.pathSpeed = m_ActCGMove.speed;
 
@@ -345,7 +344,7 @@ public class CgObject
         m_CameraPathAnimator.Play();
     }
 
-    public void AnimPuase()
+    public void AnimPause()
     {
         if (!m_CameraPathAnimator)
         {
@@ -371,17 +370,17 @@ public class CgObject
             m_CameraPathAnimator.Stop();
         }      
         m_CameraPathAnimator = null;
-        if (m_CgOjbMod != null)
+        if (m_CgObjMod != null)
         {
-            Transform _SourceChild = ToolDispose.GetFuzzyChild(m_CgOjbMod.transform, "cg_");
+            Transform _SourceChild = ToolDispose.GetFuzzyChild(m_CgObjMod.transform, "cg_");
             if (_SourceChild != null)
             {
                 CGManager.AddToNotParent(_SourceChild.gameObject);
             }
-            GameObject.DestroyObject(m_CgOjbMod);
+            GameObject.DestroyObject(m_CgObjMod);
         }
         m_CarWheel = null;
-        m_CgOjbMod = null;
+        m_CgObjMod = null;
     }
 
     private void CreateAnimListener(ActCgMove pMoveData)
@@ -401,17 +400,17 @@ public class CgObject
     //获得CG对象中心点
     public Transform GetCGTransform()
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return null;
         }
-        return m_CgOjbMod.transform;
+        return m_CgObjMod.transform;
     }
 
     //让物体飞出车外
     public void PlayCarFly()
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return;
         }
@@ -420,30 +419,30 @@ public class CgObject
             return;
         }
 
-        Transform _HeadTrans = ToolDispose.GetChild(m_CgOjbMod.transform, "Head");
+        Transform _HeadTrans = ToolDispose.GetChild(m_CgObjMod.transform, "Head");
         if (_HeadTrans!=null)
         {
             _HeadTrans.gameObject.SetActive(false);
         }
 
-        NPCAnim _Anim = m_CgOjbMod.GetComponentInChildren<NPCAnim>();        
+        NPCAnim _Anim = m_CgObjMod.GetComponentInChildren<NPCAnim>();        
         if (_Anim==null)
         {
-            _Anim = m_CgOjbMod.AddComponent<NPCAnim>();
-            _Anim.Init(m_CgOjbMod);
-            GameObject _ModelObj = ToolDispose.FirstChildLevel(m_CgOjbMod, 3);
+            _Anim = m_CgObjMod.AddComponent<NPCAnim>();
+            _Anim.Init(m_CgObjMod);
+            GameObject _ModelObj = ToolDispose.FirstChildLevel(m_CgObjMod, 3);
             if (_ModelObj!=null)
             {
                 string _CrsPath = "Animator/NPC";
-                Animator _Animator_1 = _ModelObj.GetComponent<Animator>();
-                if (!_Animator_1)
+                Animator _Animator = _ModelObj.GetComponent<Animator>();
+                if (!_Animator)
                 {
-                    _Animator_1 = _ModelObj.AddComponent<Animator>();
-                    _Animator_1.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
+                    _Animator = _ModelObj.AddComponent<Animator>();
+                    _Animator.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
                 }
                 else
                 {
-                    _Animator_1.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
+                    _Animator.runtimeAnimatorController = Resources.Load(_CrsPath) as RuntimeAnimatorController;
                 }
             }
         }
@@ -481,11 +480,11 @@ public class CgObject
         {
             return;
         }
-        m_CgOjbMod.AddComponent<CgEvent>();
-        Rigidbody _Rigidbody = m_CgOjbMod.GetComponent<Rigidbody>();
+        m_CgObjMod.AddComponent<CgEvent>();
+        Rigidbody _Rigidbody = m_CgObjMod.GetComponent<Rigidbody>();
         if (!_Rigidbody)
         {
-            _Rigidbody=m_CgOjbMod.AddComponent<Rigidbody>();
+            _Rigidbody=m_CgObjMod.AddComponent<Rigidbody>();
         }
         _Rigidbody.useGravity = false;
         _Rigidbody.constraints = RigidbodyConstraints.FreezePosition;
@@ -495,7 +494,7 @@ public class CgObject
     //设置死亡对象脚本
     private void SetData()
     {
-        CgData _CgData = m_CgOjbMod.AddComponent<CgData>();
+        CgData _CgData = m_CgObjMod.AddComponent<CgData>();
         _CgData.cgObjId = CgObjId;
         _CgData.cgType = m_cgType;
     }
@@ -506,7 +505,7 @@ public class CgObject
         {
             return;
         }
-        m_CarWheel = m_CgOjbMod.AddComponent<CarWheel>();
+        m_CarWheel = m_CgObjMod.AddComponent<CarWheel>();
     }
 
     private void SetHead()
@@ -515,7 +514,7 @@ public class CgObject
         {
             return;
         }
-        var _Head = ToolDispose.GetChild(m_CgOjbMod.transform, "Head");
+        var _Head = ToolDispose.GetChild(m_CgObjMod.transform, "Head");
         if (_Head == null)
         {
             return;
@@ -525,7 +524,7 @@ public class CgObject
 
     private void FinishLoadHead(AssetResout pAssetResout, object[] pArgs)
     {
-        if (m_CgOjbMod==null)
+        if (m_CgObjMod==null)
         {
             return;
         }
@@ -550,8 +549,8 @@ public class CgObject
         {
             return;
         }
-        string[] _PertsArray = m_FxInfo.Split(',');
-        if (_PertsArray.Length < 3)
+        string[] _PartsArray = m_FxInfo.Split(',');
+        if (_PartsArray.Length < 3)
         {
             Debug.Log("CGFX is Wrong!");
             return;
@@ -559,7 +558,7 @@ public class CgObject
         int[] _RealValueArray = new int[3];
         for (int i = 0; i < _RealValueArray.Length; i++)
         {
-            _RealValueArray[i] = int.Parse(_PertsArray[i]);
+            _RealValueArray[i] = int.Parse(_PartsArray[i]);
         }
 
         string _CrsPath = CsvTable<Effect>.GetRow(_RealValueArray[0]).AssetPath;
@@ -569,9 +568,8 @@ public class CgObject
     private void FinishLoadFx(AssetResout pAssetResout, object[] pArgs)
     {
         m_FxMod = pAssetResout.CreateGameObject();
-        int[] _InfoArray = new int[3];
-        _InfoArray = (int[])pArgs[0];
-        GameObject _BoneObj = ToolDispose.FirstChildLevel(m_CgOjbMod, _InfoArray[1]);
+        int[] _InfoArray = (int[])pArgs[0];
+        GameObject _BoneObj = ToolDispose.FirstChildLevel(m_CgObjMod, _InfoArray[1]);
         if (!_BoneObj)
         {
             Debug.Log("Not Found parent!");
@@ -643,7 +641,7 @@ public class CGManager : ManagerBase
         m_NotParentList = new List<GameObject>();
 
         FadeManager.m_Fade = FadeManager.CreateFadeObj();
-        FadeManager.HitFadeObj();
+        FadeManager.HideFadeObj();
     }
 
     //加载关卡的CG对象,完成后等待演员NPC加载,再通知场景

@@ -117,7 +117,7 @@ public class PropDispose
         }
         for (int i = 0; i < pArgs.PropCount; i++)
         {
-			BirthGameOject(_groupTransform,pX,i,pArgs);
+			BirthGameObject(_groupTransform,pX,i,pArgs);
             yield return new WaitForSeconds(0.01f);
         }
     }
@@ -137,7 +137,7 @@ public class PropDispose
         {
             if (i < p * j)
             {
-				BirthGameOject(_groupTransform,pX,i,pArgs);
+				BirthGameObject(_groupTransform,pX,i,pArgs);
                 if ((i + 1) % p == 0)
                 {
                     j++;
@@ -153,30 +153,28 @@ public class PropDispose
     {
 		if(pArgs.fix)
 		{
-			float pRoadOfSet = pArgs.roadOffset;
-			return pRoadOfSet;
+			return pArgs.roadOffset;
 		}
         int pType;
         pType = Random.Range(0, 5);
-        float pX;
         switch (pType)
         {
             case 0:
-                return pX = 5.5f;
+                return 5.5f;
             case 1:
-                return pX = 3;
+                return 3;
             case 2:
-                return pX = 0;
+                return 0;
             case 3:
-                return pX = -3;
+                return -3;
             case 4:
-                return pX = -5.5f;
+                return -5.5f;
             default:
-                return pX = 0;
+                return 0;
         }
     }
 
-	public static void BirthGameOject (Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
+	public static void BirthGameObject (Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
     {
 		PropCanGat pCanGat = (PropCanGat)CsvTable<Prop>.GetRow(pBirthInfo.PropId).Type;
 		if(pCanGat == PropCanGat.SmallCoin)
@@ -203,9 +201,9 @@ public class PropDispose
             {
 				pKeyValue.Key.transform.parent = null;
 				pKeyValue.Key.SetActive(true);
-                if((SphereCollider)pKeyValue.Key.GetComponent<SphereCollider>())
+                if(pKeyValue.Key.GetComponent<SphereCollider>())
                 {
-                	((SphereCollider)pKeyValue.Key.GetComponent<SphereCollider>()).isTrigger = false;
+                	pKeyValue.Key.GetComponent<SphereCollider>().isTrigger = false;
                 }
 				pKeyValue.Key.name = "reuseCoin";
 				SetPropVec(pKeyValue.Key,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
@@ -216,9 +214,9 @@ public class PropDispose
     }
 	private static void CreateNewObj(Transform pGroupTransform,float pX,int i,BirthGameObjectInfo pBirthInfo)
     {
-		AssetManager.LoadAsync(pGroupTransform,pBirthInfo.PropAssetPath,OnFinishBirthGameOject,-2,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
+		AssetManager.LoadAsync(pGroupTransform,pBirthInfo.PropAssetPath,OnFinishBirthGameObject,-2,pGroupTransform,pBirthInfo.StartPos,pX,i,pBirthInfo);
     }
-	private static void OnFinishBirthGameOject(AssetResout pAssetResout,params object[] pArgs)
+	private static void OnFinishBirthGameObject(AssetResout pAssetResout,params object[] pArgs)
     {
 		GameObject _birthGameObject = pAssetResout.CreateGameObject();
 		if(!_birthGameObject)
@@ -270,20 +268,20 @@ public class PropDispose
         }
         if (((BirthGameObjectInfo)pArgs[4]).IsRotate)
         {
-            Animator m_Animator = _birthGameObject.GetComponent<Animator>();
+            Animator _animator = _birthGameObject.GetComponent<Animator>();
 
-			if (m_Animator == null)
+			if (_animator == null)
 			{
-                m_Animator = _birthGameObject.GetComponentInChildren<Animator>();
+                _animator = _birthGameObject.GetComponentInChildren<Animator>();
 			}
 
-            if (m_Animator == null)
+            if (_animator == null)
             {
                 Debug.Log("Animtor is null:" + _birthGameObject.name);
             }
             else
             {
-                m_Animator.runtimeAnimatorController = Resources.Load("PropController") as RuntimeAnimatorController;
+                _animator.runtimeAnimatorController = Resources.Load("PropController") as RuntimeAnimatorController;
             }
         }
 
@@ -292,7 +290,7 @@ public class PropDispose
 		if(FxId != 0)
 		{
 			string pAssetPath = CsvTable<Effect>.GetRow(FxId).AssetPath;
-			AssetManager.LoadAsync((Transform)pArgs[0],pAssetPath,FinishBirthFx,2,((GameObject)_birthGameObject).transform);
+			AssetManager.LoadAsync((Transform)pArgs[0],pAssetPath,FinishBirthFx,2,_birthGameObject.transform);
 		}
 
         SetPropInfo(_birthGameObject, pArgs[4]);
@@ -364,7 +362,7 @@ public class PropDispose
 			pObj.GetComponent<PropObject>().PropHandleType = ((BirthGameObjectInfo)pArg).HandleType;
 			pObj.GetComponent<PropObject>().value = ((BirthGameObjectInfo)pArg).PropValue;
 			pObj.GetComponent<PropObject>().PropId = ((BirthGameObjectInfo)pArg).PropId;
-			if(pObj.GetComponent<PropObject>().PropHandleType == 1)
+			if(pObj.GetComponent<PropObject>().PropHandleType == (int)PropHandleEvent.Candy)
 			{
 				pObj.layer = 16;
 			}
