@@ -2,8 +2,6 @@ using System;
 using Holoville.HOTween.Plugins;
 using UnityEngine;
 
-using SceneLoadCompleted = System.Action<UnityEngine.GameObject>;
-
 public class SceneManager : ManagerBase
 {
     public static readonly SceneManager Instance = new SceneManager();

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using GameObject = UnityEngine.GameObject;
-using Component = UnityEngine.Component;
-using Transform = UnityEngine.Transform;
-using Light = UnityEngine.Light;
 
 [Serializable]
 public class HallInfo {

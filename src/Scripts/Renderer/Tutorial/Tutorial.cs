@@ -3,10 +3,6 @@ using UnityEngine;
 using Holoville.HOTween;
 
 using System;
-using Object = UnityEngine.Object;
-using Component = UnityEngine.Component;
-using Transform = UnityEngine.Transform;
-using GameObject = UnityEngine.GameObject;
 
 public class Tutorial : MonoBehaviour {
 
