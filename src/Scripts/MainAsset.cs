@@ -6,7 +6,7 @@ public class MainAsset
     public static void LoadMainAsset()
     {        
         AssetManager.LoadBatchAsync(CsvDispose.GetCsvFilePaths(),
-            -2,
+            AssetGroup.AutoFree,
             FinishLoadConfigFile);
     }
 
@@ -23,7 +23,7 @@ public class MainAsset
         EventManager.TriggerEvent(EventKey.LoadAsset, false, LoadAssetType.Csv);
 
         AssetManager.LoadBatchAsync(GetMainAssetList(),
-            -2,
+            AssetGroup.AutoFree,
             FInishLoadMainAsset);
     }
 

@@ -17,7 +17,7 @@ public class MissMono : MonoBehaviour {
     void BirthFx()
     {
         string file = CsvTable<Effect>.GetRow(EffectId).AssetPath;
-        AssetManager.LoadAsync(this, file, FinishBirthFx, 2);
+        AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
     void FinishBirthFx(AssetResout pAssetResout, params object[] pArgs)
     {

@@ -63,7 +63,7 @@ public class MissileEvent : MonoBehaviour
         m_TimerObj.GetComponent<Timer>().StartTimer(3, completeCallBack, pNPCObject);
 
         string file = CsvTable<Effect>.GetRow(1003).AssetPath;
-        AssetManager.LoadAsync(this, file, FinishBirthFx, 2);
+        AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
 
     void ReplaceShader(GameObject pCarTrans)

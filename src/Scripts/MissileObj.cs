@@ -14,7 +14,7 @@ public class MissileObj  {
 
         m_ModId = CsvTable<Missile>.GetRow(m_MissileId).modelID;
         string file = CsvTable<Model>.GetRow(m_ModId).AssetPath;
-        AssetManager.LoadAsync(this, file, FinishLoadMissile, 2);
+        AssetManager.LoadAsync(this, file, FinishLoadMissile, AssetGroup.SceneElement);
     }
 
     void FinishLoadMissile(AssetResout pAssetResout, params object[] pArgs)

@@ -24,7 +24,7 @@ public class SpNPC
         m_TimerObj.GetComponent<Timer>().StartTimer(3, completeCallBack, pNpcObj);
 
         string file = CsvTable<Effect>.GetRow(1003).AssetPath;
-        AssetManager.LoadAsync(this, file, FinishBirthFx, 2);
+        AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
 
     void ReplaceShader(GameObject pCarTrans)

@@ -59,7 +59,7 @@ public class SceneObject
         }
 
         m_RoadPointData.CreateRoadPoint(m_UseRoadList);
-        AssetManager.LoadBatchAsync(pAssetPathList, 2, FinishLoadAllPath);
+        AssetManager.LoadBatchAsync(pAssetPathList, AssetGroup.SceneElement, FinishLoadAllPath);
     }
 
     private void FinishLoadAllPath(float pProgress, params object[] pArgs)
@@ -111,7 +111,7 @@ public class SceneObject
         }
         m_SkyboxPath = skyboxPath;
 
-		AssetManager.LoadAsync(this, m_SkyboxPath, FinishLoadSkybox, 2, pFirtsEnter);
+		AssetManager.LoadAsync(this, m_SkyboxPath, FinishLoadSkybox, AssetGroup.SceneElement, pFirtsEnter);
     }
 
     private void FinishLoadSkybox(AssetResout pAssetResout, params object[] pArgs)
@@ -202,7 +202,7 @@ public class SceneObject
         m_RoadPointData.Release();
         NPCManager.ClearAllNpc();
         PlayerManager.ClearPlayer();
-        AssetManager.UnloadGroup(2);
+        AssetManager.UnloadGroup(AssetGroup.SceneElement);
         CGManager.ClearCG();
     }
 

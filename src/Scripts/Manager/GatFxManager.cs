@@ -18,8 +18,8 @@ public class GatFxManager
 
         string pCoinFxPath = CsvTable<Effect>.GetRow(Config.GatGold).AssetPath;
         string pSpFxPath = CsvTable<Effect>.GetRow(Config.GatEnergy).AssetPath;
-        AssetManager.LoadAsync(this, pCoinFxPath, BirtGatFx,-2,0, pPlayer);
-        AssetManager.LoadAsync(this,  pSpFxPath, BirtGatFx, -2, 1, pPlayer);
+        AssetManager.LoadAsync(this, pCoinFxPath, BirtGatFx,AssetGroup.AutoFree,0, pPlayer);
+        AssetManager.LoadAsync(this,  pSpFxPath, BirtGatFx, AssetGroup.AutoFree, 1, pPlayer);
     }
     private void BirtGatFx(AssetResout pAssetResout, params object[] pArgs)
     {

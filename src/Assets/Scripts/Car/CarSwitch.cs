@@ -79,7 +79,7 @@ public class CarSwitch : MonoBehaviour {
 				mInstance = FindObjectOfType<CarSwitch>();
 			}
 			if(mInstance == null) {
-				GameObject obj = AssetManager.LoadRightNow("UI/CarSwitch" , 2).CreateGameObject();
+				GameObject obj = AssetManager.LoadRightNow("UI/CarSwitch" , AssetGroup.SceneElement).CreateGameObject();
 				mInstance = obj.GetComponent<CarSwitch>();
 			}
 			return mInstance;
@@ -239,7 +239,7 @@ public class CarSwitch : MonoBehaviour {
 		Car csv = loader.GetTable(id);
 		int modelID = csv.ModelID;
 		string path = CsvTable<Model>.GetRow(modelID).AssetPath;
-		AssetManager.LoadAsync(this , path , FinishLoadCar , -1 , id);
+		AssetManager.LoadAsync(this , path , FinishLoadCar , AssetGroup.Forever , id);
 	}
 
 	IEnumerator UseGreatShader(Transform model) {
@@ -274,7 +274,7 @@ public class CarSwitch : MonoBehaviour {
 
 		if(transformID != 0 && Config.canTransform) {
 			string robotPath = CsvTable<Model>.GetRow(transformID).AssetPath;
-			AssetManager.LoadAsync(this , robotPath , FinishLoadRobotModel , -1 , carID , l_Obj);
+			AssetManager.LoadAsync(this , robotPath , FinishLoadRobotModel , AssetGroup.Forever , carID , l_Obj);
 		}
 	}
 
@@ -384,7 +384,7 @@ public class CarSwitch : MonoBehaviour {
 
 	void LoadRobotFx() {
 		string path = CsvTable<Effect>.GetRow(Config.TransFx).AssetPath;
-		AssetManager.LoadAsync(this , path , FinishBirthFx , -1);
+		AssetManager.LoadAsync(this , path , FinishBirthFx , AssetGroup.Forever);
 	}
 	void FinishBirthFx(AssetResout pAssetResout , object[] pArgs) {
 		GameObject fx = pAssetResout.CreateGameObject();

@@ -86,7 +86,7 @@ class UI3D : MonoBehaviour {
         // 加载Model
         string path = CsvTable<Model>.GetRow(modelID).AssetPath;
 
-        AssetManager.LoadAsync(this, path, FinishLoadModel, -1, 1001);
+        AssetManager.LoadAsync(this, path, FinishLoadModel, AssetGroup.Forever, 1001);
     }
 
     void FinishLoadModel(AssetResout pAssetResout, params object[] pArgs) {
