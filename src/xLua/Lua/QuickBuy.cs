@@ -15,8 +15,7 @@ public class QuickBuy : MonoBehaviour
 
     void Buy(GameObject obj)
     {
-        GameObject obj1 = (GameObject)(UIManager.GetUI<UIGiftPay>().gameObject);
-        WindowPop.instance.PopIn(obj1);
+        WindowPop.instance.PopIn(UIManager.GetUI<UIGiftPay>().gameObject);
 
     }
 }

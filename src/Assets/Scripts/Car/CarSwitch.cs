@@ -568,10 +568,10 @@ public class CarSwitch : MonoBehaviour {
 		void FxWithRobot(GameObject fx , GameObject robot) {
 			Transform fxTrans = fx.transform;
 			Transform bladeTrans = ToolDispose.GetChild(robot.transform , "Fx");
-			fxTrans.transform.parent = bladeTrans;
-			fxTrans.transform.localPosition = Vector3.zero;
-			fxTrans.transform.localRotation = Quaternion.Euler(0 , 0 , 0);
-			fxTrans.transform.localScale = Vector3.one;
+			fxTrans.parent = bladeTrans;
+			fxTrans.localPosition = Vector3.zero;
+			fxTrans.localRotation = Quaternion.Euler(0 , 0 , 0);
+			fxTrans.localScale = Vector3.one;
 		}
 
 		public enum CarStatus {

@@ -111,10 +111,10 @@ public class DialogueBase
 
     public void VirateBack(TweenEvent pData)
     {
-        ((Transform)(((object[])(pData.parms))[0])).localPosition = (Vector3)(((object[])(pData.parms))[1]);
+        ((Transform)pData.parms[0]).localPosition = (Vector3)pData.parms[1];
 
-        HOTween.To(((Transform)(((object[])(pData.parms))[0])), (float)(((object[])(pData.parms))[3]), new TweenParms()
-            .Prop("localPosition", (Vector3)(((object[])(pData.parms))[2]))
+        HOTween.To((Transform)pData.parms[0], (float)pData.parms[3], new TweenParms()
+            .Prop("localPosition", (Vector3)pData.parms[2])
             .AutoKill(true)
             .Ease(EaseType.EaseInSine)
             .Loops(2));

@@ -39,7 +39,7 @@ public class ArrowCtrl : MonoBehaviour {
 		if(pIcon){
 			Color pColor = new Color(1,1,1,pStartAlpha);
 			pIcon.color = pColor;
-			m_Tweener_Color = (Tweener)HOTween.To(pIcon,
+			m_Tweener_Color = HOTween.To(pIcon,
 													pAnimTime,
 													new TweenParms()
 													.Prop("alpha",pEndAlpha)
@@ -56,13 +56,13 @@ public class ArrowCtrl : MonoBehaviour {
 		}
 		
 		if(pData.parms == null)return;
-		Color pColor = new Color(1,1,1,(float)((object[])pData.parms)[1]);
-		((UISprite)((object[])pData.parms)[0]).color = pColor;
+		Color pColor = new Color(1,1,1,(float)pData.parms[1]);
+		((UISprite)pData.parms[0]).color = pColor;
 		
-		m_Tweener_Color = (Tweener)HOTween.To((UISprite)((object[])pData.parms)[0],
-												(float)((object[])pData.parms)[3],
+		m_Tweener_Color = HOTween.To((UISprite)pData.parms[0],
+												(float)pData.parms[3],
 												new TweenParms()
-												.Prop("alpha",(float)((object[])pData.parms)[2])
+												.Prop("alpha",(float)pData.parms[2])
 												.AutoKill(true)
 												.Ease(EaseType.EaseInCubic));
 	}
