@@ -13,8 +13,7 @@ public class Cost : MonoBehaviour {
 		this.type = type;
 		this.count = count;
 		string spriteName = UIGlobal.GetCurrencySpriteName((int)type);
-		string prefixName = spriteName;
-		sprite.spriteName = prefixName;
+		sprite.spriteName = spriteName;
 		countLabel.text = count.ToString();
 	}
 }

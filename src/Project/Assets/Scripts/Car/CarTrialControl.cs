@@ -67,8 +67,7 @@ public class CarTrialControl
 			failLevel = levelID;
 			failTimes++;
 			var current = trials[index];
-			var current_t = current.TriggerTimes;
-			if (failTimes >= current_t)
+			if (failTimes >= current.TriggerTimes)
 			{
 				if (data == null) { data = new TrialPopupData(); }
 				data.Fill(current);
