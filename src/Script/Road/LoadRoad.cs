@@ -106,7 +106,7 @@ public class LoadRoad
 
         m_FirstRoad = false;
 
-        for (int i = 0; i < (int)m_CurWaitRoad.roadItem.ser.cl.Count; i++)
+        for (int i = 0; i < m_CurWaitRoad.roadItem.ser.cl.Count; i++)
         {
             CreateOneElement(m_CurWaitRoad.roadItem.ser.cl[i], m_CurGameObject.transform);
         }
@@ -158,7 +158,7 @@ public class LoadRoad
             return;
         }
 
-        for (int i = 0; i < (int)m_CurWaitRoad.roadItem.ser.cl.Count; i++)
+        for (int i = 0; i < m_CurWaitRoad.roadItem.ser.cl.Count; i++)
         {
             CreateOneElement(m_CurWaitRoad.roadItem.ser.cl[i], m_CurGameObject.transform);
         }
@@ -219,7 +219,7 @@ public class LoadRoad
             gameObject.AddComponent<LookCameraHor>();
         }
 
-        for (int i = 0; i < (int)pElement.cl.Count; i++)
+        for (int i = 0; i < pElement.cl.Count; i++)
         {
             CreateOneElement(pElement.cl[i], gameObject.transform);
         }

@@ -125,9 +125,7 @@ public class RoadPointData
 
     public PlugVector3Path GetPlugVector3Path()
     {
-        PlugVector3Path plugVector3Path = new PlugVector3Path(RoadPoints, false, PathType.Curved).OrientToPath();
-
-        return plugVector3Path;
+        return new PlugVector3Path(RoadPoints, false, PathType.Curved).OrientToPath();
     }
 
     public int GetRoadAllLen()

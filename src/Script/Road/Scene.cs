@@ -25,7 +25,7 @@ public class SceneDispose
             pAssetPathList.Add(assetPath);
         }
 
-		for(int i = 0; i < (int)pElement.cl.Count; i++)
+		for(int i = 0; i < pElement.cl.Count; i++)
 		{
 			GetAllAssetPaths(pElement.cl[i], ref pAssetPathList);
 		}

@@ -221,8 +221,7 @@ public class SceneObject
 
     private GKType GetGKType()
     {
-        GKObject gKObject = GKManager.GetGKObject(sceneId);
-        return gKObject.gkType;
+        return GKManager.GetGKObject(sceneId).gkType;
     }
 
 	#region [Load/Create Scene]
