@@ -118,7 +118,7 @@ public class LoadRoad
     {
         if (!m_FirstRoad)
         {
-            GameObject roadWay = CreateCub(m_CurWaitRoad.roadItem.rm, SceneConst.RoadMiddle);
+            GameObject roadWay = CreateCube(m_CurWaitRoad.roadItem.rm, SceneConst.RoadMiddle);
             int id = m_CurWaitRoad.skyboxId;
             if (id > 0)
             {
@@ -127,17 +127,17 @@ public class LoadRoad
             }
         }
 
-        GameObject enterObj = CreateCub(m_CurWaitRoad.roadItem.et, SceneConst.EnterTurn);
+        GameObject enterObj = CreateCube(m_CurWaitRoad.roadItem.et, SceneConst.EnterTurn);
         if (null != enterObj)
         {
             SceneSet sceneSet = enterObj.AddComponent<SceneSet>();
             sceneSet.canDrift = m_CurWaitRoad.roadItem.cd;
             sceneSet.roadType = m_CurWaitRoad.roadItem.rT;
         }
-        CreateCub(m_CurWaitRoad.roadItem.lt, SceneConst.LevelTurn);
+        CreateCube(m_CurWaitRoad.roadItem.lt, SceneConst.LevelTurn);
     }
 
-    private GameObject CreateCub(SceneElement pSceneElement, string ObjectName)
+    private GameObject CreateCube(SceneElement pSceneElement, string ObjectName)
     {
         if (pSceneElement == null) { return null; }
 
