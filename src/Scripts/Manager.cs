@@ -75,10 +75,10 @@ public class Manager
         if (m_Instance.m_WaitInitBaseList.Count <= 0)
             return false;
 
-        var m_Waiting = m_Instance.m_WaitInitBaseList[0];
+        var waiting = m_Instance.m_WaitInitBaseList[0];
         m_Instance.m_WaitInitBaseList.RemoveAt(0);
 
-        m_Waiting.Init();
+        waiting.Init();
 
         return true;
     }
