@@ -11,8 +11,7 @@ public class MainDispose
     /// </summary>
     public static void AddTestScript()
     {
-        GameObject MainCamera =Camera.main.gameObject;
-        MainCamera.AddComponent<Test>();
+        Camera.main.gameObject.AddComponent<Test>();
     }
 
     public static void ResetCameraRect()

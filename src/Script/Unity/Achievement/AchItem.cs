@@ -144,7 +144,6 @@ public class AchItem : MonoBehaviour
     {
         //处理文字
         string _des = LanguageManager.Instance.GetText(AchManager.AchDict[AchId].AchDes);
-        string  _p = AchManager.AchDict[AchId].DesCondition;
         string _des1 = _des.Replace("{x}", AchManager.AchDict[AchId].DesCondition);
         SetLabelString(GetComponentInChildren<UILabel>(), AchId.ToString() + ":" + _des1);
         SetAchInfo();
