@@ -892,11 +892,11 @@ public class TVController : MonoBehaviour
 			pauseScript.GetButtonTrans();
 			break;	
 		case "UIQuitDialog(Clone)":
-			if(quiteScript == null)
+			if(quitScript == null)
 			{
-				quiteScript = UIManager.GetUI<UIQuitDialog>();
+				quitScript = UIManager.GetUI<UIQuitDialog>();
 			}
-			quiteScript.GetButtonTrans();
+			quitScript.GetButtonTrans();
 			break;	
 		case "UISettleSuccess(Clone)":
 			if(successScript == null)
@@ -928,11 +928,11 @@ public class TVController : MonoBehaviour
 			break;	
 
 		case "UITrialPopup(Clone)":
-			if(trailScript == null)
+			if(trialScript == null)
 			{
-				trailScript = UIManager.GetUI<UITrialPopup>();
+				trialScript = UIManager.GetUI<UITrialPopup>();
 			}
-			trailScript.GetButtonTrans();
+			trialScript.GetButtonTrans();
 			break;	
 		case "UISalePopup(Clone)":
 			if(saleScript == null)
@@ -1107,14 +1107,14 @@ public class TVController : MonoBehaviour
 	private UIBagPopup bagScript;
 	private PauseMenu pauseScript;
 	private UIGame gameScript;
-	private UIQuitDialog quiteScript;
+	private UIQuitDialog quitScript;
 	private UISettleSuccess successScript;
 	private UISettleFail failScript;
 	private UIRevive reviveScript;
 	private UIFailGuide guideScript;
 	private AsideUI asideScript;
 	private DialogueUI dialogueScript;
-	private UITrialPopup trailScript;
+	private UITrialPopup trialScript;
 	private UIGirlMgr girlmgrScript;
 	private UISalePopup saleScript;
 	private UILoading loadScript;
