@@ -108,10 +108,10 @@ public class MissionBase
         string[] rewards = reward.Split(';');
         for (int i = 0; i < rewards.Length; i++)
         {
-            string[] aa = rewards[i].Split(':');
-            if (aa.Length != 2)
+            string[] pair = rewards[i].Split(':');
+            if (pair.Length != 2)
                 return;
-            AchReward r = new AchReward(int.Parse(aa[0]),int.Parse(aa[1]));
+            AchReward r = new AchReward(int.Parse(pair[0]),int.Parse(pair[1]));
             RewardList.Add(r);
         }
     }
