@@ -120,7 +120,7 @@ public class MissileEvent : MonoBehaviour
         GameObject Tail = pAssetResout.CreateGameObject();
         if (Tail != null)
         {
-            Transform parent = ToolDispose.GetChild(m_MatTrans.transform.parent, "Box");
+            Transform parent = ToolDispose.GetChild(m_MatTrans.parent, "Box");
             if (!parent) return;
             Tail.transform.parent = parent;
             Tail.transform.localPosition = Vector3.zero;

@@ -80,7 +80,7 @@ public class SpNPC
         GameObject Tail = pAssetResout.CreateGameObject();
         if (Tail != null)
         {
-            Transform parent = ToolDispose.GetChild(m_MatTrans.transform.parent, "Box");
+            Transform parent = ToolDispose.GetChild(m_MatTrans.parent, "Box");
             if (!parent) return;
             Tail.transform.parent = parent;
             Tail.transform.localPosition = Vector3.zero;

@@ -673,11 +673,11 @@ public class TVController : MonoBehaviour
 
 		if(tvButton[curRow].objs[curColumn] != null)
 		{
-			Finger.transform.position = tvButton[curRow].objs[curColumn].position;
+			Finger.position = tvButton[curRow].objs[curColumn].position;
 		}
 		else
 		{
-			Finger.transform.position = tvButton[curRow].objs[0].position;
+			Finger.position = tvButton[curRow].objs[0].position;
 		}
 		FixFingerPos();
 	}
