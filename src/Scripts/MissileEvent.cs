@@ -66,9 +66,9 @@ public class MissileEvent : MonoBehaviour
         AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
 
-    void ReplaceShader(GameObject pCarTrans)
+    void ReplaceShader(GameObject pCarObj)
     {
-        m_MatTrans = ToolDispose.GetChild(pCarTrans.transform, "Mesh");
+        m_MatTrans = ToolDispose.GetChild(pCarObj.transform, "Mesh");
         if (m_MatTrans)
         {
             m_RepShader = Shader.Find(m_Shader);

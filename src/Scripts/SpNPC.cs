@@ -27,9 +27,9 @@ public class SpNPC
         AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
 
-    void ReplaceShader(GameObject pCarTrans)
+    void ReplaceShader(GameObject pCarObj)
     {
-        m_MatTrans = ToolDispose.GetChild(pCarTrans.transform, "Mesh");
+        m_MatTrans = ToolDispose.GetChild(pCarObj.transform, "Mesh");
         if (m_MatTrans)
         {
             m_RepShader = Shader.Find(m_Shader);
