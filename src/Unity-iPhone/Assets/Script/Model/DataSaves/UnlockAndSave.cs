@@ -21,8 +21,7 @@ public class UnlockAndSave<T> : SaveBase where T : Own
 	}
 	public bool IsOwn(int id)
 	{
-		T g = FindOwn(id);
-		return g != null;
+		return FindOwn(id) != null;
 	}
 	public virtual void Own(int id)
 	{

@@ -37,8 +37,7 @@ public class GirlVoice
 	{
 		for (int i = 0; i < datas.Length; i++)
 		{
-			var data = datas[i];
-			data.Restore();
+			datas[i].Restore();
 		}
 	}
 }

@@ -14,8 +14,7 @@ public class NaviGirl : NaviGirlbase
 	{
 		for (int i = 0; i < parts.Length; i++)
 		{
-			var comp = parts[i];
-			comp.VertexColor = color;
+			parts[i].VertexColor = color;
 		}
 		return;
 	}
