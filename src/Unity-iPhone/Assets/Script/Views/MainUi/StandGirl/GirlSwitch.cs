@@ -111,9 +111,9 @@ public class GirlSwitch : MonoBehaviour
 			var modelId = girl.ModelID;
 			string path = CsvTable<Model>.GetRow(modelId).AssetPath;
 			GameObject load = AssetManager.LoadRightNow(path, UIGlobal.girlGroup).CreateGameObject();
-			var atom = load.GetComponent<NaviGirlbase>();
-			atom.transform.parent = this.transform;
-			atom.Load();
+			var naviGirl = load.GetComponent<NaviGirlbase>();
+			naviGirl.transform.parent = this.transform;
+			naviGirl.Load();
 			GirlSave save = Save.GetGirlData();
 			bool value = save.unlock.Check(id);
 			if (!value)
@@ -126,8 +126,8 @@ public class GirlSwitch : MonoBehaviour
 					value = true;
 				}
 			}
-			atom.Focus(value);
-			girls.Add(id, atom);
+			naviGirl.Focus(value);
+			girls.Add(id, naviGirl);
 		}
 		return girls[id];
 	}
