@@ -28,18 +28,17 @@ public class MaxUpgradePopup : UIPopup
     {
         base.OnLoad();
         
-        Transform parent = transform;
         buttonNameStr = LanguageManager.Instance.GetText(buttonNameStr);
         buttonName.text = buttonNameStr;
 
-        obj[0] = parent.FindChild("Btn_Yes");
+        obj[0] = transform.FindChild("Btn_Yes");
         click[0] = Yes;
 
         obj[1] = closeBtn.transform;
         click[1] = Close; 
 
-        UIButton a = obj[0].GetComponent<UIButton>();
-        EventDelegate.Add(a.onClick, Yes);
+        UIButton yesBtn = obj[0].GetComponent<UIButton>();
+        EventDelegate.Add(yesBtn.onClick, Yes);
 
         speed.Load();
         acc.Load();
