@@ -10,12 +10,12 @@ public class UIQuitDialog : UIPopup
         UIButton yes = transform.Find("Yes").GetComponent<UIButton>();
         UIButton no = transform.Find("No").GetComponent<UIButton>();
 
-        EventDelegate.Add(yes.onClick, () => { Quite(); });
+        EventDelegate.Add(yes.onClick, () => { Quit(); });
         EventDelegate.Add(no.onClick, () => { Cancel(); });
         obj[0] = no.transform;
         obj[1] = yes.transform;
         click[0] = Cancel;
-        click[1] = Quite;
+        click[1] = Quit;
         isWindow = true;
     }
 
@@ -24,7 +24,7 @@ public class UIQuitDialog : UIPopup
         WindowPop.instance.PopOut();
     }
 
-    void Quite()
+    void Quit()
     {
         WindowPop.instance.PopOut();
         Application.Quit();
