@@ -27,12 +27,10 @@ public class MissionProgress : MonoBehaviour
 
     public void Set(ShowMissionData data)
     {
-        string progress=string.Format("{0}/{1}",data.Progress,data.Condition);
-        progressLabel.text = progress;
+        progressLabel.text = string.Format("{0}/{1}",data.Progress,data.Condition);
         introLabel.text = string.Format(LanguageManager.Instance.GetText(data.Des), data.Condition);
         Img iData=CsvTable<Img>.GetRow(data.ImgId);
-        string spriteName = iData.Name;
-        img.spriteName = spriteName;
+        img.spriteName = iData.Name;
         img.MakePixelPerfect();
         float scale = iData.BagScale;
         if (scale == 0)

@@ -62,7 +62,7 @@ public class PropItem : MonoBehaviour
 
     public void UpdateOwned(string value)
     {
-        owned.text = value.ToString();
+        owned.text = value;
     }
 
     static void SetText(Transform parent, string child, string value)
