@@ -102,7 +102,6 @@ class UI3D : MonoBehaviour {
     }
 
     public void GetOutsides(out Vector3 sideL,out Vector3 sideR) {
-        Camera uiCamera = Camera.main;
         Vector2 viewPos = new Vector2(0, 0);
         float xLeft = GetX(viewPos) - CarWidth; 
 
