@@ -31,19 +31,19 @@ public class CarDataLoader {
 	}
 
 	void LoadLevelData(Car car) {
-		string[] local = car.Enhances;
+		string[] levels = car.Enhances;
 
-		enhances[car.ID] = new CarLevelData[local.Length];
-		for(int i = 0 ; i < local.Length ; i ++) {
-			string[] child = local[i].Split(seps);
+		enhances[car.ID] = new CarLevelData[levels.Length];
+		for(int i = 0 ; i < levels.Length ; i ++) {
+			string[] parts = levels[i].Split(seps);
 			CarLevelData data = new CarLevelData();
 			try {
-				int id = int.Parse(child[0]);
+				int id = int.Parse(parts[0]);
 				data.costType = (MoneyType)id;
-				data.cost = int.Parse(child[1]);
-				data.maxSpeed = int.Parse(child[2]);
-				data.acc = int.Parse(child[3]);
-				data.cornerSpeed = int.Parse(child[4]);
+				data.cost = int.Parse(parts[1]);
+				data.maxSpeed = int.Parse(parts[2]);
+				data.acc = int.Parse(parts[3]);
+				data.cornerSpeed = int.Parse(parts[4]);
 				enhances[car.ID][i] = data;
 			} catch(Exception ex) {
 				Debug.LogError(ex + "不能加载车的升级属性:" + car.Enhances[i]);
