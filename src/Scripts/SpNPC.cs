@@ -24,12 +24,12 @@ public class SpNPC
         m_TimerObj.GetComponent<Timer>().StartTimer(3, completeCallBack, pNpcObj);
 
         string file = CsvTable<Effect>.GetRow(1003).AssetPath;
-        AssetManager.LoadAsync(this, file, FinishBirthFx, 2);
+        AssetManager.LoadAsync(this, file, FinishBirthFx, AssetGroup.SceneElement);
     }
 
-    void ReplaceShader(GameObject pCarTrans)
+    void ReplaceShader(GameObject pCarObj)
     {
-        m_MatTrans = ToolDispose.GetChild(pCarTrans.transform, "Mesh");
+        m_MatTrans = ToolDispose.GetChild(pCarObj.transform, "Mesh");
         if (m_MatTrans)
         {
             m_RepShader = Shader.Find(m_Shader);
@@ -80,7 +80,7 @@ public class SpNPC
         GameObject Tail = pAssetResout.CreateGameObject();
         if (Tail != null)
         {
-            Transform parent = ToolDispose.GetChild(m_MatTrans.transform.parent, "Box");
+            Transform parent = ToolDispose.GetChild(m_MatTrans.parent, "Box");
             if (!parent) return;
             Tail.transform.parent = parent;
             Tail.transform.localPosition = Vector3.zero;

@@ -106,7 +106,7 @@ public class LoadRoad
 
         m_FirstRoad = false;
 
-        for (int i = 0; i < (int)m_CurWaitRoad.roadItem.ser.cl.Count; i++)
+        for (int i = 0; i < m_CurWaitRoad.roadItem.ser.cl.Count; i++)
         {
             CreateOneElement(m_CurWaitRoad.roadItem.ser.cl[i], m_CurGameObject.transform);
         }
@@ -118,7 +118,7 @@ public class LoadRoad
     {
         if (!m_FirstRoad)
         {
-            GameObject roadWay = CreateCub(m_CurWaitRoad.roadItem.rm, SceneConst.RoadMiddle);
+            GameObject roadWay = CreateCube(m_CurWaitRoad.roadItem.rm, SceneConst.RoadMiddle);
             int id = m_CurWaitRoad.skyboxId;
             if (id > 0)
             {
@@ -127,17 +127,17 @@ public class LoadRoad
             }
         }
 
-        GameObject enterObj = CreateCub(m_CurWaitRoad.roadItem.et, SceneConst.EnterTurn);
+        GameObject enterObj = CreateCube(m_CurWaitRoad.roadItem.et, SceneConst.EnterTurn);
         if (null != enterObj)
         {
             SceneSet sceneSet = enterObj.AddComponent<SceneSet>();
             sceneSet.canDrift = m_CurWaitRoad.roadItem.cd;
             sceneSet.roadType = m_CurWaitRoad.roadItem.rT;
         }
-        CreateCub(m_CurWaitRoad.roadItem.lt, SceneConst.LevelTurn);
+        CreateCube(m_CurWaitRoad.roadItem.lt, SceneConst.LevelTurn);
     }
 
-    private GameObject CreateCub(SceneElement pSceneElement, string ObjectName)
+    private GameObject CreateCube(SceneElement pSceneElement, string ObjectName)
     {
         if (pSceneElement == null) { return null; }
 
@@ -158,7 +158,7 @@ public class LoadRoad
             return;
         }
 
-        for (int i = 0; i < (int)m_CurWaitRoad.roadItem.ser.cl.Count; i++)
+        for (int i = 0; i < m_CurWaitRoad.roadItem.ser.cl.Count; i++)
         {
             CreateOneElement(m_CurWaitRoad.roadItem.ser.cl[i], m_CurGameObject.transform);
         }
@@ -219,7 +219,7 @@ public class LoadRoad
             gameObject.AddComponent<LookCameraHor>();
         }
 
-        for (int i = 0; i < (int)pElement.cl.Count; i++)
+        for (int i = 0; i < pElement.cl.Count; i++)
         {
             CreateOneElement(pElement.cl[i], gameObject.transform);
         }

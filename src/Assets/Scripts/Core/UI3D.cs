@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using GameObject = UnityEngine.GameObject;
-using Component = UnityEngine.Component;
-using Transform = UnityEngine.Transform;
-using Light = UnityEngine.Light;
 
 [Serializable]
 public class HallInfo {
@@ -90,7 +86,7 @@ class UI3D : MonoBehaviour {
         // 加载Model
         string path = CsvTable<Model>.GetRow(modelID).AssetPath;
 
-        AssetManager.LoadAsync(this, path, FinishLoadModel, -1, 1001);
+        AssetManager.LoadAsync(this, path, FinishLoadModel, AssetGroup.Forever, 1001);
     }
 
     void FinishLoadModel(AssetResout pAssetResout, params object[] pArgs) {
@@ -106,7 +102,6 @@ class UI3D : MonoBehaviour {
     }
 
     public void GetOutsides(out Vector3 sideL,out Vector3 sideR) {
-        Camera uiCamera = Camera.main;
         Vector2 viewPos = new Vector2(0, 0);
         float xLeft = GetX(viewPos) - CarWidth; 
 
