@@ -51,7 +51,7 @@ public class PauseMenu:UIBase {
         game.Restart();
     }
 
-    void Quite() {
+    void Quit() {
         if (!quite_box.enabled) { return; }
         game.Quit();
     }
@@ -65,7 +65,7 @@ public class PauseMenu:UIBase {
             TVController.AddOneButton(btn_restart.transform, Restart, -1);
         }
         if (quite_box.enabled) {
-            TVController.AddOneButton(btn_quit.transform, Quite, -1);
+            TVController.AddOneButton(btn_quit.transform, Quit, -1);
         }
     }
 }
