@@ -30,7 +30,7 @@ public class UISwitch : MonoBehaviour
     public void OnClick()
     {
         state = !state;
-        AudioManager.Instance.PlayAudio(204);
+        AudioManager.Instance.PlayAudio(AudioManager.Audio_NAME.Audio_Select);
         UpdateState();
         if (switched != null)
             switched(state);

@@ -183,7 +183,7 @@ public class CarSwitch : MonoBehaviour {
 			index += carIDs.Length;
 		}
 
-		AudioManager.Instance.PlayAudio(204);
+		AudioManager.Instance.PlayAudio(AudioManager.Audio_NAME.Audio_Select);
 
 		int carID = carIDs[index];
 		LoadCar(carID);

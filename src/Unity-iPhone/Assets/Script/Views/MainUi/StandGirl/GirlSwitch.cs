@@ -156,7 +156,7 @@ public class GirlSwitch : MonoBehaviour
 		{
 			begin();
 		}
-		AudioManager.Instance.PlayAudio(204);
+		AudioManager.Instance.PlayAudio(AudioManager.Audio_NAME.Audio_Select);
 		last = cur;
 		cur = LoadGirl(ids[index]);
 		inColor = cur.color;
